@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Xml.Serialization;
-using ex2D.Detail;
 using System;
 
 /// <summary>

@@ -1,0 +1,7 @@
+/// <summary>
+/// Version numbers passed to DownloadManager.ReqData.
+/// </summary>
+public class ChecksumType
+{
+	public const int NoCheck = 1;
+}

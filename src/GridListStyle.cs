@@ -1,0 +1,8 @@
+public enum GridListStyle
+{
+	Rank,
+	Invite,
+	Message,
+	NotRefreshMessage,
+	Last
+};

@@ -1,0 +1,6 @@
+public enum LobbyTab
+{
+	Inven,
+	Shop,
+	Last
+};

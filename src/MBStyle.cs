@@ -1,0 +1,26 @@
+public enum MBStyle
+{
+	OK,
+	OK_Cancel,
+	Yes_No,
+	Wait,
+	SubWait,
+	Notice,
+	Notice_OK_Cancel,
+	Notice_Image,
+	Trade,
+	Upgrade,
+	NoMoney,
+	Error,
+	Warning,
+	BlockNotice,
+	ReSign,
+	SignOut,
+	Post,
+	Invite,
+	Message,
+	Reward,
+	LogInError,
+	DataLodingError,
+	Last
+};

@@ -1,0 +1,6 @@
+public enum PreloadState
+{
+	Idle,
+	Loading,
+	Complete
+};

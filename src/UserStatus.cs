@@ -1,0 +1,8 @@
+/// <summary>
+/// UserCheck.Status values.
+/// </summary>
+public enum UserStatus
+{
+	BlockUser		= 1,
+	WithdrawalUser	= 2
+};
