@@ -203,7 +203,7 @@ public class BlockGroupManager : MonoBehaviour
 		m_bLoading = true;
 		m_aLoopStartIdx = new ArrayList();
 		
-		if (GlobalValue.DevMode == DevMode.Normal)
+		if (GlobalValue.DevMode == (int)DevMode.Normal)
         {
 
             bool isExistResources = LoadMapAssetBundleFromResources();
@@ -546,7 +546,7 @@ public class BlockGroupManager : MonoBehaviour
 			
 			TableManager.MapData FuryData = (TableManager.MapData)TableManager.GetInstance.GetHashData<TableManager.MapData>("FuryData", sObj);
 			
-			if(GlobalValue.DevMode == DevMode.Normal)
+			if(GlobalValue.DevMode == (int)DevMode.Normal)
 			{
 				Object objForFury = Resources.Load("Prefabs/BlockGroups/" + FuryData.szBlockName);
 				
@@ -674,7 +674,7 @@ public class BlockGroupManager : MonoBehaviour
             m_szSafeBlockName = i_szMapName + "_safe";
         }
 		
-		if (GlobalValue.DevMode == DevMode.Normal)
+		if (GlobalValue.DevMode == (int)DevMode.Normal)
 		{
 			Object objForSafe = Resources.Load("Prefabs/BlockGroups/" + m_szSafeBlockName);
 			

@@ -96,7 +96,7 @@ public class EffectManager : MonoBehaviour {
 		}
 	}
 	
-	public void CreateSpriteEffect(SpriteEffectType eType, Vector3 vPos, int nPoint) {
+	public void CreateSpriteEffect(SpriteEffectType eType, Vector3 vPos, int nPoint = 0) {
 		// Skips types that have no prefab slot instead of throwing from the array index.
 		if(aSpriteEffect.Length <= (int)eType) return;
 		

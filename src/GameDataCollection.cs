@@ -20,8 +20,8 @@ public class GameDataCollection
 	[XmlArray("EventDatas"), XmlArrayItem("EventData", typeof(EventData))]
 	public EventData[] EventData { get; set; }
 
-	[XmlArray("PlayCountGachaBasics"), XmlArrayItem("PlayCountGachaBasic", typeof(PlayCountGachaBasic))]
-	public PlayCountGachaBasic[] PlayCountGachaBasic { get; set; }
+	[XmlElement("PlayCountGachaBasic")]
+	public PlayCountGachaBasic PlayCountGachaBasic { get; set; }
 
 	[XmlArray("PlayCountGachaDatas"), XmlArrayItem("PlayCountGachaData", typeof(PlayCountGachaData))]
 	public PlayCountGachaData[] PlayCountGachaData { get; set; }

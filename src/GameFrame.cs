@@ -180,6 +180,7 @@ public class GameFrame : IgnoreTimeScale
             lobbyWindow.Show ( false, LobbyTab.Last, false );
         
         SoundManager.GetInstance.PlayLobbyBG(false);
+		Reset();
 		gameManager.SetPause(PlayerState.Wait);
     }
 
@@ -470,7 +471,7 @@ public class GameFrame : IgnoreTimeScale
         }
         else
         {
-            MessageBoxManager.GetInstance.AddMessageBoxNoMoney ( MessageBox.MyStyle.CashBuying );
+            MessageBoxManager.GetInstance.AddMessageBoxNoMoney ( gameStart.RetryPriceType );
         }
     }
     

@@ -74,7 +74,7 @@ public class MessageBoxManager : MonoBehaviour
     }
 
 	public int AddMessageBox (MBStyle eStyle, 
-		                      string szError)
+		                      string szError = "")
 	{
 		if (eStyle == MBStyle.Error)                           
 		{

@@ -544,7 +544,7 @@ public abstract class MoveHelper : MonoBehaviour
 		// Only blocks that do not move vertically are registered, and only when different from the
 		// current one, so repeated contacts each frame do nothing.
 		if (moveBlockLogic && moveBlockLogic != m_curBlock &&
-			moveBlockLogic.moveDirectionY == HelpMoveDirectionY.None)
+			moveBlockLogic.moveDirectionY == MoveBlock.MoveDirection.NONE)
 		{
 			moveBlockLogic.moveHelper = this;
 			m_curBlock = moveBlockLogic;

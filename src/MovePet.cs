@@ -510,7 +510,7 @@ public class MovePet : MonoBehaviour {
 	
 
 		MoveBlockLogic ml = gpa.gameObject.GetComponent<MoveBlockLogic>();
-		if(ml && ml != m_curBlock && ml.moveDirectionY == MoveDirectionY.Idle)
+		if(ml && ml != m_curBlock && ml.moveDirectionY == MoveBlock.MoveDirection.NONE)
 		{
 			ml.movePet = this;
 

@@ -8,7 +8,7 @@ public class Projectile : MonoBehaviour {
         if (exSpr)
         {
             // Side length grows 5 units per Range stat point, and the sprite stays square.
-            exSpr.width = GlobalValue.ProjectTileSize + UserInfoManager.GetInstance.playerStatus.aStatus[(int)PlayerStat.Range] * 5f;
+            exSpr.width = GlobalValue.ProjectTileSize + UserInfoManager.GetInstance.playerStatus.aStatus[(int)StatusType.Range] * 5f;
             exSpr.height = exSpr.width;
         }
 	}

@@ -12,6 +12,8 @@ public enum ShiledMode
 {
 	BubbleShield,
 	PlayerShield,
+	None,
+	Stay,
 	Last
 };
 public enum ShieldType

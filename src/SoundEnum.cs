@@ -79,7 +79,16 @@ public enum SoundType
 	Helper2_Hit,
 	Helper2_Summon,
 	HelperSelectSound,
-	Last						//75
+	Skill_AttackMai1,
+	Skill_AttackMai1Hit,
+	Skill_AttackMai2,
+	Skill_AttackMai2Hit,
+	Last,						//79
+	// MoveHelper's names of the first helper's sounds; helper 2's are 4 further on.
+	Helper_Enter_01		= Helper1_Enter,
+	Helper_Attack_01	= Helper1_Attack,
+	Helper_Hit_01		= Helper1_Hit,
+	Helper_Summon_01	= Helper1_Summon
 }
 
 public enum TutorialBehaviourType

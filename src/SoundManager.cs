@@ -392,7 +392,7 @@ public class SoundManager : MonoBehaviour
 		}
 	}
 
-	public void PlaySoundWeapon(string weaponIndex, bool bSwing)
+	public void PlaySoundWeapon(string weaponIndex, bool bSwing = false)
 	{
 		// Requires LoadWeaponSound to have finished; before the download arrives the weapon object
 		// is null.

@@ -40,8 +40,12 @@ public enum SpriteEffectType
 	ItemExplosion,
 	EnemyDeath,
 	RedScoreTextEffect,
+	StandardRedScore,
+	FireBall,
+	FireBallStar,
+	FireballExplosion,
 	/// <summary>
-	/// AcquireOrb starts at 0, so Last equals the effect count, 40; keep it final.
+	/// AcquireOrb starts at 0, so Last equals the effect count, 44; keep it final.
 	/// </summary>
 	Last
 }

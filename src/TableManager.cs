@@ -8,6 +8,12 @@ using System;
 /// hashtables, keyed by asset name.
 /// </summary>
 public class TableManager : MonoBehaviour {
+
+	// CharResVerData.nLoadType: PROJECT loads from Resources/AssetBundles.
+	public enum ASSETBUNDLELOADTYPE
+	{
+		PROJECT = 1
+	};
 	
 	#region field declaration
 	

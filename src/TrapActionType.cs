@@ -4,5 +4,6 @@
 public enum TrapActionType
 {
 	SHOW,
+	NORMAL = SHOW,
 	POP
 };

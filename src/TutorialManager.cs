@@ -1,5 +1,7 @@
 using UnityEngine;
 
+// The build takes TutorialID from SoundEnum.cs, whose names key the TutorialList table.
+#if LOBBY_TUTORIAL_ID
 public enum TutorialID
 {
 	BASICS,
@@ -18,6 +20,7 @@ public enum TutorialID
 	TUTORIAL_END,
 	MAX_TUTORIAL,
 }
+#endif
 
 
 /// <summary>

@@ -59,6 +59,7 @@ public class UserInfoManager
 	public GameStartCollection			gamestartCollection;
 	public PlayCountGachaCollection		playCountGachaCollection;
 	public PlayCountPermInfoCollection	playCountPermInfoCollection;
+	public SchoolRivalsCollection		schoolRivalsCollection;
 
 	public static UserInfoManager GetInstance
 	{

@@ -26,6 +26,7 @@ namespace UnityEngine
 		static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
 		static readonly List<Invocation> s_invokes = new List<Invocation>();
 		static readonly List<PendingDestroy> s_destroys = new List<PendingDestroy>();
+		static readonly List<string[]> s_nativeMessages = new List<string[]>();
 		static readonly Dictionary<int, Action> s_builders = new Dictionary<int, Action>();
 		static readonly Dictionary<string, int> s_sceneIndex = new Dictionary<string, int>();
 		static readonly Dictionary<string, MethodInfo> s_methods = new Dictionary<string, MethodInfo>();
@@ -478,6 +479,12 @@ namespace UnityEngine
 			return found;
 		}
 
+		/// <summary>What the Java side's UnitySendMessage does: the message reaches the named object on the next frame.</summary>
+		public static void UnitySendMessage(string objectName, string methodName, string message)
+		{
+			s_nativeMessages.Add(new[] { objectName, methodName, message });
+		}
+
 		// ---------------- coroutines and Invoke ----------------
 
 		internal interface IWait { bool keepWaiting { get; } }
@@ -552,6 +559,13 @@ namespace UnityEngine
 			Time.s_frameCount++;
 			Time.s_time += Time.deltaTime;
 			Time.s_realtime += Time.FrameTime;
+			foreach (string[] m in s_nativeMessages.ToArray())
+			{
+				s_nativeMessages.Remove(m);
+				GameObject target = Find(m[0]);
+				if (target != null) target.SendMessage(m[1], m[2]);
+			}
+			Physics.UpdateTriggers();
 
 			foreach (MonoBehaviour mb in s_behaviours.ToArray())
 			{
@@ -606,6 +620,7 @@ namespace UnityEngine
 			s_coroutines.Clear();
 			s_invokes.Clear();
 			s_destroys.Clear();
+			s_nativeMessages.Clear();
 			s_pendingLevel = -1;
 			s_quit = false;
 			Time.timeScale = 1f;

@@ -78,10 +78,14 @@ namespace UnityEngine
 		}
 		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 velocity, float smoothTime)
 		{
+			return SmoothDamp(current, target, ref velocity, smoothTime, Mathf.Infinity);
+		}
+		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 velocity, float smoothTime, float maxSpeed)
+		{
 			float vx = velocity.x, vy = velocity.y, vz = velocity.z;
-			Vector3 r = new Vector3(Mathf.SmoothDamp(current.x, target.x, ref vx, smoothTime),
-				Mathf.SmoothDamp(current.y, target.y, ref vy, smoothTime),
-				Mathf.SmoothDamp(current.z, target.z, ref vz, smoothTime));
+			Vector3 r = new Vector3(Mathf.SmoothDamp(current.x, target.x, ref vx, smoothTime, maxSpeed, Time.deltaTime),
+				Mathf.SmoothDamp(current.y, target.y, ref vy, smoothTime, maxSpeed, Time.deltaTime),
+				Mathf.SmoothDamp(current.z, target.z, ref vz, smoothTime, maxSpeed, Time.deltaTime));
 			velocity = new Vector3(vx, vy, vz);
 			return r;
 		}
@@ -203,6 +207,8 @@ namespace UnityEngine
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
+		public static float Min(params float[] values) { float m = values[0]; foreach (float v in values) m = Min(m, v); return m; }
+		public static float Max(params float[] values) { float m = values[0]; foreach (float v in values) m = Max(m, v); return m; }
 		public static int Max(int a, int b) { return a > b ? a : b; }
 		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }

@@ -166,6 +166,10 @@ namespace UnityEngine
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { Engine.SendMessage(this, methodName, parameter, options, true); }
 
 		public bool CompareTag(string tag) { return this.tag == tag; }
+		public Renderer renderer { get { return GetComponent<Renderer>(); } }
+		public Collider collider { get { return GetComponent<Collider>(); } }
+		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
+		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 
 		public static GameObject Find(string name) { return Engine.Find(name); }
 		public static GameObject FindWithTag(string tag)
@@ -210,6 +214,12 @@ namespace UnityEngine
 		public void BroadcastMessage(string methodName, object parameter) { m_gameObject.BroadcastMessage(methodName, parameter); }
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { m_gameObject.BroadcastMessage(methodName, parameter, options); }
 		public bool CompareTag(string tag) { return m_gameObject.tag == tag; }
+		// Unity 4's shortcut to the object's active flag.
+		public bool active { get { return m_gameObject.active; } set { m_gameObject.active = value; } }
+		public Renderer renderer { get { return m_gameObject.renderer; } }
+		public Collider collider { get { return m_gameObject.collider; } }
+		public ParticleSystem particleSystem { get { return m_gameObject.particleSystem; } }
+		public ParticleEmitter particleEmitter { get { return m_gameObject.particleEmitter; } }
 	}
 
 	public class Behaviour : Component

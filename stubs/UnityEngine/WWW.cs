@@ -79,6 +79,8 @@ namespace UnityEngine
 		public string error { get { return m_error; } }
 		public byte[] bytes { get { return m_bytes; } }
 		public string text { get { return Encoding.UTF8.GetString(m_bytes); } }
+		public Texture2D texture { get { return new Texture2D { name = System.IO.Path.GetFileName(url) }; } }
+		public AssetBundle assetBundle { get { return m_error == null ? AssetBundle.FromBytes(System.IO.Path.GetFileName(url), m_bytes) : null; } }
 		public void Dispose() { }
 	}
 }

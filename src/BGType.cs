@@ -1,0 +1,5 @@
+public enum BGType
+{
+	BG_NORMAL,
+	BG_FURY,
+};

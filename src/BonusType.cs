@@ -1,0 +1,7 @@
+public enum BonusType
+{
+	Single,
+	Double,
+	Triple,
+	Perfect,
+};

@@ -1,0 +1,10 @@
+/// <summary>
+/// ComboBonus values when ComboType is 1; indexes CutScene.bonusItem.
+/// </summary>
+public enum CutSceneIcon
+{
+	Dash,
+	Hide,
+	IncreaseRange,
+	Skill,
+};

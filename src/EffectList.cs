@@ -1,0 +1,9 @@
+/// <summary>
+/// EffectManager maps its particles in this order from Attack.
+/// </summary>
+public enum EffectList
+{
+	Attack,
+	Die,
+	Heal,
+};

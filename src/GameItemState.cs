@@ -1,0 +1,5 @@
+public enum GameItemState
+{
+	Playing,
+	Removed,
+};

@@ -1,0 +1,14 @@
+public enum ItemType
+{
+	Orb,
+	PetScore,
+	Present,
+	Random,
+	Dash,
+	IncreaseRange,
+	DoubleScore,
+	Hide,
+	Skill,
+	Magnet,
+	AutoAttack,
+};

@@ -1,0 +1,193 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+/// <summary>
+/// The lobby hub: shows the home (InvenWindow) or shop (ShopWindow) tab, refreshes the account's
+/// values on them, builds the tiles of the consumables to take into a run, and starts a run or a trial.
+/// </summary>
+public class LobbyWindow : MonoBehaviour
+{
+	public InvenWindow			invenWindow;
+	public ShopWindow			shopWindow;
+	public GameFrame			gameFrame;
+	public PopWindow			popWindow;
+	public SchoolSignUpPopup	schoolSignUpPopup;
+	public UIGridEx				gridSelectItem;				// 게임에 가지고 갈 아이템
+	public SelectItem			baseSelectItem;
+
+	private LobbyTab			m_eTab = LobbyTab.Inven;
+
+	void Start()
+	{
+		RefreshUserInfo();
+		Show(true, LobbyTab.Inven, false);
+	}
+
+	/// <summary>
+	/// Shows the lobby on a tab, or hides it with bShow false (LobbyTab.Last hides both tabs).
+	/// </summary>
+	public void Show(bool bShow, LobbyTab eTab, bool bAnimation)
+	{
+		if (bShow)
+			m_eTab = eTab;
+		if (invenWindow)
+			invenWindow.gameObject.SetActive(bShow && eTab == LobbyTab.Inven);
+		if (shopWindow)
+			shopWindow.gameObject.SetActive(bShow && eTab == LobbyTab.Shop);
+		if (bShow && eTab == LobbyTab.Shop)
+			SetSelectItems();
+	}
+
+	void OnInvenTab()
+	{
+		Show(true, LobbyTab.Inven, false);
+		invenWindow.Refresh();
+	}
+
+	void OnShopTab()
+	{
+		Show(true, LobbyTab.Shop, false);
+	}
+
+	/// <summary>
+	/// Shows the account's gold, ruby, tickets and the rest on both tabs.
+	/// </summary>
+	public void RefreshUserInfo()
+	{
+		if (UserInfoManager.GetInstance.userinfoCollection == null)
+			return;
+		if (invenWindow)
+			invenWindow.SetUserInfo();
+		if (shopWindow)
+		{
+			UserInfo info = UserInfoManager.GetInstance.userinfoCollection.UserInfo[0];
+			shopWindow.labelGamePoint.text = (info.Gold == 0) ? "0" : string.Format("{0:#,###}", info.Gold);
+			shopWindow.labelCash.text = (info.Ruby == 0) ? "0" : string.Format("{0:#,###}", info.Ruby);
+			shopWindow.SetArrowCount(info.PlayCount);
+		}
+	}
+
+	IEnumerator ReqUserInfo()
+	{
+		WWWForm wForm = new WWWForm();
+		wForm.AddField("Uid", WWWUtil.GetEncrypy(UserInfoManager.GetInstance.szUid));
+		wForm.AddField("AuthToken", UserInfoManager.GetInstance.szServerToken);
+		wForm.AddField("LocaleCode", WWWUtil.GetEncrypy(((int)UserInfoManager.GetInstance.GetLocale()).ToString()));
+		wForm.AddField("Aidx", UserInfoManager.GetInstance.Seckeys[0]);
+
+		WWW www = new WWW(GlobalValue.szWebURL + "userInfo/getUserInfoXml", wForm);
+		yield return www;
+
+		if (www.error == null)
+		{
+			UserInfoCollection info = WWWUtil.ReqConvertXML<UserInfoCollection>(www.bytes);
+			if (info != null && info.ResultCode[0].code.Equals("9999"))
+			{
+				www.Dispose();
+				MessageBoxManager.GetInstance.AddMessageBox(MBStyle.LogInError, string.Empty);
+				yield break;
+			}
+			if (info != null && info.ResultCode[0].code.Equals(GlobalValue.ResultCode))
+			{
+				UserInfoManager.GetInstance.userinfoCollection = info;
+				RefreshUserInfo();
+			}
+		}
+		www.Dispose();
+	}
+
+	/// <summary>
+	/// One tile for each consumable the account holds; a tile's name is its ConsumeIndex.
+	/// </summary>
+	private void SetSelectItems()
+	{
+		if (gridSelectItem == null || baseSelectItem == null || UserInfoManager.GetInstance.userinfoCollection == null)
+			return;
+		MyConsumeInfo[] aItem = UserInfoManager.GetInstance.userinfoCollection.ItemInfo;
+		for (int i = gridSelectItem.transform.childCount - 1; i >= 0; --i)
+			DestroyImmediate(gridSelectItem.transform.GetChild(i).gameObject);
+		if (aItem == null)
+			return;
+		foreach (MyConsumeInfo consume in aItem)
+		{
+			SelectItem item = Instantiate(baseSelectItem) as SelectItem;
+			item.gameObject.SetActive(true);
+			item.name = consume.ConsumeIndex;
+			item.transform.parent = gridSelectItem.transform;
+			item.transform.localScale = Vector3.one;
+			if (item.amount)
+				item.amount.text = consume.Amount.ToString();
+			item.SetStatus(false);
+		}
+		gridSelectItem.Reposition();
+	}
+
+	/// <summary>
+	/// The Start button: the chosen consumables go with the start request.
+	/// </summary>
+	void OnStartButton()
+	{
+		if (UserInfoManager.GetInstance.userinfoCollection.UserInfo[0].PlayCount <= 0)
+		{
+			MessageBoxManager.GetInstance.AddMessageBox(MBStyle.Yes_No, "Notice", GlobalText.GetInstance.GetLocalMessage(15), "msgBuyArrow", gameObject, "CompleteBuyArrow");
+			return;
+		}
+		List<MyConsumeInfo> listSelect = new List<MyConsumeInfo>();
+		if (gridSelectItem)
+		{
+			foreach (SelectItem item in gridSelectItem.GetComponentsInChildren<SelectItem>())
+			{
+				if (!item.isSelect)
+					continue;
+				MyConsumeInfo info = new MyConsumeInfo();
+				info.ConsumeIndex = item.name;
+				info.Amount = 1;
+				listSelect.Add(info);
+			}
+		}
+		GameManager.GetInstance.selectItemInfo = listSelect;
+		StartGame(MessageBoxManager.GetInstance.AddMessageBox(MBStyle.Wait, string.Empty));
+	}
+
+	/// <summary>
+	/// Starts the trial run PopWindow asked for, with no consumables.
+	/// </summary>
+	public void StartAgritainment(int nMsg)
+	{
+		GameManager.GetInstance.selectItemInfo = new List<MyConsumeInfo>();
+		StartGame(nMsg);
+	}
+
+	private void StartGame(int nMsg)
+	{
+		gameFrame.GetComponent<GameNet>().SendGameStartInfo(nMsg);
+	}
+
+	public void ReceiveMessage()
+	{
+		RefreshUserInfo();
+	}
+
+	public void ReceiveSendMessage()
+	{
+		RefreshUserInfo();
+	}
+
+	void SetSchool()
+	{
+		if (schoolSignUpPopup)
+			schoolSignUpPopup.Show(true);
+	}
+
+	void OnShowPopWindowbyCash()
+	{
+		popWindow.OnClickBuyRuby();
+	}
+
+	void CompleteBuyArrow(bool bOK)
+	{
+		if (bOK)
+			popWindow.OnClickBuyArrow();
+	}
+}

@@ -1,0 +1,5 @@
+public enum MagnetMode
+{
+	Linear,
+	Beizer,
+};

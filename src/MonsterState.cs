@@ -1,0 +1,5 @@
+public enum MonsterState
+{
+	Live,
+	Die,
+};

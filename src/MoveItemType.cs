@@ -1,0 +1,5 @@
+public enum MoveItemType
+{
+	EscapePingPong,
+	ChasePlayer,
+};

@@ -1,0 +1,5 @@
+public enum PetMoveType
+{
+	Flying,
+	Ground,
+};

@@ -1,0 +1,5 @@
+public enum PetType
+{
+	Normal,
+	Super,
+};

@@ -1,0 +1,79 @@
+// Stand-in for the ex2D plug-in: sprites, sprite fonts and sprite animations keep their state. Art is
+// blank, so an animation clip has no frames: it ends at once and has no events.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class exPlane : MonoBehaviour
+{
+	public enum Anchor { TL, TC, TR, ML, MC, MR, BL, BC, BR }
+	public Anchor anchor = Anchor.MC;
+	public float width = 64f, height = 64f;
+}
+
+public class exAtlas : Object
+{
+	public string[] elementNames = new string[0];
+	public int GetIndexByName(string name) { return System.Array.IndexOf(elementNames, name); }
+}
+
+public class exSpriteAnimClip : Object
+{
+	public float length { get { return 0f; } }
+}
+
+public class exSpriteAnimState
+{
+	public string name;
+	public exSpriteAnimClip clip;
+	public float speed = 1f;
+	public float length { get { return clip.length; } }
+}
+
+public class exSprite : exPlane
+{
+	public Color color = Color.white;
+	public bool customSize;
+	public exAtlas atlas;
+	public int index;
+	public exSpriteAnimation spanim { get { return GetComponent<exSpriteAnimation>(); } }
+	public void SetSprite(exAtlas atlas, int index) { SetSprite(atlas, index, true); }
+	public void SetSprite(exAtlas atlas, int index, bool useTextureOffset) { this.atlas = atlas; this.index = index; }
+	public void VFlip() { }
+	public void HFlip() { }
+}
+
+public class exSpriteFont : exPlane
+{
+	public string text = "";
+	public Color topColor = Color.white, botColor = Color.white, outlineColor = Color.black;
+}
+
+public class exSpriteAnimation : MonoBehaviour
+{
+	public exSpriteAnimClip defaultAnimation;
+	public List<exSpriteAnimClip> animations = new List<exSpriteAnimClip>();
+	public bool playAutomatically;
+	readonly Dictionary<string, exSpriteAnimState> m_states = new Dictionary<string, exSpriteAnimState>();
+
+	public exSpriteAnimState GetAnimation(string name)
+	{
+		exSpriteAnimState state;
+		if (m_states.TryGetValue(name, out state)) return state;
+		foreach (exSpriteAnimClip clip in animations)
+			if (clip != null && clip.name == name) return m_states[name] = new exSpriteAnimState { name = name, clip = clip };
+		return null;
+	}
+
+	public void Play(string name) { }
+	public void PlayDefault() { }
+	public void Stop() { }
+	public void Pause() { }
+	public void Resume() { }
+	public bool IsPlaying(string name) { return false; }
+}
+
+public static class exCameraExtension
+{
+	public static float GetScreenWidth(this Camera camera) { return Screen.width; }
+	public static float GetScreenHeight(this Camera camera) { return Screen.height; }
+}
