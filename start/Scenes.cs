@@ -9,25 +9,161 @@ public static class Scenes
 		Engine.RegisterScene(0, "Title", BuildTitle);
 	}
 
-	static GameObject Child(GameObject parent, string name)
+	static GameObject Child(GameObject parent, string name, bool active = true)
 	{
 		GameObject go = new GameObject(name);
 		if (parent != null) go.transform.parent = parent.transform;
+		go.SetActive(active);
 		return go;
+	}
+
+	static T Child<T>(GameObject parent, string name, bool active = true) where T : Component
+	{
+		return Child(parent, name, active).AddComponent<T>();
+	}
+
+	static UIButtonMessage Button(GameObject parent, string name, GameObject target, string functionName)
+	{
+		UIButtonMessage button = Child<UIButtonMessage>(parent, name);
+		button.target = target;
+		button.functionName = functionName;
+		return button;
+	}
+
+	static T Disabled<T>(T behaviour) where T : Behaviour
+	{
+		behaviour.enabled = false;
+		return behaviour;
+	}
+
+	// The UI root with its camera (LogoSkip casts its rays from UI/Camera).
+	static GameObject UIRoot()
+	{
+		GameObject ui = Child(null, "UI");
+		Child<Camera>(ui, "Camera");
+		return ui;
+	}
+
+	// The network status overlay: a label, the spinner and the panel whose alpha shows it.
+	static void NetworkStatusPanel(GameObject parent)
+	{
+		GameObject go = Child(parent, "NetworkStatus");
+		NetworkStatus status = go.AddComponent<NetworkStatus>();
+		status.panelNetWorkStatus = go.AddComponent<UIPanel>();
+		status.goLoading = Child(go, "Loading");
+		Child<UILabel>(go, "Label");
+	}
+
+	// MessageBoxManager with the message box that each box is copied from. The buttons carry
+	// MsgBoxEventReceiver, which reads the answer from their names and the box from their grandparent.
+	static void MessageBoxes(GameObject parent)
+	{
+		MessageBoxManager manager = Child<MessageBoxManager>(parent, "MessageBoxManager");
+		MessageBox box = Child<MessageBox>(manager.gameObject, "MessageBox");
+		box.transform.localPosition = new Vector3(1000f, 1000f, -1f);
+		manager.goMessageBox = box;
+		GameObject go = box.gameObject;
+		box.goBGLayer = Child(go, "BGLayer", false);
+		box.goBGImageLayer = Child(go, "BGImageLayer", false);
+		box.goCommon = Child(go, "Common", false);
+		box.goSimple = Child(box.goCommon, "Simple", false);
+		box.labelSimleMessage = Child<UILabel>(box.goSimple, "Message");
+		box.goWait = Child(box.goCommon, "Wait", false);
+		box.labelWaitMessage = Child<UILabel>(box.goWait, "Message");
+		box.goNotice = Child(box.goCommon, "Notice", false);
+		box.labelNoticeTitle = Child<UILabel>(box.goNotice, "Title");
+		box.labelNoticeMessage = Child<UILabel>(box.goNotice, "Message");
+		box.goNoMoney = Child(box.goCommon, "NoMoney", false);
+		box.labelNoMoneyTitle = Child<UILabel>(box.goNoMoney, "Title");
+		box.labelNoMoneyMessage = Child<UILabel>(box.goNoMoney, "Message");
+		box.goTrade = Child(box.goCommon, "Trade", false);
+		box.labelTradeMessage = Child<UILabel>(box.goTrade, "Message");
+		box.labelTradePrice = Child<UILabel>(box.goTrade, "Price");
+		box.goUpgrade = Child(box.goCommon, "Upgrade", false);
+		box.goPost = Child(box.goCommon, "Post", false);
+		box.labelPostMessage = Child<UILabel>(box.goPost, "Message");
+		box.goReward = Child(box.goCommon, "Reward", false);
+		box.labelRewardText = Child<UILabel>(box.goReward, "Text");
+		box.labelRewardComment = Child<UILabel>(box.goReward, "Comment");
+		box.goImageCommon = Child(go, "ImageCommon", false);
+		box.goNoticeImage = Child(box.goImageCommon, "NoticeImage", false);
+		box.labelNoticeImageTitle = Child<UILabel>(box.goNoticeImage, "Title");
+		box.noticeImage = Child<UITexture>(box.goNoticeImage, "Image");
+		box.noticeImageButtonMessage = Button(box.goNoticeImage, "ImageLink", null, "NoticeLinkURL");
+		box.disableDays = Child<UILabel>(box.goNoticeImage, "DisableDays");
+		box.checkboxNotice = Child<UICheckbox>(box.goNoticeImage, "Checkbox");
+		box.checkboxNotice.startsChecked = false;
+		box.checkboxNotice.functionName = "OnActivate";
+		box.checkboxNotice.gameObject.AddComponent<NoticeCheckbox>().checkboxDisable = box.checkboxNotice;
+		GameObject buttons = Child(go, "Buttons");
+		box.goOK = Child(buttons, "ButtonOK", false);
+		box.goOKCancel_OK = Child(buttons, "ButtonOC_OK", false);
+		box.goOKCancel_Cancel = Child(buttons, "ButtonOC_Cancel", false);
+		box.goYesNo_Yes = Child(buttons, "ButtonYN_Yes", false);
+		box.goYesNo_No = Child(buttons, "ButtonYN_No", false);
+		box.goImageButtonOK = Child(buttons, "ButtonOK", false);
+		foreach (GameObject button in new[] { box.goOK, box.goOKCancel_OK, box.goOKCancel_Cancel, box.goYesNo_Yes, box.goYesNo_No, box.goImageButtonOK })
+			button.AddComponent<MsgBoxEventReceiver>();
+	}
+
+	// The download progress that DownloadManager shows while it preloads.
+	static void DownloadProgress(GameObject parent)
+	{
+		DownloadManager download = Child<DownloadManager>(null, "DownloadManager");
+		download.goPanel = Child(parent, "DownloadPanel", false);
+		download.percentBar = Child<UISlider>(download.goPanel, "PercentBar");
+		download.labelPercent = Child<UILabel>(download.goPanel, "Percent");
+		download.goLoading = Child(download.goPanel, "Loading");
+	}
+
+	// A logo that LogoImage fades out with its TweenAlpha; the tween reports to LogoSkip when done.
+	static UITexture Logo(GameObject parent, string name, LogoSkip skip)
+	{
+		UITexture texture = Child<UITexture>(parent, name);
+		TweenAlpha tween = Disabled(texture.gameObject.AddComponent<TweenAlpha>());
+		tween.from = 1f;
+		tween.to = 0f;
+		tween.delay = 1f;
+		tween.duration = 1f;
+		tween.eventReceiver = skip.gameObject;
+		tween.callWhenFinished = "ShowNextLogo";
+		texture.gameObject.AddComponent<LogoImage>();
+		return texture;
 	}
 
 	// Build index 0: the title and login.
 	static void BuildTitle()
 	{
-		GameObject ui = Child(null, "UI");
-		Child(ui, "Camera");
-		Child(ui, "TextureIntro");
-		Child(ui, "TextureZENNEMEX");
-		Child(null, "NetInfo");
-		Child(null, "NativeManager");
-		Child(null, "LogoSkip");
-		Child(ui, "TitleLogo");
-		Child(ui, "NetworkStatus");
-		Child(null, "MessageBoxManager");
+		GameObject ui = UIRoot();
+		NetworkStatusPanel(ui);
+		MessageBoxes(ui);
+		DownloadProgress(ui);
+
+		LogoSkip skip = Child<LogoSkip>(ui, "LogoSkip");
+		BoxCollider skipArea = skip.gameObject.AddComponent<BoxCollider>();
+		skipArea.size = new Vector3(Screen.width, Screen.height, 1f);
+		skipArea.center = new Vector3(0f, 0f, 10f);
+		UITexture intro = Logo(ui, "TextureIntro", skip);
+		UITexture zennemex = Logo(ui, "TextureZENNEMEX", skip);
+
+		TitleLogo title = Child<TitleLogo>(ui, "TitleLogo");
+		title.logoSound = title.gameObject.AddComponent<AudioSource>();
+		title.logoTitle01 = Child(title.gameObject, "Title01");
+		title.logoTitle02 = Child(title.gameObject, "Title02");
+		title.logoSlash = Child(title.gameObject, "Slash");
+
+		UIPanel buttons = Child<UIPanel>(ui, "PanelButtons");
+		NetInfo netInfo = Child<NetInfo>(null, "NetInfo");
+		netInfo.DevMode = DevMode.Normal;
+		netInfo.textureLogo = intro;
+		netInfo.textureZENNEMEXLogo = zennemex;
+		netInfo.panelButtons = buttons;
+		netInfo.titleLogo = title;
+
+		NativeManager native = Child<NativeManager>(null, "NativeManager");
+		native.netInfo = netInfo;
+		native.panelButtons = buttons;
+		native.goKakao = Button(buttons.gameObject, "ButtonKakao", native.gameObject, "OnLoginKakao").gameObject;
+		native.goKakaoGuest = Button(buttons.gameObject, "ButtonKakaoGuest", native.gameObject, "OnLoginKakaoGuest").gameObject;
 	}
 }

@@ -85,16 +85,26 @@ namespace UnityEngine
 
 		internal static GameObject Find(string path)
 		{
-			string trimmed = path.TrimStart('/');
-			int slash = trimmed.IndexOf('/');
-			string first = slash < 0 ? trimmed : trimmed.Substring(0, slash);
+			string[] parts = path.TrimStart('/').Split('/');
 			foreach (GameObject go in s_objects)
 			{
-				if (go.m_destroyed || go.name != first || !go.activeInHierarchy) continue;
+				if (go.m_destroyed || go.name != parts[0] || !go.activeInHierarchy) continue;
 				if (path.StartsWith("/") && go.transform.parent != null) continue;
-				if (slash < 0) return go;
-				Transform t = go.transform.Find(trimmed.Substring(slash + 1));
-				if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+				GameObject found = FindActive(go.transform, parts, 1);
+				if (found != null) return found;
+			}
+			return null;
+		}
+
+		// The first active object down the path; among children of one name, the active one.
+		static GameObject FindActive(Transform t, string[] parts, int index)
+		{
+			if (index == parts.Length) return t.gameObject;
+			foreach (Transform child in t.m_children)
+			{
+				if (child.m_destroyed || child.name != parts[index] || !child.gameObject.m_activeSelf) continue;
+				GameObject found = FindActive(child, parts, index + 1);
+				if (found != null) return found;
 			}
 			return null;
 		}
@@ -226,6 +236,7 @@ namespace UnityEngine
 		static GameObject CopyTree(GameObject src, Dictionary<object, object> map, List<KeyValuePair<Component, Component>> pairs)
 		{
 			GameObject dst = new GameObject(src.name);
+			dst.m_filled = src.m_filled;
 			dst.tag = src.tag;
 			dst.layer = src.layer;
 			dst.m_activeSelf = src.m_activeSelf;
@@ -334,7 +345,7 @@ namespace UnityEngine
 		internal static void FillFields(List<Component> components, int depth)
 		{
 			List<Component> added = new List<Component>();
-			foreach (Component c in components)
+			foreach (Component c in components.ToArray())
 			{
 				if (c.m_destroyed || c.GetType().Assembly == typeof(Engine).Assembly) continue;
 				foreach (FieldInfo f in Fields(c.GetType()))
@@ -350,13 +361,14 @@ namespace UnityEngine
 						if (found.Count == 1) { f.SetValue(c, found[0]); continue; }
 					}
 					GameObject child = new GameObject(f.Name);
+					child.m_filled = true;
 					child.transform.SetParentKeepLocal(c.transform);
 					if (ft == typeof(GameObject)) f.SetValue(c, child);
 					else if (ft == typeof(Transform)) f.SetValue(c, child.transform);
 					else
 					{
 						Component nc = child.AddComponent(ft);
-						if (s_built == null) added.Add(nc);
+						added.Add(nc);
 						f.SetValue(c, nc);
 					}
 				}
@@ -733,15 +745,31 @@ namespace UnityEngine
 			return arg;
 		}
 
-		static void Show(GameObject go, int depth)
+		static string Texts(GameObject go)
 		{
-			StringBuilder sb = new StringBuilder(new string(' ', depth * 2)).Append(go.name);
+			StringBuilder sb = new StringBuilder();
 			foreach (Component c in go.m_components)
 			{
 				PropertyInfo p = c.GetType().GetProperty("text", typeof(string));
-				if (p != null && p.CanRead && p.GetIndexParameters().Length == 0) sb.Append(" \"").Append(p.GetValue(c, null)).Append('"');
+				object text = p != null && p.CanRead && p.GetIndexParameters().Length == 0 ? p.GetValue(c, null) : null;
+				if (!string.IsNullOrEmpty((string)text)) sb.Append(" \"").Append(text).Append('"');
 			}
-			Console.WriteLine(sb.ToString());
+			return sb.ToString();
+		}
+
+		// The filled-in blanks stand for art and references, so they show only when they hold a text.
+		static bool Visible(GameObject go)
+		{
+			if (!go.m_filled || Texts(go).Length > 0) return true;
+			foreach (Transform child in go.transform.m_children)
+				if (child.gameObject.m_activeSelf && !child.m_destroyed && Visible(child.gameObject)) return true;
+			return false;
+		}
+
+		static void Show(GameObject go, int depth)
+		{
+			if (!Visible(go)) return;
+			Console.WriteLine(new string(' ', depth * 2) + go.name + Texts(go));
 			foreach (Transform child in go.transform.m_children)
 				if (child.gameObject.m_activeSelf && !child.m_destroyed) Show(child.gameObject, depth + 1);
 		}

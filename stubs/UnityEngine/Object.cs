@@ -64,6 +64,7 @@ namespace UnityEngine
 		internal bool m_activeSelf = true;
 		internal bool m_isAsset;
 		internal bool m_dontDestroy;
+		internal bool m_filled;
 		public string tag = "Untagged";
 		public int layer;
 
