@@ -20,8 +20,8 @@ public class LobbyWindow : MonoBehaviour
 
 	void Start()
 	{
-		RefreshUserInfo();
 		Show(true, LobbyTab.Inven, false);
+		RefreshUserInfo();
 	}
 
 	/// <summary>

@@ -7,6 +7,7 @@ public static class Scenes
 	public static void Register()
 	{
 		Engine.RegisterScene(0, "Title", BuildTitle);
+		Engine.RegisterScene(1, "GameScene", BuildGameScene);
 	}
 
 	static GameObject Child(GameObject parent, string name, bool active = true)
@@ -165,5 +166,50 @@ public static class Scenes
 		native.panelButtons = buttons;
 		native.goKakao = Button(buttons.gameObject, "ButtonKakao", native.gameObject, "OnLoginKakao").gameObject;
 		native.goKakaoGuest = Button(buttons.gameObject, "ButtonKakaoGuest", native.gameObject, "OnLoginKakaoGuest").gameObject;
+	}
+
+	// "GameScene": the lobby and the run. The windows' labels, sprites and buttons are the blanks that
+	// the engine fills in for the fields left unset here.
+	static void BuildGameScene()
+	{
+		GameObject ui = UIRoot();
+		NetworkStatusPanel(ui);
+		MessageBoxes(ui);
+		Child<NativeManager>(null, "NativeManager");
+
+		GameObject cameraObject = Child(null, "Main Camera");
+		cameraObject.tag = "MainCamera";
+		cameraObject.AddComponent<Camera>();
+		MoveCamera moveCamera = cameraObject.AddComponent<MoveCamera>();
+
+		GameObject frameObject = Child(null, "GameFrame");
+		GameFrame frame = frameObject.AddComponent<GameFrame>();
+		frameObject.AddComponent<GameNet>();
+		frame.moveCamera = moveCamera;
+
+		GameObject lobbyUI = Child(null, "LobbyUI");
+		Child<Camera>(lobbyUI, "Camera");
+		LobbyWindow lobby = Child<LobbyWindow>(lobbyUI, "LobbyWindow");
+		lobby.invenWindow = Child<InvenWindow>(lobby.gameObject, "InvenWindow");
+		lobby.shopWindow = Child<ShopWindow>(lobby.gameObject, "ShopWindow");
+		lobby.popWindow = Child<PopWindow>(lobbyUI, "PopWindow");
+		Child<PetWindow>(lobbyUI, "PetWindow");
+		Child<GridListWindow>(lobbyUI, "GridListWindow");
+		Child<RankWindow>(lobbyUI, "RankWindow");
+		Child<GamePopWindow>(lobbyUI, "GamePopWindow");
+
+		GameObject gameUI = Child(null, "PanelGameUI");
+		Child<CharDescription>(gameUI, "CharDescriptionContent");
+		Child<GameShopItemViewer>(gameUI, "GameShopItemViwer");
+		Child<FriendThumbnail>(gameUI, "FriendThumbnail");
+		Child<BGDarkenLayer>(null, "BGDarkenLayer");
+		Child<Shadows>(null, "Shadows");
+		GameObject player = Child(null, "MovePlayer");
+		player.tag = "GamePlayer";
+		player.AddComponent<CharacterController>();
+		player.AddComponent<MovePlayer>();
+		GameObject pet = Child(null, "MovePet");
+		pet.AddComponent<CharacterController>();
+		pet.AddComponent<MovePet>();
 	}
 }

@@ -50,22 +50,43 @@ namespace GameServer
 	public static class Program
 	{
 		static string s_root;
+		static bool s_log;
+
+		/// <summary>The state of the server started last.</summary>
+		public static GameState State;
 
 		public static int Main(string[] args)
 		{
 			if (args.Length < 1) { Console.Error.WriteLine("usage: GameServer.exe PORT"); return 2; }
-			string here = AppDomain.CurrentDomain.BaseDirectory;
-			s_root = FindUp(here, Path.Combine("stubs", "GameServer"));
-			GameState state = new GameState(Path.Combine(s_root, "seed.xml"), AccountsFile.DefaultPath());
-			Handlers handlers = new Handlers(state);
-			TcpListener listener = new TcpListener(IPAddress.Loopback, int.Parse(args[0]));
-			listener.Start();
+			s_log = true;
+			Start(int.Parse(args[0]));
 			Console.WriteLine("GameServer listening on 127.0.0.1:" + args[0]);
-			while (true)
+			Thread.Sleep(Timeout.Infinite);
+			return 0;
+		}
+
+		/// <summary>Starts a server with fresh state on 127.0.0.1:port (0 picks a free port); Stop() ends it.</summary>
+		public static TcpListener Start(int port)
+		{
+			s_root = FindUp(AppDomain.CurrentDomain.BaseDirectory, Path.Combine("stubs", "GameServer"));
+			State = new GameState(Path.Combine(s_root, "seed.xml"), AccountsFile.DefaultPath());
+			Handlers handlers = new Handlers(State);
+			TcpListener listener = new TcpListener(IPAddress.Loopback, port);
+			listener.Start();
+			new Thread(() =>
 			{
-				TcpClient client = listener.AcceptTcpClient();
-				new Thread(() => Serve(client, handlers)) { IsBackground = true }.Start();
-			}
+				try
+				{
+					while (true)
+					{
+						TcpClient client = listener.AcceptTcpClient();
+						new Thread(() => Serve(client, handlers)) { IsBackground = true }.Start();
+					}
+				}
+				catch (SocketException) { }
+				catch (ObjectDisposedException) { }
+			}) { IsBackground = true }.Start();
+			return listener;
 		}
 
 		static string FindUp(string from, string relative)
@@ -113,7 +134,7 @@ namespace GameServer
 					reply = handlers.Handle(request);
 					if (reply == null) reply = File(request.Path, out status);
 				}
-				Console.WriteLine(first[0] + " /" + request.Path + " -> " + status);
+				if (s_log) Console.WriteLine(first[0] + " /" + request.Path + " -> " + status);
 				string head = "HTTP/1.1 " + status + (status == 200 ? " OK" : " Not Found") + "\r\nContent-Length: " + reply.Length + "\r\nConnection: close\r\n\r\n";
 				byte[] h = Encoding.ASCII.GetBytes(head);
 				stream.Write(h, 0, h.Length);

@@ -355,10 +355,12 @@ namespace UnityEngine
 					if (ft.IsArray) { f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0)); continue; }
 					if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) { f.SetValue(c, Activator.CreateInstance(ft)); continue; }
 					if (depth > 1 || ft.IsAbstract || !(ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))) continue;
+					// A game's own behaviour is the scene's one instance of it, or stays unset.
 					if (typeof(MonoBehaviour).IsAssignableFrom(ft) && IsGameType(ft))
 					{
 						List<Object> found = FindObjects(ft, true);
-						if (found.Count == 1) { f.SetValue(c, found[0]); continue; }
+						if (found.Count == 1) f.SetValue(c, found[0]);
+						continue;
 					}
 					GameObject child = new GameObject(f.Name);
 					child.m_filled = true;
