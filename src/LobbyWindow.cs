@@ -18,10 +18,17 @@ public class LobbyWindow : MonoBehaviour
 
 	private LobbyTab			m_eTab = LobbyTab.Inven;
 
+	public DailyRewardWindow	dailyRewardWindow;
+
+	/// <summary>
+	/// Opens on the home tab, with today's attendance reward when the login gave one.
+	/// </summary>
 	void Start()
 	{
 		Show(true, LobbyTab.Inven, false);
-		RefreshUserInfo();
+		DailyAttRewardCollection daily = UserInfoManager.GetInstance.dailyAttRewardCollection;
+		if (dailyRewardWindow && daily != null && daily.ResultCode[0].code.Equals(GlobalValue.ResultCode))
+			dailyRewardWindow.gameObject.SetActive(true);
 	}
 
 	/// <summary>

@@ -191,7 +191,15 @@ public static class Scenes
 		Child<Camera>(lobbyUI, "Camera");
 		LobbyWindow lobby = Child<LobbyWindow>(lobbyUI, "LobbyWindow");
 		lobby.invenWindow = Child<InvenWindow>(lobby.gameObject, "InvenWindow");
-		lobby.shopWindow = Child<ShopWindow>(lobby.gameObject, "ShopWindow");
+		ShopWindow shop = lobby.shopWindow = Child<ShopWindow>(lobby.gameObject, "ShopWindow");
+		shop.gridItem = Child<UIGridEx>(shop.gameObject, "GridItem");
+		shop.baseShopItem = Child<ShopItem>(shop.gameObject, "ShopItem", false);
+		lobby.gridSelectItem = Child<UIGridEx>(lobby.gameObject, "GridSelectItem");
+		lobby.baseSelectItem = Child<SelectItem>(lobby.gameObject, "SelectItem", false);
+		lobby.dailyRewardWindow = Child<DailyRewardWindow>(lobbyUI, "DailyRewardWindow", false);
+		lobby.dailyRewardWindow.aDailyRewardItem = new DailyRewardItem[7];
+		for (int i = 0; i < 7; i++) lobby.dailyRewardWindow.aDailyRewardItem[i] = Child<DailyRewardItem>(lobby.dailyRewardWindow.gameObject, "Day" + (i + 1));
+		Button(lobby.dailyRewardWindow.gameObject, "ButtonOK", lobby.dailyRewardWindow.gameObject, "OnOKDailyReward");
 		lobby.popWindow = Child<PopWindow>(lobbyUI, "PopWindow");
 		Child<PetWindow>(lobbyUI, "PetWindow");
 		Child<GridListWindow>(lobbyUI, "GridListWindow");
@@ -199,7 +207,9 @@ public static class Scenes
 		Child<GamePopWindow>(lobbyUI, "GamePopWindow");
 
 		GameObject gameUI = Child(null, "PanelGameUI");
-		Child<CharDescription>(gameUI, "CharDescriptionContent");
+		CharDescription description = Child<CharDescription>(gameUI, "CharDescriptionContent");
+		Child<UILabel>(description.gameObject, "DescriptionLabel");
+		Child<UITexture>(description.gameObject, "DescriptionTexture");
 		Child<GameShopItemViewer>(gameUI, "GameShopItemViwer");
 		Child<FriendThumbnail>(gameUI, "FriendThumbnail");
 		Child<BGDarkenLayer>(null, "BGDarkenLayer");
