@@ -1,9 +1,11 @@
 // Test helper: starts the server stand-in and plays the game from scene 0 on typed commands, as a
-// player at the terminal would.
+// player at the terminal would, one command a frame.
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -15,41 +17,65 @@ public sealed class Play : IDisposable
 	readonly string m_data;
 
 	public GameServer.GameState Server { get { return GameServer.Program.State; } }
+	public GameServer.Account Me { get { return Server.Find("1001"); } }
 
-	/// <summary>A fresh server and an empty data folder.</summary>
+	/// <summary>A fresh server, an empty data folder and the accounts file's device.</summary>
 	public Play()
 	{
 		m_server = GameServer.Program.Start(0);
 		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + ((IPEndPoint)m_server.LocalEndpoint).Port);
 		m_data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", m_data);
+		Activity.Current = null;
+		NativeManager.ppFacade = null;
 	}
 
-	/// <summary>Starts the game at scene 0 and applies the commands, one a frame.</summary>
-	public void Run(params string[] commands)
+	/// <summary>Loads scene 0, as the program's start does.</summary>
+	public Play Start()
 	{
 		Engine.Reset();
 		Scenes.Register();
-		Engine.Run(new StringReader(string.Join("\n", commands)), false);
+		Engine.LoadLevel(0);
+		return this;
 	}
 
-	/// <summary>The text of the label at that path, or null when it is not shown.</summary>
-	public static string Text(string path)
+	/// <summary>Applies typed commands, each at the start of a frame; a wait lets its game time pass.</summary>
+	public Play Do(params string[] commands)
 	{
-		GameObject go = GameObject.Find(path);
-		UILabel label = go != null ? go.GetComponent<UILabel>() : null;
-		return label != null ? label.text : null;
+		foreach (string command in commands)
+		{
+			float until = Engine.Command(command);
+			do Engine.Frame(); while (Time.realtimeSinceStartup < until && !Engine.Quitting);
+		}
+		return this;
 	}
 
-	/// <summary>The commands that log in from the title and take the two login notices away.</summary>
-	public static readonly string[] Login =
+	/// <summary>Logs in from the title and takes the two login notices away: the lobby shows.</summary>
+	public Play Login()
 	{
-		"wait 10",
-		"click UI/MessageBoxManager/MessageBox_2/Buttons/ButtonOC_OK",
-		"wait 2",
-		"click UI/MessageBoxManager/MessageBox_4/Buttons/ButtonOK",
-		"wait 5",
-	};
+		Start().Do("wait 10");
+		Do("click " + Box() + "/Buttons/ButtonOC_OK", "wait 2");
+		return Do("click " + Box() + "/Buttons/ButtonOK", "wait 5");
+	}
+
+	/// <summary>The path of the message box on top, or null when none shows.</summary>
+	public static string Box()
+	{
+		MessageBox top = UnityEngine.Object.FindObjectsOfType(typeof(MessageBox)).Cast<MessageBox>()
+			.Where(b => b.bActive).OrderBy(b => b.nMessaeBoxID).LastOrDefault();
+		return top == null ? null : "UI/MessageBoxManager/" + top.name;
+	}
+
+	/// <summary>Every text shown under the object at path, joined by '|'.</summary>
+	public static string Texts(string path)
+	{
+		GameObject go = path == null ? null : GameObject.Find(path);
+		if (go == null) return null;
+		StringBuilder sb = new StringBuilder();
+		foreach (UILabel label in go.GetComponentsInChildren<UILabel>())
+			if (label.text.Length > 0) sb.Append(label.text).Append('|');
+		return sb.ToString();
+	}
 
 	public void Dispose()
 	{

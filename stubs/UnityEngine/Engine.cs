@@ -347,7 +347,8 @@ namespace UnityEngine
 			List<Component> added = new List<Component>();
 			foreach (Component c in components.ToArray())
 			{
-				if (c.m_destroyed || c.GetType().Assembly == typeof(Engine).Assembly) continue;
+				// The game's own scripts; the plug-ins' optional references (a tween's receiver) stay unset.
+				if (c.m_destroyed || !IsGameType(c.GetType())) continue;
 				foreach (FieldInfo f in Fields(c.GetType()))
 				{
 					if (!IsSerialized(f) || f.IsDefined(typeof(HideInInspector), true) || f.GetValue(c) != null) continue;
