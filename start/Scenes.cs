@@ -31,6 +31,11 @@ public static class Scenes
 		return button;
 	}
 
+	static T Prefab<T>(string path) where T : Component
+	{
+		return ((GameObject)Resources.Load(path)).GetComponent<T>();
+	}
+
 	static T Disabled<T>(T behaviour) where T : Behaviour
 	{
 		behaviour.enabled = false;
@@ -182,6 +187,15 @@ public static class Scenes
 		cameraObject.AddComponent<Camera>();
 		MoveCamera moveCamera = cameraObject.AddComponent<MoveCamera>();
 
+		SoundManager sound = Child<SoundManager>(null, "SoundManager");
+		sound.aAudio = new AudioClip[(int)SoundType.Last];
+		for (int i = 0; i < sound.aAudio.Length; i++) sound.aAudio[i] = new AudioClip { name = ((SoundType)i).ToString() };
+		sound.attackAudioSource = sound.gameObject.AddComponent<AudioSource>();
+		sound.characterAudioSource = sound.gameObject.AddComponent<AudioSource>();
+		sound.systemAudioSource = sound.gameObject.AddComponent<AudioSource>();
+		sound.lobbyBGAudioSource = sound.gameObject.AddComponent<AudioSource>();
+		sound.furyBGAudioSource = new[] { sound.gameObject.AddComponent<AudioSource>() };
+
 		GameObject frameObject = Child(null, "GameFrame");
 		GameFrame frame = frameObject.AddComponent<GameFrame>();
 		frameObject.AddComponent<GameNet>();
@@ -193,13 +207,21 @@ public static class Scenes
 		lobby.invenWindow = Child<InvenWindow>(lobby.gameObject, "InvenWindow");
 		ShopWindow shop = lobby.shopWindow = Child<ShopWindow>(lobby.gameObject, "ShopWindow");
 		shop.gridItem = Child<UIGridEx>(shop.gameObject, "GridItem");
-		shop.baseShopItem = Child<ShopItem>(shop.gameObject, "ShopItem", false);
+		shop.baseShopItem = Prefab<ShopItem>("Prefabs/ShopItem");
 		lobby.gridSelectItem = Child<UIGridEx>(lobby.gameObject, "GridSelectItem");
-		lobby.baseSelectItem = Child<SelectItem>(lobby.gameObject, "SelectItem", false);
+		lobby.baseSelectItem = Prefab<SelectItem>("Prefabs/SelectItem");
 		lobby.dailyRewardWindow = Child<DailyRewardWindow>(lobbyUI, "DailyRewardWindow", false);
 		lobby.dailyRewardWindow.aDailyRewardItem = new DailyRewardItem[7];
-		for (int i = 0; i < 7; i++) lobby.dailyRewardWindow.aDailyRewardItem[i] = Child<DailyRewardItem>(lobby.dailyRewardWindow.gameObject, "Day" + (i + 1));
+		for (int i = 0; i < 7; i++)
+		{
+			DailyRewardItem day = lobby.dailyRewardWindow.aDailyRewardItem[i] = Child<DailyRewardItem>(lobby.dailyRewardWindow.gameObject, "Day" + (i + 1));
+			day.labelPrice = new[] { Child<UILabel>(day.gameObject, "Price1"), Child<UILabel>(day.gameObject, "Price2"), Child<UILabel>(day.gameObject, "Price3") };
+			day.textureThumb = new[] { Child<UITexture>(day.gameObject, "Thumb1"), Child<UITexture>(day.gameObject, "Thumb2"), Child<UITexture>(day.gameObject, "Thumb3") };
+		}
 		Button(lobby.dailyRewardWindow.gameObject, "ButtonOK", lobby.dailyRewardWindow.gameObject, "OnOKDailyReward");
+		Button(lobby.gameObject, "ButtonInven", lobby.gameObject, "OnInvenTab");
+		Button(lobby.gameObject, "ButtonShop", lobby.gameObject, "OnShopTab");
+		Button(lobby.gameObject, "ButtonStart", lobby.gameObject, "OnStartButton");
 		lobby.popWindow = Child<PopWindow>(lobbyUI, "PopWindow");
 		Child<PetWindow>(lobbyUI, "PetWindow");
 		Child<GridListWindow>(lobbyUI, "GridListWindow");
