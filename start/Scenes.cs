@@ -42,6 +42,15 @@ public static class Scenes
 		return behaviour;
 	}
 
+	// A window's list: a grid in a clipped, draggable panel.
+	static UIGridEx Grid(GameObject window)
+	{
+		GameObject panel = Child(window, "Panel");
+		panel.AddComponent<UIPanel>();
+		panel.AddComponent<UIDraggablePanel>();
+		return Child<UIGridEx>(panel, "Grid");
+	}
+
 	// The UI root with its camera (LogoSkip casts its rays from UI/Camera).
 	static GameObject UIRoot()
 	{
@@ -196,6 +205,30 @@ public static class Scenes
 		sound.lobbyBGAudioSource = sound.gameObject.AddComponent<AudioSource>();
 		sound.furyBGAudioSource = new[] { sound.gameObject.AddComponent<AudioSource>() };
 
+		EffectManager effects = Child<EffectManager>(null, "EffectManager");
+		effects.goParticles = new GameObject[3];
+		for (int i = 0; i < 3; i++) effects.goParticles[i] = Child(effects.gameObject, ((EffectList)i).ToString(), false);
+		effects.aSpriteEffect = new SpriteEffect[(int)SpriteEffectType.Last];
+		for (int i = 0; i < effects.aSpriteEffect.Length; i++)
+		{
+			SpriteEffectType type = (SpriteEffectType)i;
+			GameObject template = Child(effects.gameObject, type.ToString(), false);
+			template.AddComponent<exSprite>();
+			template.AddComponent<exSpriteFont>();
+			template.AddComponent<exSpriteAnimation>();
+			if (type == SpriteEffectType.HeartBreak) template.AddComponent<HeartBreakEffect>();
+			if (type == SpriteEffectType.PetBullet) template.AddComponent<PetBullet>();
+			if (type == SpriteEffectType.FuryScoreMultiplierEffect)
+			{
+				Child<exSpriteFont>(template, "MultiplierValueText");
+				Child<exSpriteFont>(template, "MultiplierText");
+			}
+			SpriteEffect effect = template.AddComponent<SpriteEffect>();
+			effect.m_eType = type;
+			effect.poolSize = 2;
+			effects.aSpriteEffect[i] = effect;
+		}
+
 		GameObject frameObject = Child(null, "GameFrame");
 		GameFrame frame = frameObject.AddComponent<GameFrame>();
 		frameObject.AddComponent<GameNet>();
@@ -206,7 +239,7 @@ public static class Scenes
 		LobbyWindow lobby = Child<LobbyWindow>(lobbyUI, "LobbyWindow");
 		lobby.invenWindow = Child<InvenWindow>(lobby.gameObject, "InvenWindow");
 		ShopWindow shop = lobby.shopWindow = Child<ShopWindow>(lobby.gameObject, "ShopWindow");
-		shop.gridItem = Child<UIGridEx>(shop.gameObject, "GridItem");
+		shop.gridItem = Grid(shop.gameObject);
 		shop.baseShopItem = Prefab<ShopItem>("Prefabs/ShopItem");
 		lobby.gridSelectItem = Child<UIGridEx>(lobby.gameObject, "GridSelectItem");
 		lobby.baseSelectItem = Prefab<SelectItem>("Prefabs/SelectItem");
@@ -223,9 +256,10 @@ public static class Scenes
 		Button(lobby.gameObject, "ButtonShop", lobby.gameObject, "OnShopTab");
 		Button(lobby.gameObject, "ButtonStart", lobby.gameObject, "OnStartButton");
 		lobby.popWindow = Child<PopWindow>(lobbyUI, "PopWindow");
-		Child<PetWindow>(lobbyUI, "PetWindow");
-		Child<GridListWindow>(lobbyUI, "GridListWindow");
-		Child<RankWindow>(lobbyUI, "RankWindow");
+		lobby.popWindow.gridItem = Grid(lobby.popWindow.gameObject);
+		Child<PetWindow>(lobbyUI, "PetWindow").gridItem = Grid(GameObject.Find("LobbyUI/PetWindow"));
+		Child<GridListWindow>(lobbyUI, "GridListWindow").gridList = Grid(GameObject.Find("LobbyUI/GridListWindow"));
+		Child<RankWindow>(lobbyUI, "RankWindow").gridRank = Grid(GameObject.Find("LobbyUI/RankWindow"));
 		Child<GamePopWindow>(lobbyUI, "GamePopWindow");
 
 		GameObject gameUI = Child(null, "PanelGameUI");

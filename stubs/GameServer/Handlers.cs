@@ -464,7 +464,7 @@ namespace GameServer
 			});
 		}
 
-		// Exchange items: ItemType 1 gives gold, 4 play tickets; Amount is how many.
+		// Exchange items: ItemType 1 gives gold, 2 play tickets; Amount is how many.
 		byte[] Exchange(Request r)
 		{
 			return Signed<ExchangeInfoCollection>(r, a =>

@@ -3,6 +3,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+[RequireComponent(typeof(MeshRenderer))]
 public class exPlane : MonoBehaviour
 {
 	public enum Anchor { TL, TC, TR, ML, MC, MR, BL, BC, BR }

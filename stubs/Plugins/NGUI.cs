@@ -36,7 +36,7 @@ public class UISprite : UIWidget
 public class UITexture : UIWidget
 {
 	public Texture mainTexture;
-	public Material material;
+	public Material material = new Material();
 }
 
 public class UIPanel : MonoBehaviour
