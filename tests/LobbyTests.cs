@@ -1,0 +1,85 @@
+// The lobby (GameScene) jobs, driven from the title through the game's own code.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class LobbyTests
+{
+	const string Inven = "LobbyUI/LobbyWindow/InvenWindow";
+	const string Shop = "LobbyUI/LobbyWindow/ShopWindow";
+
+	[Fact]
+	public void HomeTabShowsTheAccount()
+	{
+		using (Play play = new Play())
+		{
+			play.Login();
+			Assert.Equal("30|", Play.Texts(Inven + "/labelRuby"));
+			Assert.Equal("5|", Play.Texts(Inven + "/labelPlayCount"));
+			Assert.Equal("MAX|", Play.Texts(Inven + "/labelArrowTime"));
+			Assert.Equal("40 %|", Play.Texts(Inven + "/labelIntimacy"));
+			Assert.Equal("2|", Play.Texts(Inven + "/labelMessageCount"));
+			Assert.Equal("Lv.1 하오마루|", Play.Texts(Inven + "/labelInfo1"));
+		}
+	}
+
+	[Fact]
+	public void ShopBuysAConsumableForGold()
+	{
+		using (Play play = new Play())
+		{
+			play.Login().Do("click LobbyUI/LobbyWindow/ButtonShop", "wait 1", "click " + Shop + "/Panel/Grid/ShopItem_2", "send " + Shop + " OnBuyConsumeItem", "wait 1");
+			Assert.Equal("3,500|", Play.Texts(Shop + "/labelGamePoint"));
+			Assert.Equal(2, play.Me.Items.First(i => i.ConsumeIndex == "40142003").Amount);
+			Assert.Equal("300|2|", Play.Texts(Shop + "/Panel/Grid/ShopItem_2"));
+		}
+	}
+
+	[Fact]
+	public void RandomBoxRevealsItsPrize()
+	{
+		using (Play play = new Play())
+		{
+			play.Login().Do("click LobbyUI/LobbyWindow/ButtonShop", "wait 1", "click " + Shop + "/Panel/Grid/ShopItem_6", "send " + Shop + " OnBuyConsumeItem", "wait 4");
+			Assert.Equal(27, play.Me.User.Ruby);
+			Assert.Equal(3, play.Me.Items.Sum(i => i.Amount));
+			Assert.Equal("27|", Play.Texts(Shop + "/labelCash"));
+		}
+	}
+
+	[Fact]
+	public void ConsumableTileTogglesForTheRun()
+	{
+		using (Play play = new Play())
+		{
+			play.Login().Do("click LobbyUI/LobbyWindow/ButtonShop", "wait 1", "click LobbyUI/LobbyWindow/GridSelectItem/40142001");
+			Assert.True(GameObject.Find("LobbyUI/LobbyWindow/GridSelectItem/40142001").GetComponent<SelectItem>().isSelect);
+		}
+	}
+
+	[Fact]
+	public void WeaponIsBoughtAfterThePriceConfirmation()
+	{
+		using (Play play = new Play())
+		{
+			play.Login().Do("send LobbyUI/PopWindow OnClickBuyWeapon", "wait 2", "click LobbyUI/PopWindow/Panel/Grid/PopItem_3", "send LobbyUI/PopWindow OnPopWindowOK", "wait 1");
+			Assert.Contains("진검", Play.Texts(Play.Box()));
+			play.Do("click " + Play.Box() + "/Buttons/ButtonYN_Yes", "wait 2");
+			Assert.Equal(800, play.Me.User.Gold);
+			Assert.Equal("21201002", play.Me.User.WeaponIndex);
+			Assert.Equal("21201002", UserInfoManager.GetInstance.userinfoCollection.UserInfo[0].WeaponIndex);
+		}
+	}
+
+	[Fact]
+	public void TooLittleRubyLeadsToTheRubyTab()
+	{
+		using (Play play = new Play())
+		{
+			play.Login().Do("send LobbyUI/PopWindow OnClickBuyCharacter", "wait 2", "click LobbyUI/PopWindow/Panel/Grid/PopItem_5", "send LobbyUI/PopWindow OnPopWindowOK", "wait 1");
+			Assert.Contains("루비가 부족합니다", Play.Texts(Play.Box()));
+			play.Do("click " + Play.Box() + "/Buttons/ButtonYN_Yes", "wait 2");
+			Assert.Equal("루비|", Play.Texts("LobbyUI/PopWindow/labelTitle"));
+		}
+	}
+}
