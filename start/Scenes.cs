@@ -261,6 +261,15 @@ public static class Scenes
 		Child<GridListWindow>(lobbyUI, "GridListWindow").gridList = Grid(GameObject.Find("LobbyUI/GridListWindow"));
 		Child<RankWindow>(lobbyUI, "RankWindow").gridRank = Grid(GameObject.Find("LobbyUI/RankWindow"));
 		Child<GamePopWindow>(lobbyUI, "GamePopWindow");
+		// Windows that their callers switch on; each exists once, so their references are filled in.
+		foreach (System.Type window in new[] { typeof(GameResultWindow), typeof(GameContinueWindow), typeof(NewRecordWindow), typeof(RewardWindow),
+			typeof(ChangeRankWindow), typeof(IntimacyWindow), typeof(FriendStatusWindow), typeof(CouponWindow), typeof(AgreementWindow), typeof(SchoolSignUpPopup) })
+			Child(lobbyUI, window.Name, false).AddComponent(window);
+		// Windows that slide in when a lobby button calls them.
+		Child<SettingWindow>(lobbyUI, "SettingWindow");
+		Child<PlaycountGachaWindow>(lobbyUI, "PlaycountGachaWindow").gridRank = Grid(GameObject.Find("LobbyUI/PlaycountGachaWindow"));
+		Child<SchoolRankingWindow>(lobbyUI, "SchoolRankingWindow");
+		Child<GamePauseWindow>(lobbyUI, "GamePauseWindow");
 
 		GameObject gameUI = Child(null, "PanelGameUI");
 		CharDescription description = Child<CharDescription>(gameUI, "CharDescriptionContent");

@@ -44,6 +44,7 @@ public sealed class Play : IDisposable
 	{
 		foreach (string command in commands)
 		{
+			if (Engine.Quitting) break;
 			float until = Engine.Command(command);
 			do Engine.Frame(); while (Time.realtimeSinceStartup < until && !Engine.Quitting);
 		}

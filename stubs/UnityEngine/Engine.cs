@@ -35,7 +35,7 @@ namespace UnityEngine
 		static int s_pendingLevel = -1;
 		static AsyncOperation s_pendingLoad;
 		internal static bool s_buildingAsset;
-		internal static bool s_quit;
+		internal static bool s_quit, s_quitDone;
 		internal static int s_errorCount;
 		internal static int s_loadedLevel = -1;
 		internal static string s_loadedLevelName = "";
@@ -617,13 +617,17 @@ namespace UnityEngine
 				op.m_isDone = true;
 			}
 			Input.EndFrame();
+			if (s_quit) QuitNow();
 		}
 
-		/// <summary>Ends the program's objects the way Unity does at quit: OnApplicationQuit to every behaviour.</summary>
-		public static void Quit()
+		/// <summary>Asks the player to quit: the frame ends, then every behaviour gets OnApplicationQuit.</summary>
+		public static void Quit() { s_quit = true; }
+
+		static void QuitNow()
 		{
+			if (s_quitDone) return;
+			s_quitDone = true;
 			foreach (MonoBehaviour mb in s_behaviours.ToArray()) if (!mb.m_destroyed) Call(mb, "OnApplicationQuit");
-			s_quit = true;
 		}
 
 		/// <summary>Forgets every object and queue, so that a new start begins from nothing.</summary>
@@ -637,7 +641,7 @@ namespace UnityEngine
 			s_destroys.Clear();
 			s_nativeMessages.Clear();
 			s_pendingLevel = -1;
-			s_quit = false;
+			s_quit = s_quitDone = false;
 			Time.timeScale = 1f;
 		}
 
@@ -674,7 +678,7 @@ namespace UnityEngine
 						else if (ended) break;
 					}
 					if (line != null) waitUntil = Command(line);
-					if (s_quit) break;
+					if (s_quit) { QuitNow(); break; }
 				}
 				Frame();
 				if (paced)
@@ -684,7 +688,7 @@ namespace UnityEngine
 					if (ahead > TimeSpan.Zero) Thread.Sleep(ahead);
 				}
 			}
-			if (!s_quit) Quit();
+			if (!s_quit) QuitNow();
 		}
 
 		/// <summary>Applies one typed command; returns the game time until which the next one waits.</summary>

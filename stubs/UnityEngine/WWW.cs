@@ -80,7 +80,15 @@ namespace UnityEngine
 		public byte[] bytes { get { return m_bytes; } }
 		public string text { get { return Encoding.UTF8.GetString(m_bytes); } }
 		public Texture2D texture { get { return new Texture2D { name = System.IO.Path.GetFileName(url) }; } }
-		public AssetBundle assetBundle { get { return m_error == null ? AssetBundle.FromBytes(System.IO.Path.GetFileName(url), m_bytes) : null; } }
+		AssetBundle m_bundle;
+		public AssetBundle assetBundle
+		{
+			get
+			{
+				if (m_bundle == null && m_error == null) m_bundle = AssetBundle.FromBytes(System.IO.Path.GetFileName(url), m_bytes);
+				return m_bundle;
+			}
+		}
 		public void Dispose() { }
 	}
 }
