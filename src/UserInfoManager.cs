@@ -175,7 +175,7 @@ public class UserInfoManager
 		form.AddField("ItemIndex", WWWUtil.GetEncrypy(szIndex));
 		form.AddField("Aidx", Seckeys[0]);
 
-		WWW www = new WWW(GlobalValue.szWebURL + "userInfo/setSelectItemXml", form);
+		WWW www = new WWW(GlobalValue.szWebURL + "storeInfo/mSelectStoreItemXml", form);
 		yield return www;
 
 		UserInfoCollection info = null;

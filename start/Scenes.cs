@@ -106,10 +106,10 @@ public static class Scenes
 		box.noticeImage = Child<UITexture>(box.goNoticeImage, "Image");
 		box.noticeImageButtonMessage = Button(box.goNoticeImage, "ImageLink", null, "NoticeLinkURL");
 		box.disableDays = Child<UILabel>(box.goNoticeImage, "DisableDays");
-		box.checkboxNotice = Child<UICheckbox>(box.goNoticeImage, "Checkbox");
+		NoticeCheckbox noticeCheckbox = Child<NoticeCheckbox>(box.goNoticeImage, "Checkbox");
+		box.checkboxNotice = noticeCheckbox.checkboxDisable = noticeCheckbox.gameObject.AddComponent<UICheckbox>();
 		box.checkboxNotice.startsChecked = false;
 		box.checkboxNotice.functionName = "OnActivate";
-		box.checkboxNotice.gameObject.AddComponent<NoticeCheckbox>().checkboxDisable = box.checkboxNotice;
 		GameObject buttons = Child(go, "Buttons");
 		box.goOK = Child(buttons, "ButtonOK", false);
 		box.goOKCancel_OK = Child(buttons, "ButtonOC_OK", false);

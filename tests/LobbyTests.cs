@@ -82,4 +82,74 @@ public class LobbyTests
 			Assert.Equal("루비|", Play.Texts("LobbyUI/PopWindow/labelTitle"));
 		}
 	}
+
+	[Fact]
+	public void GoldIsExchangedForRubies()
+	{
+		using (Play play = new Play())
+		{
+			play.Login().Do("send LobbyUI/PopWindow OnClickBuyGold", "wait 2", "send LobbyUI/PopWindow OnPopWindowOK", "wait 1");
+			play.Do("click " + Play.Box() + "/Buttons/ButtonYN_Yes", "wait 2");
+			Assert.Equal(4800, play.Me.User.Gold);
+			Assert.Equal(20, play.Me.User.Ruby);
+			Assert.Equal(4800, UserInfoManager.GetInstance.userinfoCollection.UserInfo[0].Gold);
+		}
+	}
+
+	[Fact]
+	public void RubyPaymentIsRefusedUnpaid()
+	{
+		using (Play play = new Play())
+		{
+			play.Login().Do("send LobbyUI/PopWindow OnClickBuyRuby", "wait 2", "send LobbyUI/PopWindow OnPopWindowOK", "wait 2");
+			Assert.Equal(GlobalText.GetInstance.GetLocalMessage(62) + "|", Play.Texts(Play.Box()));
+			Assert.Equal(30, play.Me.User.Ruby);
+		}
+	}
+
+	[Fact]
+	public void CancellingACurrencyTabOpensTheCoupons()
+	{
+		using (Play play = new Play())
+		{
+			play.Login().Do("send LobbyUI/PopWindow OnClickBuyGold", "wait 2", "send LobbyUI/PopWindow OnPopWindowCancel", "wait 1");
+			Assert.NotNull(GameObject.Find("LobbyUI/CouponWindow"));
+		}
+	}
+
+	[Fact]
+	public void PetIsSummonedForItsPrice()
+	{
+		using (Play play = new Play())
+		{
+			play.Login().Do("send LobbyUI/PetWindow OnClickBuyPet", "wait 1", "send LobbyUI/PetWindow OnSummonPet", "wait 1");
+			play.Do("click " + Play.Box() + "/Buttons/ButtonYN_Yes", "wait 4");
+			Assert.Equal(2, play.Me.Pets.Count);
+			Assert.Equal(1800, play.Me.User.Gold);
+			Assert.Equal(play.Me.User.PetIndex, UserInfoManager.GetInstance.userinfoCollection.UserInfo[0].PetIndex);
+		}
+	}
+
+	[Fact]
+	public void OwnedPetIsEquipped()
+	{
+		using (Play play = new Play())
+		{
+			play.Me.Pets.Add("30202003");
+			play.Login().Do("send LobbyUI/PetWindow OnClickBuyPet", "wait 1", "click LobbyUI/PetWindow/Panel/Grid/PetItem_3", "send LobbyUI/PetWindow OnPetWindowOK", "wait 1");
+			Assert.Equal("30202003", play.Me.User.PetIndex);
+			Assert.Equal("30202003", UserInfoManager.GetInstance.userinfoCollection.UserInfo[0].PetIndex);
+		}
+	}
+
+	[Fact]
+	public void TwelfthPetIsTheLast()
+	{
+		using (Play play = new Play())
+		{
+			for (int i = 0; i < 11; i++) play.Me.Pets.Add("3030000" + i);
+			play.Login().Do("send LobbyUI/PetWindow OnClickBuyPet", "wait 1", "send LobbyUI/PetWindow OnSummonPet", "wait 1");
+			Assert.Equal(GlobalText.GetInstance.GetLocalMessage(33) + "|", Play.Texts(Play.Box()));
+		}
+	}
 }
