@@ -152,4 +152,47 @@ public class LobbyTests
 			Assert.Equal(GlobalText.GetInstance.GetLocalMessage(33) + "|", Play.Texts(Play.Box()));
 		}
 	}
+
+	[Fact]
+	public void DuplicateLoginRestartsAtTheTitle()
+	{
+		using (Play play = new Play())
+		{
+			play.Login();
+			play.Me.Token = "another device";
+			play.Do("send LobbyUI/PetWindow OnClickBuyPet", "wait 1", "send LobbyUI/PetWindow OnSummonPet", "wait 1");
+			play.Do("click " + Play.Box() + "/Buttons/ButtonYN_Yes", "wait 1");
+			Assert.Contains(GlobalText.GetInstance.GetLocalMessage(42), Play.Texts(Play.Box()));
+			play.Do("click " + Play.Box() + "/Buttons/ButtonOK", "wait 1");
+			Assert.Equal("Title", Application.loadedLevelName);
+		}
+	}
+
+	[Fact]
+	public void UnansweredWaitBecomesAnErrorAfterNinetySeconds()
+	{
+		using (Play play = new Play())
+		{
+			play.Login();
+			play.Me.Token = "another device";
+			play.Do("send LobbyUI/PetWindow OnClickBuyPet", "wait 1", "send LobbyUI/PetWindow OnSummonPet", "wait 1");
+			// The summon's wait box stays open under the login error.
+			play.Do("click " + Play.Box() + "/Buttons/ButtonYN_Yes", "wait 91");
+			Assert.StartsWith("Error :", Play.Texts(Play.Box()));
+			play.Do("click " + Play.Box() + "/Buttons/ButtonOK", "wait 1");
+			Assert.Equal("Title", Application.loadedLevelName);
+		}
+	}
+
+	[Fact]
+	public void TenIdleMinutesEndTheSession()
+	{
+		using (Play play = new Play())
+		{
+			play.Login().Do("tap", "wait 601", "tap", "wait 1");
+			Assert.Equal("장시간 플레이 하지 않아서 접속종료됩니다|", Play.Texts(Play.Box()));
+			play.Do("click " + Play.Box() + "/Buttons/ButtonOK", "wait 1");
+			Assert.Equal("Title", Application.loadedLevelName);
+		}
+	}
 }
