@@ -276,15 +276,113 @@ public static class Scenes
 		Child<UILabel>(description.gameObject, "DescriptionLabel");
 		Child<UITexture>(description.gameObject, "DescriptionTexture");
 		Child<GameShopItemViewer>(gameUI, "GameShopItemViwer");
-		Child<FriendThumbnail>(gameUI, "FriendThumbnail");
+		// The rivals' and chests' friend picture: a frame child, a renderer and its resolution fit.
+		GameObject thumbnail = Child(gameUI, "FriendThumbnail");
+		Child<exSprite>(thumbnail, "Frame");
+		thumbnail.AddComponent<MeshRenderer>();
+		thumbnail.AddComponent<AutoResolution>();
+		thumbnail.AddComponent<FriendThumbnail>();
 		Child<BGDarkenLayer>(null, "BGDarkenLayer");
 		Child<Shadows>(null, "Shadows");
-		GameObject player = Child(null, "MovePlayer");
-		player.tag = "GamePlayer";
-		player.AddComponent<CharacterController>();
-		player.AddComponent<MovePlayer>();
-		GameObject pet = Child(null, "MovePet");
-		pet.AddComponent<CharacterController>();
-		pet.AddComponent<MovePet>();
+		BuildRun(gameUI, frame);
+	}
+
+	// The run: the player and pet, the managers with their templates, and the HUD that GameManager drives.
+	static void BuildRun(GameObject gameUI, GameFrame frame)
+	{
+		GameObject playerObject = Child(null, "MovePlayer");
+		playerObject.tag = "GamePlayer";
+		CharacterController controller = playerObject.AddComponent<CharacterController>();
+		controller.radius = 30f;
+		controller.height = 100f;
+		MovePlayer player = playerObject.AddComponent<MovePlayer>();
+		player.rangeCircle = Child<exSprite>(playerObject, "RangeCircle");
+		player.attackRangeCircle = player.rangeCircle.gameObject.AddComponent<AttackRangeCircle>();
+		player.attackRangeCircle.sprite = player.rangeCircle;
+		player.goFuryEffect = Child(playerObject, "FuryEffect", false);
+		player.playerShieldLeft = Child<CharacterShield>(playerObject, "ShieldLeft");
+		player.playerShieldRight = Child<CharacterShield>(playerObject, "ShieldRight");
+		player.playerShieldRight.eShieldMoveType = ShieldMoveType.Right;
+		player.playerMarbleShield = Child<CharacterMarbleShield>(playerObject, "MarbleShield");
+
+		GameObject petObject = Child(null, "MovePet");
+		petObject.AddComponent<CharacterController>();
+		MovePet pet = petObject.AddComponent<MovePet>();
+		pet.petTargetPos = Child(playerObject, "PetTargetPos");
+		pet.petTargetPos.transform.localPosition = new Vector3(-100f, 150f, 0f);
+
+		GameManager game = Child<GameManager>(null, "GameManager");
+		game.cutScene = new CutScene[3];
+		for (int i = 0; i < 3; i++)
+		{
+			CutScene cut = game.cutScene[i] = Child<CutScene>(gameUI, "CutScene" + (i + 1), false);
+			cut.bonusItem = new exSprite[4];
+			for (int b = 0; b < 4; b++) cut.bonusItem[b] = Child<exSprite>(cut.gameObject, ((CutSceneIcon)b).ToString());
+		}
+		HeartPanel hearts = game.heartPanel = Child<HeartPanel>(gameUI, "HeartPanel");
+		hearts.goHeart = Child(hearts.gameObject, "Heart", false);
+		HelperPanel helpers = game.helperPanel = Child<HelperPanel>(gameUI, "HelperPanel");
+		helpers.helperCutIn = Child<HelperCutIn>(gameUI, "HelperCutIn");
+		player.helperButton1 = helpers.helperButton[0] = Child<HelperButton>(helpers.gameObject, "HelperButton1");
+		player.helperButton2 = helpers.helperButton[1] = Child<HelperButton>(helpers.gameObject, "HelperButton2");
+		game.comboText = Child<ComboText>(gameUI, "ComboText");
+		Child<UILabelCustom>(game.comboText.gameObject, "ComboLabel");
+		game.cutsceneText = new CutSceneText[0];
+		game.comboEffect = Child<ComboEffect>(gameUI, "ComboEffect");
+
+		CountDown count = frame.countDown = Child<CountDown>(gameUI, "CountDown");
+		for (int i = 1; i <= 3; i++) Child<exSprite>(count.gameObject, "CountDown" + i);
+		frame.goReadyImage = Child(gameUI, "ReadyImage", false);
+		frame.backGroundParticle = Child<BGParticle>(null, "BGParticle");
+		frame.backGroundParticle.gameObject.AddComponent<ParticleEmitter>();
+		game.LeftButtonPos = Child(gameUI, "LeftButtonPos");
+		game.RightButtonPos = Child(gameUI, "RightButtonPos");
+		Button(game.LeftButtonPos, "ButtonAttack", frame.gameObject, "OnAttack");
+		Button(game.RightButtonPos, "ButtonJump", frame.gameObject, "OnJump");
+		Button(gameUI, "ButtonPause", frame.gameObject, "OnPause");
+
+		ItemManager items = Child<ItemManager>(null, "ItemManager");
+		items.moveItems = new GameObject[4];
+		for (int i = 0; i < 4; i++) items.moveItems[i] = MoveItemTemplate(items.gameObject, "Orb" + (i + 1), ItemType.Orb);
+		items.goPetScoreItem = MoveItemTemplate(items.gameObject, "PetScoreItem", ItemType.PetScore);
+		items.goPresentItem = MoveItemTemplate(items.gameObject, "PresentItem", ItemType.Present);
+		items.goRandomItem = MoveItemTemplate(items.gameObject, "RandomItem", ItemType.Random);
+		foreach (string sprite in new[] { "IncreaseRngSprite", "DashSprite", "DSSprite", "HideSprite", "SkillSprite", "AutoAttackSprite", "MagnetSprite" })
+			Child<exSprite>(items.gameObject, sprite, false);
+
+		TreasureManager treasures = Child<TreasureManager>(null, "TreasureManager");
+		treasures.originalTreasureObject = Child(treasures.gameObject, "Treasure", false);
+		treasures.originalTreasureObject.AddComponent<exSprite>();
+		treasures.originalTreasureObject.AddComponent<exSpriteAnimation>();
+		treasures.originalTreasureObject.AddComponent<Treasure>();
+		RivalManager rivals = Child<RivalManager>(null, "RivalManager");
+		rivals.gameUIPanel = gameUI;
+		rivals.m_nextRivalDistance = Child<UILabelCustom>(gameUI, "NextRivalDistance", false);
+		rivals.originalFriendThumbnail = treasures.originalFriendThumbnail = GameObject.Find("PanelGameUI/FriendThumbnail");
+		Child<BlockGroupManager>(null, "BlockGroupManager");
+		BlockGroupSignManager signs = Child<BlockGroupSignManager>(null, "BlockGroupSignManager");
+		signs.blockGroupSigns = new BlockGroupSign[2];
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject sign = Child(signs.gameObject, "BlockGroupSign" + i);
+			foreach (string number in new[] { "StageNumberOne", "StageNumberTen", "StageBlockNumber" })
+				Child<exSprite>(sign, number).atlas = new exAtlas();
+			signs.blockGroupSigns[i] = sign.AddComponent<BlockGroupSign>();
+		}
+
+		Shadows shadows = GameObject.Find("Shadows").GetComponent<Shadows>();
+		shadows.CharacterShadow = Child<CharacterShadow>(shadows.gameObject, "CharacterShadow");
+		shadows.HelperShadow1 = Child<CharacterShadow>(shadows.gameObject, "HelperShadow1", false);
+		shadows.HelperShadow2 = Child<CharacterShadow>(shadows.gameObject, "HelperShadow2", false);
+		shadows.PetShadow = Child<CharacterShadow>(shadows.gameObject, "PetShadow");
+	}
+
+	// An item that flies out of a monster or a pet, kept inactive for ItemManager to copy.
+	static GameObject MoveItemTemplate(GameObject parent, string name, ItemType type)
+	{
+		GameObject go = Child(parent, name, false);
+		Child<exSprite>(go, "Sprite");
+		go.AddComponent<MoveItem>().itemType = type;
+		return go;
 	}
 }

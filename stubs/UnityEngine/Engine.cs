@@ -342,6 +342,13 @@ namespace UnityEngine
 			return a != typeof(Engine).Assembly && a.GetName().Name != "Plugins";
 		}
 
+		static bool Acts(Type type)
+		{
+			foreach (string message in new[] { "Awake", "OnEnable", "Start", "Update", "LateUpdate" })
+				if (FindMethod(type, message) != null) return true;
+			return false;
+		}
+
 		internal static void FillFields(List<Component> components, int depth)
 		{
 			List<Component> added = new List<Component>();
@@ -356,12 +363,13 @@ namespace UnityEngine
 					if (ft.IsArray) { f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0)); continue; }
 					if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) { f.SetValue(c, Activator.CreateInstance(ft)); continue; }
 					if (depth > 1 || ft.IsAbstract || !(ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))) continue;
-					// A game's own behaviour is the scene's one instance of it, or stays unset.
+					// A game's own behaviour is the scene's one instance of it; one that acts by itself stays
+					// unset without it, a passive one (a label, a value holder) gets a blank child.
 					if (typeof(MonoBehaviour).IsAssignableFrom(ft) && IsGameType(ft))
 					{
 						List<Object> found = FindObjects(ft, true);
-						if (found.Count == 1) f.SetValue(c, found[0]);
-						continue;
+						if (found.Count == 1) { f.SetValue(c, found[0]); continue; }
+						if (Acts(ft)) continue;
 					}
 					GameObject child = new GameObject(f.Name);
 					child.m_filled = true;
