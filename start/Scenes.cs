@@ -262,7 +262,12 @@ public static class Scenes
 		Child<RankWindow>(lobbyUI, "RankWindow").gridRank = Grid(GameObject.Find("LobbyUI/RankWindow"));
 		Child<GamePopWindow>(lobbyUI, "GamePopWindow");
 		// Windows that their callers switch on; each exists once, so their references are filled in.
-		foreach (System.Type window in new[] { typeof(GameResultWindow), typeof(GameContinueWindow), typeof(NewRecordWindow), typeof(RewardWindow),
+		// Labels whose parent group their window shows and hides.
+		// The result window starts shown and hides itself half a second later.
+		GameResultWindow result = Child<GameResultWindow>(lobbyUI, "GameResultWindow");
+		result.labelMaxScore = Child<UILabel>(Child(result.gameObject, "MaxScore"), "Label");
+		lobby.invenWindow.labelMessageCount = Child<UILabel>(Child(lobby.invenWindow.gameObject, "MessageBadge"), "Label");
+		foreach (System.Type window in new[] { typeof(GameContinueWindow), typeof(NewRecordWindow), typeof(RewardWindow),
 			typeof(ChangeRankWindow), typeof(IntimacyWindow), typeof(FriendStatusWindow), typeof(CouponWindow), typeof(AgreementWindow), typeof(SchoolSignUpPopup) })
 			Child(lobbyUI, window.Name, false).AddComponent(window);
 		// Windows that slide in when a lobby button calls them.
@@ -360,6 +365,7 @@ public static class Scenes
 		rivals.m_nextRivalDistance = Child<UILabelCustom>(gameUI, "NextRivalDistance", false);
 		rivals.originalFriendThumbnail = treasures.originalFriendThumbnail = GameObject.Find("PanelGameUI/FriendThumbnail");
 		Child<BlockGroupManager>(null, "BlockGroupManager");
+		Child<CharacterManager>(null, "CharacterManager").goGameUIPanel = gameUI;
 		BlockGroupSignManager signs = Child<BlockGroupSignManager>(null, "BlockGroupSignManager");
 		signs.blockGroupSigns = new BlockGroupSign[2];
 		for (int i = 0; i < 2; i++)

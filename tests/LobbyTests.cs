@@ -18,7 +18,7 @@ public class LobbyTests
 			Assert.Equal("5|", Play.Texts(Inven + "/labelPlayCount"));
 			Assert.Equal("MAX|", Play.Texts(Inven + "/labelArrowTime"));
 			Assert.Equal("40 %|", Play.Texts(Inven + "/labelIntimacy"));
-			Assert.Equal("2|", Play.Texts(Inven + "/labelMessageCount"));
+			Assert.Equal("2|", Play.Texts(Inven + "/MessageBadge"));
 			Assert.Equal("Lv.1 하오마루|", Play.Texts(Inven + "/labelInfo1"));
 		}
 	}

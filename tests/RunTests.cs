@@ -1,0 +1,72 @@
+// The run, started from the lobby's Start button and played on the HUD's buttons.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class RunTests
+{
+	const string Attack = "click PanelGameUI/LeftButtonPos/ButtonAttack";
+	const string Jump = "click PanelGameUI/RightButtonPos/ButtonJump";
+
+	static Play Start(Play play)
+	{
+		play.Me.User.DidTutorial = 1;
+		return play.Login().Do("click LobbyUI/LobbyWindow/ButtonStart", "wait 2.2");
+	}
+
+	static Transform Player { get { return GameObject.Find("MovePlayer").transform; } }
+
+	[Fact]
+	public void StartTakesATicketAndRunsOnTheMap()
+	{
+		using (Play play = new Play())
+		{
+			Start(play);
+			Assert.Equal(4, play.Me.User.PlayCount);
+			Assert.NotNull(GameObject.Find("BlockGroup_0"));
+			float x = Player.position.x;
+			play.Do("wait 1");
+			Assert.Equal(PlayerState.Play, GameManager.GetInstance.ePlayerState);
+			Assert.True(Player.position.x > x + 100f);
+			Assert.True(Player.GetComponent<CharacterController>().isGrounded);
+		}
+	}
+
+	[Fact]
+	public void JumpLeavesTheGroundAndLands()
+	{
+		using (Play play = new Play())
+		{
+			Start(play).Do("wait 1.5", Jump, "wait 0.3");
+			Assert.True(Player.position.y > 200f);
+			play.Do("wait 1");
+			Assert.True(Player.GetComponent<CharacterController>().isGrounded);
+		}
+	}
+
+	[Fact]
+	public void AttackKillsAMonsterInRange()
+	{
+		using (Play play = new Play())
+		{
+			Start(play);
+			for (int i = 0; i < 20 && GameManager.GetInstance.nKillCount == 0; i++) play.Do(i % 3 == 2 ? Jump : Attack, "wait 0.3");
+			Assert.True(GameManager.GetInstance.nKillCount > 0);
+			Assert.True(GlobalUtil.GetSecureInteger(GameManager.GetInstance.szScore) > 0);
+		}
+	}
+
+	[Fact]
+	public void FallingEndsTheRoundAndReturnsToTheShop()
+	{
+		using (Play play = new Play())
+		{
+			// Never jumping, the player falls into the first gap.
+			Start(play).Do("wait 20");
+			Assert.Equal(PlayerState.Die, GameManager.GetInstance.ePlayerState);
+			Assert.Equal(1, play.Me.GamePlayCount);
+			Assert.NotNull(GameObject.Find("LobbyUI/LobbyWindow/ShopWindow"));
+			Assert.NotNull(GameObject.Find("LobbyUI/GameResultWindow"));
+		}
+	}
+}
