@@ -195,4 +195,20 @@ public class LobbyTests
 			Assert.Equal("Title", Application.loadedLevelName);
 		}
 	}
+
+	[Fact]
+	public void TrialRunPlaysTheCharacterAndReturnsHome()
+	{
+		using (Play play = new Play())
+		{
+			play.Login().Do("send LobbyUI/PopWindow OnClickBuyCharacter", "wait 2", "click LobbyUI/PopWindow/Panel/Grid/PopItem_3", "send LobbyUI/PopWindow OnPopWindowOK", "wait 3");
+			Assert.True(GameManager.GetInstance.bAgritainment);
+			Assert.Equal("11201002", UserInfoManager.GetInstance.userinfoCollection.UserInfo[0].ClassIndex);
+			Assert.Equal(5, play.Me.User.PlayCount);
+			play.Do("wait 25");
+			Assert.False(GameManager.GetInstance.bAgritainment);
+			Assert.Equal("11201001", UserInfoManager.GetInstance.userinfoCollection.UserInfo[0].ClassIndex);
+			Assert.NotNull(GameObject.Find("LobbyUI/LobbyWindow/InvenWindow"));
+		}
+	}
 }
