@@ -12,6 +12,7 @@ public class LobbyWindow : MonoBehaviour
 	public ShopWindow			shopWindow;
 	public GameFrame			gameFrame;
 	public PopWindow			popWindow;
+	public RankWindow			rankWindow;
 	public SchoolSignUpPopup	schoolSignUpPopup;
 	public UIGridEx				gridSelectItem;				// 게임에 가지고 갈 아이템
 	public SelectItem			baseSelectItem;
@@ -44,6 +45,12 @@ public class LobbyWindow : MonoBehaviour
 			shopWindow.gameObject.SetActive(bShow && eTab == LobbyTab.Shop);
 		if (bShow && eTab == LobbyTab.Shop)
 			SetSelectItems();
+		if (rankWindow)
+		{
+			rankWindow.gameObject.SetActive(bShow && eTab == LobbyTab.Inven);
+			if (bShow && eTab == LobbyTab.Inven)
+				rankWindow.ShowRank(-1);
+		}
 	}
 
 	void OnInvenTab()

@@ -259,8 +259,8 @@ public static class Scenes
 		lobby.popWindow.gridItem = Grid(lobby.popWindow.gameObject);
 		Child<PetWindow>(lobbyUI, "PetWindow").gridItem = Grid(GameObject.Find("LobbyUI/PetWindow"));
 		Child<GridListWindow>(lobbyUI, "GridListWindow").gridList = Grid(GameObject.Find("LobbyUI/GridListWindow"));
-		Child<RankWindow>(lobbyUI, "RankWindow").gridRank = Grid(GameObject.Find("LobbyUI/RankWindow"));
-		Child<GamePopWindow>(lobbyUI, "GamePopWindow");
+		(lobby.rankWindow = Child<RankWindow>(lobbyUI, "RankWindow")).gridRank = Grid(GameObject.Find("LobbyUI/RankWindow"));
+		GameObject gamePop = Child<GamePopWindow>(lobbyUI, "GamePopWindow").gameObject;
 		// Windows that their callers switch on; each exists once, so their references are filled in.
 		// Labels whose parent group their window shows and hides.
 		// The result window starts shown and hides itself half a second later.
@@ -268,7 +268,9 @@ public static class Scenes
 		result.labelMaxScore = Child<UILabel>(Child(result.gameObject, "MaxScore"), "Label");
 		lobby.invenWindow.labelMessageCount = Child<UILabel>(Child(lobby.invenWindow.gameObject, "MessageBadge"), "Label");
 		foreach (System.Type window in new[] { typeof(GameContinueWindow), typeof(NewRecordWindow), typeof(RewardWindow),
-			typeof(ChangeRankWindow), typeof(IntimacyWindow), typeof(FriendStatusWindow), typeof(CouponWindow), typeof(AgreementWindow), typeof(SchoolSignUpPopup) })
+			typeof(ChangeRankWindow), typeof(IntimacyWindow), typeof(FriendStatusWindow) })
+			Child(gamePop, window.Name, false).AddComponent(window);
+		foreach (System.Type window in new[] { typeof(CouponWindow), typeof(AgreementWindow), typeof(SchoolSignUpPopup) })
 			Child(lobbyUI, window.Name, false).AddComponent(window);
 		// Windows that slide in when a lobby button calls them.
 		Child<SettingWindow>(lobbyUI, "SettingWindow");

@@ -220,7 +220,15 @@ namespace GameServer
 				Uid = a.Uid, BestScore = a.User.BestScore, BestScoreClassIndex = a.User.BestScoreClassIndex, BestDistance = a.User.BestDistance, BestCombo = a.User.BestComboCount,
 				ClassIndex = a.User.ClassIndex, ClassLevel = a.User.ClassLevel, WeaponIndex = a.User.WeaponIndex, WeaponLevel = a.User.WeaponLevel, PetIndex = a.User.PetIndex, PetLevel = a.User.PetLevel,
 				ElapsedTime = a.SentCourage.Count == 0 ? 99999 : 0, IsPlayCountPerm = a.IsPlayCountPerm,
+				ClassTexture = Texture(m_state.Seed.Classes, s => s.ClassIndex == a.User.ClassIndex), WeaponTexture = Texture(m_state.Seed.Weapons, s => s.WeaponIndex == a.User.WeaponIndex),
+				RelayClassTexture = "", HelperTexture1 = "", HelperTexture2 = "",
 			};
+		}
+
+		static string Texture(StoreItem[] items, Func<StoreItem, bool> match)
+		{
+			StoreItem item = items.FirstOrDefault(match);
+			return item == null ? "" : item.Texture1;
 		}
 
 		// Me and my friends who play, best score first.

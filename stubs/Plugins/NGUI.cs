@@ -23,7 +23,9 @@ public class UIFont : MonoBehaviour
 public class UILabel : UIWidget
 {
 	[SerializeField] string mText = "";
-	public UIFont font;
+	UIFont mFont;
+	// A label in a scene always has a font; one left unset gets a plain one of its own.
+	public UIFont font { get { return mFont ?? (mFont = gameObject.AddComponent<UIFont>()); } set { mFont = value; } }
 	public int lineWidth;
 	public string text { get { return mText; } set { mText = value ?? ""; } }
 }
