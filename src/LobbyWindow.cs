@@ -13,6 +13,8 @@ public class LobbyWindow : MonoBehaviour
 	public GameFrame			gameFrame;
 	public PopWindow			popWindow;
 	public RankWindow			rankWindow;
+	public GridListWindow		gridListWindow;
+	public SettingWindow		settingWindow;
 	public SchoolSignUpPopup	schoolSignUpPopup;
 	public UIGridEx				gridSelectItem;				// 게임에 가지고 갈 아이템
 	public SelectItem			baseSelectItem;
@@ -62,6 +64,37 @@ public class LobbyWindow : MonoBehaviour
 	void OnShopTab()
 	{
 		Show(true, LobbyTab.Shop, false);
+	}
+
+	/// <summary>
+	/// The message, invite and last-week buttons open the list window in their style.
+	/// </summary>
+	void ShowGridList(GridListStyle eStyle)
+	{
+		gridListWindow.gameObject.SetActive(true);
+		gridListWindow.SetType(eStyle);
+		gridListWindow.ShowFromLobby(eStyle);
+	}
+
+	void OnMessageButton()
+	{
+		ShowGridList(GridListStyle.Message);
+	}
+
+	void OnInviteButton()
+	{
+		ShowGridList(GridListStyle.Invite);
+	}
+
+	void OnPastRankButton()
+	{
+		ShowGridList(GridListStyle.Rank);
+	}
+
+	void OnSettingButton()
+	{
+		settingWindow.gameObject.SetActive(true);
+		settingWindow.ShowFromLobby();
 	}
 
 	/// <summary>

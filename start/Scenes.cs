@@ -255,10 +255,12 @@ public static class Scenes
 		Button(lobby.gameObject, "ButtonInven", lobby.gameObject, "OnInvenTab");
 		Button(lobby.gameObject, "ButtonShop", lobby.gameObject, "OnShopTab");
 		Button(lobby.gameObject, "ButtonStart", lobby.gameObject, "OnStartButton");
+		foreach (string name in new[] { "Message", "Invite", "PastRank", "Setting" })
+			Button(lobby.gameObject, "Button" + name, lobby.gameObject, "On" + name + "Button");
 		lobby.popWindow = Child<PopWindow>(lobbyUI, "PopWindow");
 		lobby.popWindow.gridItem = Grid(lobby.popWindow.gameObject);
 		Child<PetWindow>(lobbyUI, "PetWindow").gridItem = Grid(GameObject.Find("LobbyUI/PetWindow"));
-		Child<GridListWindow>(lobbyUI, "GridListWindow").gridList = Grid(GameObject.Find("LobbyUI/GridListWindow"));
+		(lobby.gridListWindow = Child<GridListWindow>(lobbyUI, "GridListWindow")).gridList = Grid(GameObject.Find("LobbyUI/GridListWindow"));
 		(lobby.rankWindow = Child<RankWindow>(lobbyUI, "RankWindow")).gridRank = Grid(GameObject.Find("LobbyUI/RankWindow"));
 		GameObject gamePop = Child<GamePopWindow>(lobbyUI, "GamePopWindow").gameObject;
 		// Windows that their callers switch on; each exists once, so their references are filled in.
@@ -273,7 +275,7 @@ public static class Scenes
 		foreach (System.Type window in new[] { typeof(CouponWindow), typeof(AgreementWindow), typeof(SchoolSignUpPopup) })
 			Child(lobbyUI, window.Name, false).AddComponent(window);
 		// Windows that slide in when a lobby button calls them.
-		Child<SettingWindow>(lobbyUI, "SettingWindow");
+		lobby.settingWindow = Child<SettingWindow>(lobbyUI, "SettingWindow", false);
 		Child<PlaycountGachaWindow>(lobbyUI, "PlaycountGachaWindow").gridRank = Grid(GameObject.Find("LobbyUI/PlaycountGachaWindow"));
 		Child<SchoolRankingWindow>(lobbyUI, "SchoolRankingWindow");
 		Child<GamePauseWindow>(lobbyUI, "GamePauseWindow");

@@ -29,4 +29,36 @@ public class SocialTests
 			Assert.Contains("5,400|", Play.Texts("LobbyUI/GamePopWindow/FriendStatusWindow"));
 		}
 	}
+
+	[Fact]
+	public void MessagesAcceptOneSendBackAndAll()
+	{
+		using (Play play = new Play())
+		{
+			const string List = "LobbyUI/GridListWindow/Panel/Grid/";
+			play.Login().Do("click LobbyUI/LobbyWindow/ButtonMessage", "wait 1");
+			Assert.Equal("친구A|", Play.Texts(List + "InviteItem_0"));
+			// Friend B blocks messages, so his is only accepted.
+			play.Do("send " + List + "InviteItem_1 OnInviteFriend", "wait 2");
+			Assert.Equal(6, play.Me.User.PlayCount);
+			Assert.False(play.Server.Find("1003").Messages.Any());
+			// Friend A's is accepted and courage goes back to him.
+			play.Do("send " + List + "InviteItem_0 OnInviteFriend", "wait 1").Do("click " + Play.Box() + "/Buttons/ButtonOC_OK", "wait 2");
+			Assert.Equal(7, play.Me.User.PlayCount);
+			Assert.Single(play.Server.Find("1002").Messages);
+			Assert.Empty(play.Me.Messages);
+		}
+	}
+
+	[Fact]
+	public void MessagesAcceptAll()
+	{
+		using (Play play = new Play())
+		{
+			play.Login().Do("click LobbyUI/LobbyWindow/ButtonMessage", "wait 1", "send LobbyUI/GridListWindow OnGridWindowOK", "wait 2");
+			Assert.Equal(7, play.Me.User.PlayCount);
+			Assert.Empty(play.Me.Messages);
+			Assert.Equal("7|", Play.Texts("LobbyUI/LobbyWindow/InvenWindow/labelPlayCount"));
+		}
+	}
 }
