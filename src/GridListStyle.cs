@@ -1,7 +1,7 @@
 public enum GridListStyle
 {
-	Rank,
 	Invite,
+	Rank,
 	Message,
 	NotRefreshMessage,
 	Last

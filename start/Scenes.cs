@@ -260,7 +260,20 @@ public static class Scenes
 		lobby.popWindow = Child<PopWindow>(lobbyUI, "PopWindow");
 		lobby.popWindow.gridItem = Grid(lobby.popWindow.gameObject);
 		Child<PetWindow>(lobbyUI, "PetWindow").gridItem = Grid(GameObject.Find("LobbyUI/PetWindow"));
-		(lobby.gridListWindow = Child<GridListWindow>(lobbyUI, "GridListWindow")).gridList = Grid(GameObject.Find("LobbyUI/GridListWindow"));
+		GridListWindow gridList = lobby.gridListWindow = Child<GridListWindow>(lobbyUI, "GridListWindow");
+		gridList.gridList = Grid(gridList.gameObject);
+		// The invite rewards: four slots, each with its invite count, reward and picture.
+		gridList.goEvent = Child(gridList.gameObject, "Event");
+		gridList.aLabelCount = new UILabel[4];
+		gridList.aLabelReward = new UILabel[4];
+		gridList.aEventThumb = new UITexture[4];
+		for (int i = 0; i < 4; i++)
+		{
+			GameObject slot = Child(gridList.goEvent, "Slot" + i);
+			gridList.aLabelCount[i] = Child<UILabel>(slot, "Count");
+			gridList.aLabelReward[i] = Child<UILabel>(slot, "Reward");
+			gridList.aEventThumb[i] = Child<UITexture>(slot, "Thumb");
+		}
 		(lobby.rankWindow = Child<RankWindow>(lobbyUI, "RankWindow")).gridRank = Grid(GameObject.Find("LobbyUI/RankWindow"));
 		GameObject gamePop = Child<GamePopWindow>(lobbyUI, "GamePopWindow").gameObject;
 		// Windows that their callers switch on; each exists once, so their references are filled in.

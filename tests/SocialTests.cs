@@ -61,4 +61,23 @@ public class SocialTests
 			Assert.Equal("7|", Play.Texts("LobbyUI/LobbyWindow/InvenWindow/labelPlayCount"));
 		}
 	}
+
+	[Fact]
+	public void InviteAFriendOnceForTheReward()
+	{
+		using (Play play = new Play())
+		{
+			const string List = "LobbyUI/GridListWindow/Panel/Grid/";
+			play.Login().Do("click LobbyUI/LobbyWindow/ButtonInvite", "wait 1");
+			Assert.Equal("친구C|", Play.Texts(List + "InviteItem_0"));
+			Assert.Equal("5명|1000|", Play.Texts("LobbyUI/GridListWindow/Event/Slot0"));
+			play.Do("send " + List + "InviteItem_0 OnInviteFriend", "wait 1").Do("click " + Play.Box() + "/Buttons/ButtonYN_Yes", "wait 2");
+			Assert.Contains("1004", play.Me.Invited);
+			Assert.Equal(3900, play.Me.User.Gold);
+			Assert.Equal("초대이벤트 보상|100|", Play.Texts(Play.Box()));
+			// Friend D blocks messages and cannot be invited.
+			play.Do("click " + Play.Box() + "/Buttons/ButtonOK").Do("click " + Play.Box() + "/Buttons/ButtonOK", "send " + List + "InviteItem_1 OnInviteFriend", "wait 1");
+			Assert.Null(Play.Box());
+		}
+	}
 }
