@@ -98,9 +98,17 @@ public class LobbyWindow : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shows the account's gold, ruby, tickets and the rest on both tabs.
+	/// Shows the account's gold, ruby, tickets and the rest on both tabs, then again as the server
+	/// holds them, since rewards are credited there.
 	/// </summary>
 	public void RefreshUserInfo()
+	{
+		ShowUserInfo();
+		if (gameObject.activeInHierarchy && UserInfoManager.GetInstance.userinfoCollection != null)
+			StartCoroutine(ReqUserInfo());
+	}
+
+	private void ShowUserInfo()
 	{
 		if (UserInfoManager.GetInstance.userinfoCollection == null)
 			return;
@@ -138,7 +146,7 @@ public class LobbyWindow : MonoBehaviour
 			if (info != null && info.ResultCode[0].code.Equals(GlobalValue.ResultCode))
 			{
 				UserInfoManager.GetInstance.userinfoCollection = info;
-				RefreshUserInfo();
+				ShowUserInfo();
 			}
 		}
 		www.Dispose();

@@ -80,4 +80,32 @@ public class SocialTests
 			Assert.Null(Play.Box());
 		}
 	}
+
+	[Fact]
+	public void LastWeeksRanking()
+	{
+		using (Play play = new Play())
+		{
+			play.Login().Do("click LobbyUI/LobbyWindow/ButtonPastRank", "wait 1");
+			Assert.Equal("친구A|11,000|러너|8,000|친구B|5,000|", Play.Texts("LobbyUI/GridListWindow/Panel/Grid"));
+		}
+	}
+
+	[Fact]
+	public void CouponCodeGivesItsRewardOnce()
+	{
+		using (Play play = new Play())
+		{
+			const string Coupon = "LobbyUI/CouponWindow";
+			play.Login().Do("click LobbyUI/LobbyWindow/ButtonSetting", "wait 1", "send LobbyUI/SettingWindow OnCouponWindow", "wait 1", "send " + Coupon + " OnOKCoupon", "wait 1");
+			Assert.Equal("입력한 문구가 없습니다|", Play.Texts(Play.Box()));
+			play.Do("click " + Play.Box() + "/Buttons/ButtonOK", "input " + Coupon + "/inputCoupon WELCOME2026", "send " + Coupon + " OnOKCoupon", "wait 2");
+			Assert.Equal(5800, play.Me.User.Gold);
+			play.Do("click " + Play.Box() + "/Buttons/ButtonOK", "wait 1");
+			Assert.Equal("5,800|", Play.Texts("LobbyUI/LobbyWindow/InvenWindow/labelGamePoint"));
+			play.Do("click LobbyUI/LobbyWindow/ButtonSetting", "wait 1", "send LobbyUI/SettingWindow OnCouponWindow", "wait 1", "input " + Coupon + "/inputCoupon WELCOME2026", "send " + Coupon + " OnOKCoupon", "wait 2");
+			Assert.Equal("이미 사용한 쿠폰입니다.|", Play.Texts(Play.Box()));
+			Assert.Equal(5800, play.Me.User.Gold);
+		}
+	}
 }

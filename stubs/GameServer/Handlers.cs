@@ -111,6 +111,7 @@ namespace GameServer
 
 		byte[] UserReply(Account a, string code, string msg = "")
 		{
+			a.User.MessageCount = a.Messages.Count;
 			return Xml(new UserInfoCollection
 			{
 				ResultCode = Code(code, msg),
