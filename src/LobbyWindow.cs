@@ -15,6 +15,7 @@ public class LobbyWindow : MonoBehaviour
 	public RankWindow			rankWindow;
 	public GridListWindow		gridListWindow;
 	public SettingWindow		settingWindow;
+	public PlaycountGachaWindow	playcountGachaWindow;
 	public SchoolSignUpPopup	schoolSignUpPopup;
 	public UIGridEx				gridSelectItem;				// 게임에 가지고 갈 아이템
 	public SelectItem			baseSelectItem;
@@ -29,6 +30,8 @@ public class LobbyWindow : MonoBehaviour
 	void Start()
 	{
 		Show(true, LobbyTab.Inven, false);
+		if (playcountGachaWindow)
+			playcountGachaWindow.SetList();
 		DailyAttRewardCollection daily = UserInfoManager.GetInstance.dailyAttRewardCollection;
 		if (dailyRewardWindow && daily != null && daily.ResultCode[0].code.Equals(GlobalValue.ResultCode))
 			dailyRewardWindow.gameObject.SetActive(true);

@@ -289,7 +289,16 @@ public static class Scenes
 			Child(lobbyUI, window.Name, false).AddComponent(window);
 		// Windows that slide in when a lobby button calls them.
 		lobby.settingWindow = Child<SettingWindow>(lobbyUI, "SettingWindow", false);
-		Child<PlaycountGachaWindow>(lobbyUI, "PlaycountGachaWindow").gridRank = Grid(GameObject.Find("LobbyUI/PlaycountGachaWindow"));
+		PlaycountGachaWindow gacha = lobby.playcountGachaWindow = Child<PlaycountGachaWindow>(lobbyUI, "PlaycountGachaWindow", false);
+		shop.panelPlaycountGacha = gacha.gameObject;
+		gacha.gridRank = Grid(gacha.gameObject);
+		gacha.baseEventItem = Prefab<EventItem>("Prefabs/EventItem");
+		// The "-N" label floats up and fades when a draw is paid.
+		gacha.labelAnimation = Child<UILabel>(gacha.gameObject, "labelAnimation");
+		gacha.labelAnimation.gameObject.AddComponent<TweenPosition>();
+		gacha.labelAnimation.gameObject.AddComponent<TweenAlpha>();
+		Button(gacha.gameObject, "ButtonStart", gacha.gameObject, "GachaStart");
+		Button(gacha.gameObject, "ButtonClose", gacha.gameObject, "Hide");
 		Child<SchoolRankingWindow>(lobbyUI, "SchoolRankingWindow");
 		Child<GamePauseWindow>(lobbyUI, "GamePauseWindow");
 

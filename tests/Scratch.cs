@@ -7,13 +7,11 @@ public class Scratch
 	{
 		using (Play play = new Play())
 		{
-			string c = "LobbyUI/CouponWindow";
-			play.Login().Do("click LobbyUI/LobbyWindow/ButtonSetting", "wait 1", "show LobbyUI/SettingWindow", "send LobbyUI/SettingWindow OnCouponWindow", "wait 1", "show " + c, "send " + c + " OnOKCoupon", "wait 1");
-			System.Console.WriteLine("BOX " + Play.Texts(Play.Box()));
-			play.Do("click " + Play.Box() + "/Buttons/ButtonOK", "input " + c + "/inputCoupon WELCOME2026", "send " + c + " OnOKCoupon", "wait 2");
-			System.Console.WriteLine("BOX2 " + Play.Texts(Play.Box()) + play.Me.User.Gold);
-			play.Do("click " + Play.Box() + "/Buttons/ButtonOK", "wait 1", "show LobbyUI/LobbyWindow/InvenWindow/labelGamePoint", "click LobbyUI/LobbyWindow/ButtonSetting", "wait 1", "send LobbyUI/SettingWindow OnCouponWindow", "wait 1", "input " + c + "/inputCoupon WELCOME2026", "send " + c + " OnOKCoupon", "wait 2");
-			System.Console.WriteLine("BOX3 " + Play.Texts(Play.Box()) + play.Me.User.Gold);
+			string g = "LobbyUI/PlaycountGachaWindow";
+			play.Login().Do("click LobbyUI/LobbyWindow/ButtonShop", "wait 1", "send LobbyUI/LobbyWindow/ShopWindow ButtonGachaClicked", "wait 1", "show " + g, "click " + g + "/ButtonStart", "wait 6", "show " + g);
+			System.Console.WriteLine("BOX " + Play.Texts(Play.Box()) + " " + play.Me.User.PlayCount + " gold " + play.Me.User.Gold + " ruby " + play.Me.User.Ruby);
+			play.Do("click " + g + "/ButtonStart", "wait 6", "show " + g);
+			System.Console.WriteLine("BOX " + Play.Texts(Play.Box()) + " " + play.Me.User.PlayCount + " gold " + play.Me.User.Gold + " ruby " + play.Me.User.Ruby);
 		}
 	}
 }

@@ -108,4 +108,22 @@ public class SocialTests
 			Assert.Equal(5800, play.Me.User.Gold);
 		}
 	}
+
+	[Fact]
+	public void PlayTicketGachaDrawsAPrizeOfTheList()
+	{
+		using (Play play = new Play())
+		{
+			const string Gacha = "LobbyUI/PlaycountGachaWindow";
+			play.Login().Do("click LobbyUI/LobbyWindow/ButtonShop", "wait 1", "send LobbyUI/LobbyWindow/ShopWindow ButtonGachaClicked", "wait 1");
+			Assert.Equal("500|x3|보호막|", Play.Texts(Gacha + "/Panel/Grid"));
+			play.Do("click " + Gacha + "/ButtonStart", "wait 6");
+			Assert.Equal(2, play.Me.User.PlayCount);
+			Assert.Contains(GameObject.Find(Gacha).GetComponent<PlaycountGachaWindow>().labelResult.text, new[] { "500", "x3", "보호막" });
+			Assert.Equal(1, new[] { play.Me.User.Gold == 4300, play.Me.User.Ruby == 33, play.Me.Items.Sum(i => i.Amount) == 4 }.Count(won => won));
+			// Two tickets left: the draw is refused and the ticket shop offered.
+			play.Do("click " + Gacha + "/ButtonStart", "wait 2");
+			Assert.StartsWith("용기가 없습니다.", Play.Texts(Play.Box()));
+		}
+	}
 }
