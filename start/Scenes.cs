@@ -288,7 +288,12 @@ public static class Scenes
 		foreach (System.Type window in new[] { typeof(CouponWindow), typeof(AgreementWindow), typeof(SchoolSignUpPopup) })
 			Child(lobbyUI, window.Name, false).AddComponent(window);
 		// Windows that slide in when a lobby button calls them.
-		lobby.settingWindow = Child<SettingWindow>(lobbyUI, "SettingWindow", false);
+		SettingWindow setting = lobby.settingWindow = Child<SettingWindow>(lobbyUI, "SettingWindow", false);
+		// Sound, music, inverse control, push and low quality: each tells the window when it changes.
+		UICheckbox[] checkboxes = { setting.checkboxBG = Child<UICheckbox>(setting.gameObject, "checkboxBG"), setting.checkboxFX = Child<UICheckbox>(setting.gameObject, "checkboxFX"),
+			setting.checkboxIC = Child<UICheckbox>(setting.gameObject, "checkboxIC"), setting.checkboxPA = Child<UICheckbox>(setting.gameObject, "checkboxPA"), setting.checkboxLQ = Child<UICheckbox>(setting.gameObject, "checkboxLQ") };
+		foreach (UICheckbox checkbox in checkboxes)
+			checkbox.eventReceiver = setting.gameObject;
 		PlaycountGachaWindow gacha = lobby.playcountGachaWindow = Child<PlaycountGachaWindow>(lobbyUI, "PlaycountGachaWindow", false);
 		shop.panelPlaycountGacha = gacha.gameObject;
 		gacha.gridRank = Grid(gacha.gameObject);

@@ -28,6 +28,7 @@ public sealed class Play : IDisposable
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", m_data);
 		Activity.Current = null;
 		NativeManager.ppFacade = null;
+		GlobalValue.nUnregister = 0;
 	}
 
 	/// <summary>Loads scene 0, as the program's start does.</summary>

@@ -7,11 +7,13 @@ public class Scratch
 	{
 		using (Play play = new Play())
 		{
-			string g = "LobbyUI/PlaycountGachaWindow";
-			play.Login().Do("click LobbyUI/LobbyWindow/ButtonShop", "wait 1", "send LobbyUI/LobbyWindow/ShopWindow ButtonGachaClicked", "wait 1", "show " + g, "click " + g + "/ButtonStart", "wait 6", "show " + g);
-			System.Console.WriteLine("BOX " + Play.Texts(Play.Box()) + " " + play.Me.User.PlayCount + " gold " + play.Me.User.Gold + " ruby " + play.Me.User.Ruby);
-			play.Do("click " + g + "/ButtonStart", "wait 6", "show " + g);
-			System.Console.WriteLine("BOX " + Play.Texts(Play.Box()) + " " + play.Me.User.PlayCount + " gold " + play.Me.User.Gold + " ruby " + play.Me.User.Ruby);
+			string g = "LobbyUI/SettingWindow";
+			play.Login().Do("click LobbyUI/LobbyWindow/ButtonSetting", "wait 1", "send " + g + " OnUnregister", "wait 1");
+			System.Console.WriteLine("BOX " + Play.Texts(Play.Box()));
+			play.Do("click " + Play.Box() + "/Buttons/ButtonOC_OK", "wait 2");
+			System.Console.WriteLine("BOX " + Play.Texts(Play.Box()) + play.Me.Check.WithdrawalStatus);
+			play.Do("click " + Play.Box() + "/Buttons/ButtonOK", "wait 2");
+			System.Console.WriteLine("Quit " + Engine.Quitting);
 		}
 	}
 }

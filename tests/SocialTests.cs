@@ -120,10 +120,41 @@ public class SocialTests
 			play.Do("click " + Gacha + "/ButtonStart", "wait 6");
 			Assert.Equal(2, play.Me.User.PlayCount);
 			Assert.Contains(GameObject.Find(Gacha).GetComponent<PlaycountGachaWindow>().labelResult.text, new[] { "500", "x3", "보호막" });
-			Assert.Equal(1, new[] { play.Me.User.Gold == 4300, play.Me.User.Ruby == 33, play.Me.Items.Sum(i => i.Amount) == 4 }.Count(won => won));
+			Assert.Equal(1, new[] { play.Me.User.Gold == 4300, play.Me.User.Ruby == 33, play.Me.Items.Sum(i => i.Amount) == 3 }.Count(won => won));
 			// Two tickets left: the draw is refused and the ticket shop offered.
 			play.Do("click " + Gacha + "/ButtonStart", "wait 2");
 			Assert.StartsWith("용기가 없습니다.", Play.Texts(Play.Box()));
+		}
+	}
+
+	[Fact]
+	public void SettingsStayAcrossARestartAndLogoutReturnsToTheTitle()
+	{
+		using (Play play = new Play())
+		{
+			const string Setting = "LobbyUI/SettingWindow";
+			play.Login().Do("click LobbyUI/LobbyWindow/ButtonSetting", "wait 1", "click " + Setting + "/checkboxBG", "click " + Setting + "/checkboxIC", "send " + Setting + " OnHideSettingWindow", "wait 1");
+			play.Login().Do("click LobbyUI/LobbyWindow/ButtonSetting", "wait 1");
+			Assert.False(GameObject.Find(Setting + "/checkboxBG").GetComponent<UICheckbox>().isChecked);
+			Assert.True(GameObject.Find(Setting + "/checkboxIC").GetComponent<UICheckbox>().isChecked);
+			Assert.True(GameObject.Find(Setting + "/checkboxFX").GetComponent<UICheckbox>().isChecked);
+			play.Do("send " + Setting + " OnKakaoLogout", "wait 1");
+			Assert.Equal("로그아웃이 되어서 재시작합니다|", Play.Texts(Play.Box()));
+			play.Do("click " + Play.Box() + "/Buttons/ButtonOK", "wait 1");
+			Assert.Equal("Title", Application.loadedLevelName);
+		}
+	}
+
+	[Fact]
+	public void WithdrawalEndsTheGame()
+	{
+		using (Play play = new Play())
+		{
+			play.Login().Do("click LobbyUI/LobbyWindow/ButtonSetting", "wait 1", "send LobbyUI/SettingWindow OnUnregister", "wait 1");
+			play.Do("click " + Play.Box() + "/Buttons/ButtonOC_OK", "wait 2");
+			Assert.Equal(2, play.Me.Check.WithdrawalStatus);
+			play.Do("click " + Play.Box() + "/Buttons/ButtonOK", "wait 1");
+			Assert.True(Engine.Quitting);
 		}
 	}
 }

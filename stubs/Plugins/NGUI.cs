@@ -108,15 +108,16 @@ public class UICheckbox : MonoBehaviour
 
 	void Start()
 	{
-		if (!mStarted) { mStarted = true; mChecked = !startsChecked; Set(startsChecked); }
+		if (!mStarted) { mChecked = !startsChecked; mStarted = true; Set(startsChecked); }
 	}
 
 	void OnClick() { if (enabled) isChecked = !isChecked; }
 
 	void Set(bool state)
 	{
-		if (!mStarted) { mStarted = true; startsChecked = state; }
-		else if (mChecked == state) return;
+		// Set before the first Start only takes the state, without telling anyone.
+		if (!mStarted) { mChecked = startsChecked = state; if (checkSprite != null) checkSprite.alpha = state ? 1f : 0f; return; }
+		if (mChecked == state) return;
 		if (radioButtonRoot != null && state)
 			foreach (UICheckbox cb in radioButtonRoot.GetComponentsInChildren<UICheckbox>(true))
 				if (cb != this && cb.radioButtonRoot == radioButtonRoot) cb.Set(false);
