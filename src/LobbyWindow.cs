@@ -16,6 +16,7 @@ public class LobbyWindow : MonoBehaviour
 	public GridListWindow		gridListWindow;
 	public SettingWindow		settingWindow;
 	public PlaycountGachaWindow	playcountGachaWindow;
+	public SchoolRankingWindow	schoolRankingWindow;
 	public SchoolSignUpPopup	schoolSignUpPopup;
 	public UIGridEx				gridSelectItem;				// 게임에 가지고 갈 아이템
 	public SelectItem			baseSelectItem;
@@ -232,10 +233,53 @@ public class LobbyWindow : MonoBehaviour
 		RefreshUserInfo();
 	}
 
+	/// <summary>
+	/// The school button: fetches my school's standing and shows it, or the sign-up pop-up when I
+	/// belong to no school.
+	/// </summary>
+	void OnSchoolButton()
+	{
+		StartCoroutine(ReqSchoolRivals(MessageBoxManager.GetInstance.AddMessageBox(MBStyle.Wait, string.Empty)));
+	}
+
+	IEnumerator ReqSchoolRivals(int nMsg)
+	{
+		WWWForm wForm = new WWWForm();
+		wForm.AddField("Uid", WWWUtil.GetEncrypy(UserInfoManager.GetInstance.szUid));
+		wForm.AddField("AuthToken", UserInfoManager.GetInstance.szServerToken);
+		wForm.AddField("Aidx", UserInfoManager.GetInstance.Seckeys[0]);
+
+		WWW www = new WWW(GlobalValue.szWebURL + "schoolInfo/getSchoolRivalsXml", wForm);
+		yield return www;
+
+		SchoolRivalsCollection school = www.error == null ? WWWUtil.ReqConvertXML<SchoolRivalsCollection>(www.bytes) : null;
+		www.Dispose();
+		MessageBoxManager.GetInstance.RemoveMessageBox(nMsg);
+		if (school != null && school.ResultCode[0].code.Equals("9999"))
+		{
+			MessageBoxManager.GetInstance.AddMessageBox(MBStyle.LogInError, string.Empty);
+			yield break;
+		}
+		if (school == null || !school.ResultCode[0].code.Equals(GlobalValue.ResultCode))
+		{
+			MessageBoxManager.GetInstance.AddMessageBox(MBStyle.Error, string.Empty);
+			yield break;
+		}
+		UserInfoManager.GetInstance.schoolRivalsCollection = school;
+		GlobalValue.IsSchoolOK = !string.IsNullOrEmpty(school.BasicInfo.SchoolName);
+		schoolRankingWindow.SetInfo();
+	}
+
+	/// <summary>
+	/// No school yet: the pop-up links to the page where one joins, the school page the server names.
+	/// </summary>
 	void SetSchool()
 	{
 		if (schoolSignUpPopup)
+		{
+			schoolSignUpPopup.SetLink(UserInfoManager.GetInstance.schoolRivalsCollection.BasicInfo.RecommendFriendUrl);
 			schoolSignUpPopup.Show(true);
+		}
 	}
 
 	void OnShowPopWindowbyCash()

@@ -255,7 +255,7 @@ public static class Scenes
 		Button(lobby.gameObject, "ButtonInven", lobby.gameObject, "OnInvenTab");
 		Button(lobby.gameObject, "ButtonShop", lobby.gameObject, "OnShopTab");
 		Button(lobby.gameObject, "ButtonStart", lobby.gameObject, "OnStartButton");
-		foreach (string name in new[] { "Message", "Invite", "PastRank", "Setting" })
+		foreach (string name in new[] { "Message", "Invite", "PastRank", "Setting", "School" })
 			Button(lobby.gameObject, "Button" + name, lobby.gameObject, "On" + name + "Button");
 		lobby.popWindow = Child<PopWindow>(lobbyUI, "PopWindow");
 		lobby.popWindow.gridItem = Grid(lobby.popWindow.gameObject);
@@ -285,8 +285,11 @@ public static class Scenes
 		foreach (System.Type window in new[] { typeof(GameContinueWindow), typeof(NewRecordWindow), typeof(RewardWindow),
 			typeof(ChangeRankWindow), typeof(IntimacyWindow), typeof(FriendStatusWindow) })
 			Child(gamePop, window.Name, false).AddComponent(window);
-		foreach (System.Type window in new[] { typeof(CouponWindow), typeof(AgreementWindow), typeof(SchoolSignUpPopup) })
+		foreach (System.Type window in new[] { typeof(CouponWindow), typeof(AgreementWindow) })
 			Child(lobbyUI, window.Name, false).AddComponent(window);
+		// The sign-up pop-up waits off screen.
+		lobby.schoolSignUpPopup = Child<SchoolSignUpPopup>(lobbyUI, "SchoolSignUpPopup");
+		lobby.schoolSignUpPopup.Show(false);
 		// Windows that slide in when a lobby button calls them.
 		SettingWindow setting = lobby.settingWindow = Child<SettingWindow>(lobbyUI, "SettingWindow", false);
 		// Sound, music, inverse control, push and low quality: each tells the window when it changes.
@@ -304,7 +307,14 @@ public static class Scenes
 		gacha.labelAnimation.gameObject.AddComponent<TweenAlpha>();
 		Button(gacha.gameObject, "ButtonStart", gacha.gameObject, "GachaStart");
 		Button(gacha.gameObject, "ButtonClose", gacha.gameObject, "Hide");
-		Child<SchoolRankingWindow>(lobbyUI, "SchoolRankingWindow");
+		// My school's standing: three recommended friends and the top five schools.
+		SchoolRankingWindow school = lobby.schoolRankingWindow = Child<SchoolRankingWindow>(lobbyUI, "SchoolRankingWindow");
+		school.labelFriend = new UILabel[3];
+		for (int i = 0; i < school.labelFriend.Length; i++)
+			school.labelFriend[i] = Child<UILabel>(school.gameObject, "Friend" + (i + 1));
+		school.labelRank = new UILabel[5];
+		for (int i = 0; i < school.labelRank.Length; i++)
+			school.labelRank[i] = Child<UILabel>(school.gameObject, "Rank" + (i + 1));
 		Child<GamePauseWindow>(lobbyUI, "GamePauseWindow");
 
 		GameObject gameUI = Child(null, "PanelGameUI");

@@ -7,13 +7,11 @@ public class Scratch
 	{
 		using (Play play = new Play())
 		{
-			string g = "LobbyUI/SettingWindow";
-			play.Login().Do("click LobbyUI/LobbyWindow/ButtonSetting", "wait 1", "send " + g + " OnUnregister", "wait 1");
+			play.Login().Do("click LobbyUI/LobbyWindow/ButtonSchool", "wait 1", "show LobbyUI/SchoolRankingWindow", "send LobbyUI/SchoolRankingWindow OpenGetGiftUrls");
 			System.Console.WriteLine("BOX " + Play.Texts(Play.Box()));
-			play.Do("click " + Play.Box() + "/Buttons/ButtonOC_OK", "wait 2");
-			System.Console.WriteLine("BOX " + Play.Texts(Play.Box()) + play.Me.Check.WithdrawalStatus);
-			play.Do("click " + Play.Box() + "/Buttons/ButtonOK", "wait 2");
-			System.Console.WriteLine("Quit " + Engine.Quitting);
+			play.Me.SchoolName = "";
+			play.Do("click LobbyUI/LobbyWindow/ButtonSchool", "wait 1", "show LobbyUI/SchoolSignUpPopup", "send LobbyUI/SchoolSignUpPopup LinkUrl");
+			System.Console.WriteLine("POS " + GameObject.Find("LobbyUI/SchoolSignUpPopup").transform.localPosition);
 		}
 	}
 }

@@ -157,4 +157,20 @@ public class SocialTests
 			Assert.True(Engine.Quitting);
 		}
 	}
+
+	[Fact]
+	public void SchoolRankingOrTheSignUp()
+	{
+		using (Play play = new Play())
+		{
+			play.Login().Do("click LobbyUI/LobbyWindow/ButtonSchool", "wait 1");
+			Assert.Equal("한빛고등학교|", Play.Texts("LobbyUI/SchoolRankingWindow/labelMySchool"));
+			Assert.Equal("새솔중학교|", Play.Texts("LobbyUI/SchoolRankingWindow/Rank2"));
+			Assert.True(GlobalValue.IsSchoolOK);
+			play.Me.SchoolName = "";
+			play.Do("click LobbyUI/LobbyWindow/ButtonSchool", "wait 1");
+			Assert.False(GlobalValue.IsSchoolOK);
+			Assert.Equal(Vector3.zero.y, GameObject.Find("LobbyUI/SchoolSignUpPopup").transform.localPosition.y);
+		}
+	}
 }

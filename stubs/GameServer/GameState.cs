@@ -28,6 +28,7 @@ namespace GameServer
 		public UserCheck[] Checks;
 		public RankInfo[] LastWeek;
 		public MessageInfo[] Messages;
+		public SchoolRivalsCollection School;
 	}
 
 	public class Coupon
@@ -55,6 +56,7 @@ namespace GameServer
 		public Dictionary<string, DateTime> SentCourage = new Dictionary<string, DateTime>();
 		public HashSet<string> Invited = new HashSet<string>(), UsedCoupons = new HashSet<string>();
 		public UserCheck Check = new UserCheck { Status = 0 };
+		public string SchoolName;
 		public int LoginCount, DailyLoginCount, DidReview, DidReward, GamePlayCount, IsPlayCountPerm = 1;
 		public bool DailyGiven, PastRewardGiven;
 		public DateTime LastTicket = DateTime.UtcNow;
@@ -87,6 +89,7 @@ namespace GameServer
 			Account a = new Account { Uid = k.user_id, Nickname = k.nickname, App = k.app };
 			a.User = Copy(Seed.User);
 			a.User.Uid = k.user_id;
+			a.SchoolName = Seed.School.BasicInfo.SchoolName;
 			foreach (MyConsumeInfo i in Seed.Items) a.Items.Add(new MyConsumeInfo { ConsumeIndex = i.ConsumeIndex, Amount = i.Amount });
 			a.Classes.Add(a.User.ClassIndex);
 			a.Weapons.Add(a.User.WeaponIndex);

@@ -49,6 +49,7 @@ namespace GameServer
 			m_routes["inviteInfo/sendInviteXml"] = Invite;
 			m_routes["eventInfo/getPopUpInfoXml"] = r => Signed<PopupInfoCollection>(r, a => Xml(new PopupInfoCollection { ResultCode = Ok() }));
 			m_routes["eventInfo/getCouponReward"] = Coupon;
+			m_routes["schoolInfo/getSchoolRivalsXml"] = School;
 			m_routes["noticeInfo/getNoticeInfoXml"] = r => Xml(new NoticeInfoCollection { ResultCode = Ok(), NoticeInfo = m_state.Seed.Notices });
 			foreach (string kind in new[] { "Class", "Weapon", "Pet", "Helper", "Consume", "Exchange", "Pay" })
 			{
@@ -553,6 +554,24 @@ namespace GameServer
 				else if (won.ItemType == 2) a.User.Ruby += won.Ruby;
 				else AddItem(a, won.ConsumeIndex, Math.Max(1, won.Amount));
 				return Xml(new PlayCountGachaCollection { ResultCode = Ok(), PlayCountGacha = new[] { new PlayCountGacha { ItemType = won.ItemType, Gold = won.Gold, Ruby = won.Ruby, ConsumeIndex = won.ConsumeIndex, Amount = won.Amount } } });
+			});
+		}
+
+		// My school's standing; with no school only the page where one joins.
+		byte[] School(Request r)
+		{
+			return Signed<SchoolRivalsCollection>(r, a =>
+			{
+				SchoolRivalsCollection school = GameState.Copy(m_state.Seed.School);
+				school.ResultCode = Ok();
+				school.BasicInfo.SchoolName = a.SchoolName ?? "";
+				school.BasicInfo.NickName = a.Nickname;
+				if (string.IsNullOrEmpty(a.SchoolName))
+				{
+					school.RecommendFriend = new RecommendFriend[0];
+					school.SchoolRankInfo = new SchoolRankInfo[0];
+				}
+				return Xml(school);
 			});
 		}
 
