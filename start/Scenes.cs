@@ -285,6 +285,9 @@ public static class Scenes
 		foreach (System.Type window in new[] { typeof(GameContinueWindow), typeof(NewRecordWindow), typeof(RewardWindow),
 			typeof(ChangeRankWindow), typeof(IntimacyWindow), typeof(FriendStatusWindow) })
 			Child(gamePop, window.Name, false).AddComponent(window);
+		// The home tab's intimacy gauge opens the friendship picture.
+		Button(lobby.invenWindow.gameObject, "ButtonIntimacy", gamePop, "OnShowInmacy");
+		Button(GameObject.Find("LobbyUI/GamePopWindow").transform.Find("IntimacyWindow").gameObject, "ButtonOK", gamePop, "OnOKIntimacy");
 		foreach (System.Type window in new[] { typeof(CouponWindow), typeof(AgreementWindow) })
 			Child(lobbyUI, window.Name, false).AddComponent(window);
 		// The sign-up pop-up waits off screen.

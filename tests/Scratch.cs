@@ -7,11 +7,12 @@ public class Scratch
 	{
 		using (Play play = new Play())
 		{
-			play.Login().Do("click LobbyUI/LobbyWindow/ButtonSchool", "wait 1", "show LobbyUI/SchoolRankingWindow", "send LobbyUI/SchoolRankingWindow OpenGetGiftUrls");
-			System.Console.WriteLine("BOX " + Play.Texts(Play.Box()));
-			play.Me.SchoolName = "";
-			play.Do("click LobbyUI/LobbyWindow/ButtonSchool", "wait 1", "show LobbyUI/SchoolSignUpPopup", "send LobbyUI/SchoolSignUpPopup LinkUrl");
-			System.Console.WriteLine("POS " + GameObject.Find("LobbyUI/SchoolSignUpPopup").transform.localPosition);
+			play.Start();
+			play.Me.User.IntimateRate = 90;
+			string g = "LobbyUI/RankWindow/Panel/Grid/";
+			play.Login().Do("send " + g + "RankItem_10001 OnClickMessage", "wait 0.5").Do("click " + Play.Box() + "/Buttons/ButtonYN_Yes", "wait 3");
+			System.Console.WriteLine("BOX " + Play.Texts(Play.Box()) + " rate " + play.Me.User.IntimateRate + " gold " + play.Me.User.Gold);
+			play.Do("click " + Play.Box() + "/Buttons/ButtonOK", "wait 1", "show LobbyUI/LobbyWindow/InvenWindow/labelIntimacy", "send LobbyUI/GamePopWindow OnShowInmacy", "wait 2", "show LobbyUI/GamePopWindow/IntimacyWindow");
 		}
 	}
 }

@@ -173,4 +173,18 @@ public class SocialTests
 			Assert.Equal(Vector3.zero.y, GameObject.Find("LobbyUI/SchoolSignUpPopup").transform.localPosition.y);
 		}
 	}
+
+	[Fact]
+	public void IntimacyAtAHundredGivesItsRewardAndThePicture()
+	{
+		using (Play play = new Play())
+		{
+			play.Me.User.IntimateRate = 90;
+			play.Login().Do("send " + Rank + "RankItem_10001 OnClickMessage", "wait 0.5").Do("click " + Play.Box() + "/Buttons/ButtonYN_Yes", "wait 3");
+			Assert.Equal("친밀도 100%가 되었습니다.|", Play.Texts(Play.Box()));
+			Assert.Equal(4800, play.Me.User.Gold);
+			play.Do("click " + Play.Box() + "/Buttons/ButtonOK", "wait 1", "click LobbyUI/LobbyWindow/InvenWindow/ButtonIntimacy", "wait 2");
+			Assert.Equal("0 %|", Play.Texts("LobbyUI/GamePopWindow/IntimacyWindow"));
+		}
+	}
 }
