@@ -285,6 +285,13 @@ public static class Scenes
 		foreach (System.Type window in new[] { typeof(GameContinueWindow), typeof(NewRecordWindow), typeof(RewardWindow),
 			typeof(ChangeRankWindow), typeof(IntimacyWindow), typeof(FriendStatusWindow) })
 			Child(gamePop, window.Name, false).AddComponent(window);
+		// The overtaking animation: my row and the friend's swap, then OK or boast.
+		ChangeRankWindow changeRank = GameObject.Find("LobbyUI/GamePopWindow").transform.Find("ChangeRankWindow").GetComponent<ChangeRankWindow>();
+		changeRank.upRankItem = Child<RankItem>(changeRank.gameObject, "UpRankItem");
+		changeRank.downRankItem = Child<RankItem>(changeRank.gameObject, "DownRankItem");
+		changeRank.goButtons = Child(changeRank.gameObject, "Buttons");
+		Button(changeRank.goButtons, "ButtonOK", gamePop, "OnOKChangeRank");
+		Button(changeRank.goButtons, "ButtonPost", gamePop, "OnPostChangeRank");
 		// The home tab's intimacy gauge opens the friendship picture.
 		Button(lobby.invenWindow.gameObject, "ButtonIntimacy", gamePop, "OnShowInmacy");
 		Button(GameObject.Find("LobbyUI/GamePopWindow").transform.Find("IntimacyWindow").gameObject, "ButtonOK", gamePop, "OnOKIntimacy");

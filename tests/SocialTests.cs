@@ -187,4 +187,21 @@ public class SocialTests
 			Assert.Equal("0 %|", Play.Texts("LobbyUI/GamePopWindow/IntimacyWindow"));
 		}
 	}
+
+	[Fact]
+	public void BoastToTheFriendARunOvertook()
+	{
+		using (Play play = new Play())
+		{
+			play.Me.User.DidTutorial = 1;
+			play.Server.Find("1002").User.BestScore = 1;
+			play.Server.Find("1003").User.BestScore = 0;
+			play.Login().Do("click LobbyUI/LobbyWindow/ButtonStart", "wait 2.2");
+			for (int i = 0; i < 20 && GameManager.GetInstance.nKillCount == 0; i++) play.Do(i % 3 == 2 ? "click PanelGameUI/RightButtonPos/ButtonJump" : "click PanelGameUI/LeftButtonPos/ButtonAttack", "wait 0.3");
+			play.Do("wait 20", "send LobbyUI/GameResultWindow OnResultWindow", "wait 3", "click LobbyUI/GamePopWindow/ChangeRankWindow/Buttons/ButtonPost", "wait 1");
+			Assert.Equal("추월 자랑|", Play.Texts(Play.Box()));
+			play.Do("click " + Play.Box() + "/Buttons/ButtonOC_OK", "wait 2");
+			Assert.Equal(45, play.Me.User.IntimateRate);
+		}
+	}
 }
