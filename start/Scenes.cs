@@ -383,7 +383,9 @@ public static class Scenes
 		player.helperButton2 = helpers.helperButton[1] = Child<HelperButton>(helpers.gameObject, "HelperButton2");
 		game.comboText = Child<ComboText>(gameUI, "ComboText");
 		Child<UILabelCustom>(game.comboText.gameObject, "ComboLabel");
-		game.cutsceneText = new CutSceneText[0];
+		game.cutsceneText = new CutSceneText[3];
+		for (int i = 0; i < 3; i++)
+			game.cutsceneText[i] = Child<CutSceneText>(gameUI, "CutSceneText" + (i + 1));
 		game.comboEffect = Child<ComboEffect>(gameUI, "ComboEffect");
 
 		CountDown count = frame.countDown = Child<CountDown>(gameUI, "CountDown");

@@ -69,4 +69,34 @@ public class RunTests
 			Assert.NotNull(GameObject.Find("LobbyUI/GameResultWindow"));
 		}
 	}
+
+	/// <summary>Attacks, jumping every third step, until the condition holds or the steps run out.</summary>
+	static bool PlayUntil(Play play, System.Func<bool> done, int steps = 30)
+	{
+		for (int i = 0; i < steps && !done(); i++) play.Do(i % 3 == 2 ? Jump : Attack, "wait 0.3");
+		return done();
+	}
+
+	[Fact]
+	public void ABlocksItemIsPickedUpOnTheWay()
+	{
+		using (Play play = new Play())
+		{
+			Start(play);
+			Assert.True(PlayUntil(play, () => GameManager.GetInstance.bMagnet));
+		}
+	}
+
+	[Fact]
+	public void FuryFromAFullGaugeAndBack()
+	{
+		using (Play play = new Play())
+		{
+			Start(play);
+			GameManager.GetInstance.SetDeltaFuryScore(GlobalValue.FuryScore - 10f);
+			Assert.True(PlayUntil(play, () => GameManager.GetInstance.ePlayerState == PlayerState.Fury));
+			Assert.True(PlayUntil(play, () => GameManager.GetInstance.ePlayerState == PlayerState.Play));
+			Assert.True(GameManager.GetInstance.fFuryScore < GlobalValue.FuryScore);
+		}
+	}
 }
