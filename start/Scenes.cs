@@ -325,7 +325,16 @@ public static class Scenes
 		school.labelRank = new UILabel[5];
 		for (int i = 0; i < school.labelRank.Length; i++)
 			school.labelRank[i] = Child<UILabel>(school.gameObject, "Rank" + (i + 1));
-		Child<GamePauseWindow>(lobbyUI, "GamePauseWindow");
+		// The pause window waits above the screen and slides down when shown.
+		GameObject pause = Child<GamePauseWindow>(lobbyUI, "GamePauseWindow").gameObject;
+		pause.transform.localPosition = new Vector3(0f, 1000f, -10f);
+		TweenPosition slide = pause.AddComponent<TweenPosition>();
+		slide.from = pause.transform.localPosition;
+		slide.to = new Vector3(0f, 0f, -10f);
+		slide.duration = 0.3f;
+		slide.enabled = false;
+		Button(pause, "ButtonReplay", pause, "OnReplay");
+		Button(pause, "ButtonQuit", pause, "OnQuit");
 
 		GameObject gameUI = Child(null, "PanelGameUI");
 		CharDescription description = Child<CharDescription>(gameUI, "CharDescriptionContent");

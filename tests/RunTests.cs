@@ -99,4 +99,44 @@ public class RunTests
 			Assert.True(GameManager.GetInstance.fFuryScore < GlobalValue.FuryScore);
 		}
 	}
+
+	[Fact]
+	public void PauseHoldsTheRunAndReplayResumesIt()
+	{
+		using (Play play = new Play())
+		{
+			Start(play).Do("wait 0.5", "click PanelGameUI/ButtonPause", "wait 0.5");
+			float x = Player.position.x;
+			play.Do("wait 1");
+			Assert.Equal(PlayerState.Pause, GameManager.GetInstance.ePlayerState);
+			Assert.Equal(x, Player.position.x);
+			play.Do("click LobbyUI/GamePauseWindow/ButtonReplay", "wait 4");
+			Assert.True(Player.position.x > x + 100f);
+		}
+	}
+
+	[Fact]
+	public void QuitFromThePauseEndsTheRound()
+	{
+		using (Play play = new Play())
+		{
+			Start(play).Do("wait 0.5", "click PanelGameUI/ButtonPause", "wait 0.5", "click LobbyUI/GamePauseWindow/ButtonQuit", "wait 3");
+			Assert.Equal(1, play.Me.GamePlayCount);
+			Assert.NotNull(GameObject.Find("LobbyUI/LobbyWindow/ShopWindow"));
+		}
+	}
+
+	[Fact]
+	public void EscapeAsksBeforeLeavingAndCancelGoesOn()
+	{
+		using (Play play = new Play())
+		{
+			Start(play).Do("wait 0.5", "key Escape", "wait 0.2");
+			Assert.Equal(PlayerState.Pause, GameManager.GetInstance.ePlayerState);
+			Assert.NotNull(Play.Box());
+			play.Do("click " + Play.Box() + "/Buttons/ButtonOC_Cancel", "wait 0.5");
+			Assert.Equal(PlayerState.Play, GameManager.GetInstance.ePlayerState);
+			Assert.False(Engine.Quitting);
+		}
+	}
 }
