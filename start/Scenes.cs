@@ -408,6 +408,10 @@ public static class Scenes
 		Button(game.RightButtonPos, "ButtonJump", frame.gameObject, "OnJump");
 		Button(gameUI, "ButtonPause", frame.gameObject, "OnPause");
 
+		// The round's mission, shown on the HUD while it runs.
+		MissionManager mission = Child<MissionManager>(null, "MissionManager");
+		mission.goMission = Child(gameUI, "Mission", false);
+		mission.labelMission = Child<UILabel>(mission.goMission, "Label");
 		ItemManager items = Child<ItemManager>(null, "ItemManager");
 		items.moveItems = new GameObject[4];
 		for (int i = 0; i < 4; i++) items.moveItems[i] = MoveItemTemplate(items.gameObject, "Orb" + (i + 1), ItemType.Orb);

@@ -139,4 +139,19 @@ public class RunTests
 			Assert.False(Engine.Quitting);
 		}
 	}
+
+	[Fact]
+	public void TheMissionIsShownAndItsRewardPaidAtTheEnd()
+	{
+		using (Play play = new Play())
+		{
+			play.Server.Seed.Round.TargetScore = 100;
+			Start(play).Do("wait 0.5");
+			Assert.Equal("1,000점 넘기|", Play.Texts("PanelGameUI/Mission"));
+			Assert.True(PlayUntil(play, () => GameManager.GetInstance.bMissionComplete));
+			play.Do("wait 20", "send LobbyUI/GameResultWindow OnResultWindow", "wait 3");
+			Assert.True(play.Me.User.Gold > 3800 + 300);
+			Assert.Equal("1,000점 넘기|300|", Play.Texts("LobbyUI/GamePopWindow/RewardWindow"));
+		}
+	}
 }
