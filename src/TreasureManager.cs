@@ -301,7 +301,7 @@ public class TreasureManager : MonoBehaviour
                         // Gold and ruby bonuses are held as secure-integer strings, so each is
                         // read, added to and written back whole.
                         int nAccum = GlobalUtil.GetSecureInteger(gameManager.szGoldBonus);
-                        nAccum += rewardinfo.RewardScore;
+                        nAccum += rewardinfo.RewardGold;
                         GlobalUtil.SetSecureInteger(out gameManager.szGoldBonus, nAccum);
                         break;
                         

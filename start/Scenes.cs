@@ -421,14 +421,17 @@ public static class Scenes
 		foreach (string sprite in new[] { "IncreaseRngSprite", "DashSprite", "DSSprite", "HideSprite", "SkillSprite", "AutoAttackSprite", "MagnetSprite" })
 			Child<exSprite>(items.gameObject, sprite, false);
 
+		// Chests wait at the manager, parked above the play area (y 2500 and up is never hit).
 		TreasureManager treasures = Child<TreasureManager>(null, "TreasureManager");
-		treasures.originalTreasureObject = Child(treasures.gameObject, "Treasure", false);
+		treasures.transform.position = new Vector3(0f, 3000f, 0f);
+		treasures.originalTreasureObject = Child(treasures.gameObject, "Treasure");
 		treasures.originalTreasureObject.AddComponent<exSprite>();
 		treasures.originalTreasureObject.AddComponent<exSpriteAnimation>();
 		treasures.originalTreasureObject.AddComponent<Treasure>();
 		RivalManager rivals = Child<RivalManager>(null, "RivalManager");
 		rivals.gameUIPanel = gameUI;
 		rivals.m_nextRivalDistance = Child<UILabelCustom>(gameUI, "NextRivalDistance", false);
+		rivals.attackFlashEffect = Child<UIattackFlashEffect>(gameUI, "RivalFlash", false);
 		rivals.originalFriendThumbnail = treasures.originalFriendThumbnail = GameObject.Find("PanelGameUI/FriendThumbnail");
 		Child<BlockGroupManager>(null, "BlockGroupManager");
 		Child<CharacterManager>(null, "CharacterManager").goGameUIPanel = gameUI;

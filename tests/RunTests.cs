@@ -154,4 +154,17 @@ public class RunTests
 			Assert.Equal("1,000점 넘기|300|", Play.Texts("LobbyUI/GamePopWindow/RewardWindow"));
 		}
 	}
+
+	[Fact]
+	public void RivalsCountDownAndChestsOpenAtFriendsBests()
+	{
+		using (Play play = new Play())
+		{
+			play.Server.Find("1002").User.BestDistance = 30;
+			play.Server.Find("1003").User.BestDistance = 60;
+			Start(play).Do("wait 0.5");
+			Assert.EndsWith(" M|", Play.Texts("PanelGameUI/NextRivalDistance"));
+			Assert.True(PlayUntil(play, () => Object.FindObjectsOfType(typeof(Treasure)).Cast<Treasure>().Any(t => t.bOpened)));
+		}
+	}
 }
