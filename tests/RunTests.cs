@@ -167,4 +167,35 @@ public class RunTests
 			Assert.True(PlayUntil(play, () => Object.FindObjectsOfType(typeof(Treasure)).Cast<Treasure>().Any(t => t.bOpened)));
 		}
 	}
+
+	[Fact]
+	public void ChosenConsumablesStartTheRunDashingAndShielded()
+	{
+		using (Play play = new Play())
+		{
+			play.Me.User.DidTutorial = 1;
+			play.Login().Do("click LobbyUI/LobbyWindow/ButtonShop", "wait 1", "click LobbyUI/LobbyWindow/GridSelectItem/40142001",
+				"click LobbyUI/LobbyWindow/GridSelectItem/40142003", "click LobbyUI/LobbyWindow/ButtonStart", "wait 2.5");
+			Assert.Equal(PlayerState.StartDash, GameManager.GetInstance.ePlayerState);
+			Assert.True(GameManager.GetInstance.bShield);
+			Assert.True(play.Me.Items.All(i => i.Amount == 0));
+		}
+	}
+
+	[Fact]
+	public void WingLiftsAFallAndLastDashFollowsTheEnd()
+	{
+		using (Play play = new Play())
+		{
+			play.Me.User.DidTutorial = 1;
+			play.Me.Items.Add(new MyConsumeInfo { ConsumeIndex = "40142002", Amount = 1 });
+			play.Me.Items.Add(new MyConsumeInfo { ConsumeIndex = "40142005", Amount = 1 });
+			play.Login().Do("click LobbyUI/LobbyWindow/ButtonShop", "wait 1", "click LobbyUI/LobbyWindow/GridSelectItem/40142002",
+				"click LobbyUI/LobbyWindow/GridSelectItem/40142005", "click LobbyUI/LobbyWindow/ButtonStart", "wait 2.2", "wait 3");
+			Assert.Equal("40142005|", GameManager.GetInstance.GetUseItem());
+			Assert.NotEqual(PlayerState.Die, GameManager.GetInstance.ePlayerState);
+			for (int i = 0; i < 60 && GameManager.GetInstance.ePlayerState != PlayerState.LastDash; i++) play.Do("wait 0.5");
+			Assert.Equal(PlayerState.LastDash, GameManager.GetInstance.ePlayerState);
+		}
+	}
 }
