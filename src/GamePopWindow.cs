@@ -270,6 +270,7 @@ public class GamePopWindow : MonoBehaviour {
 		}
 		else {
 			GlobalValue.DidReview = 1;
+			UserInfoManager.GetInstance.loginCollection.LoginCheck[0].DidReview = 1;
 		}
 		
 		

@@ -198,4 +198,19 @@ public class RunTests
 			Assert.Equal(PlayerState.LastDash, GameManager.GetInstance.ePlayerState);
 		}
 	}
+
+	[Fact]
+	public void TheThirdPlayAsksForAReviewAndPaysFiveRubies()
+	{
+		using (Play play = new Play())
+		{
+			play.Me.GamePlayCount = 2;
+			Start(play).Do("wait 20", "send LobbyUI/GameResultWindow OnResultWindow", "wait 1");
+			Assert.StartsWith("리뷰에 참여하시면 5루비를 드립니다.", Play.Texts(Play.Box()));
+			play.Do("click " + Play.Box() + "/Buttons/ButtonYN_Yes", "wait 3");
+			Assert.Equal(1, play.Me.DidReview);
+			Assert.Equal(35, play.Me.User.Ruby);
+			Assert.Equal("리뷰 보상|X 5|", Play.Texts(Play.Box()));
+		}
+	}
 }
