@@ -204,7 +204,7 @@ public class UserInfoManager
 	}
 
 	/// <summary>
-	/// Reports the finished tutorial, keeps the user info it returns and closes the wait box.
+	/// Reports the finished tutorial, closes the wait box and brings the lobby back with the reward.
 	/// </summary>
 	public IEnumerator ReqCompleteTuto(int nMsgID)
 	{
@@ -224,8 +224,9 @@ public class UserInfoManager
 		MessageBoxManager.GetInstance.RemoveMessageBox(nMsgID);
 		if (info != null && info.ResultCode != null && info.ResultCode[0].code.Equals(GlobalValue.ResultCode))
 		{
-			userinfoCollection.UserInfo = info.UserInfo;
-			UpdateInfo();
+			// The lobby shows the reward on top of the values it holds, then asks the server again.
+			userinfoCollection.UserInfo[0].DidTutorial = 1;
+			GameManager.GetInstance.gameFrame.ReceiveTutorialResultInfo(null);
 		}
 	}
 

@@ -408,6 +408,16 @@ public static class Scenes
 		Button(game.RightButtonPos, "ButtonJump", frame.gameObject, "OnJump");
 		Button(gameUI, "ButtonPause", frame.gameObject, "OnPause");
 
+		// The tutorial's pop-up, with its own camera away from the map; a tap inside its end area ends a step.
+		TutorialManager tutorial = Child<TutorialManager>(null, "TutorialManager");
+		tutorial.tutorialText = Child(gameUI, "TutorialText", false);
+		GameObject tutorialUI = Child(null, "TutorialUI");
+		TutorialContents contents = tutorial.tutorialContents = Child<TutorialContents>(tutorialUI, "TutorialContents", false);
+		contents.uiCamera = Child<Camera>(tutorialUI, "Camera");
+		contents.uiCamera.orthographicSize = 240f;
+		contents.uiCamera.transform.localPosition = new Vector3(0f, 0f, -100f);
+		contents.endArea = contents.gameObject.AddComponent<BoxCollider>();
+		tutorialUI.transform.position = new Vector3(0f, 20000f, 0f);
 		// The round's mission, shown on the HUD while it runs.
 		MissionManager mission = Child<MissionManager>(null, "MissionManager");
 		mission.goMission = Child(gameUI, "Mission", false);
