@@ -34,7 +34,8 @@ public class exSprite : exPlane
 {
 	public Color color = Color.white;
 	public bool customSize;
-	public exAtlas atlas;
+	// A sprite in a scene always draws from an atlas; without art it is an empty one.
+	public exAtlas atlas = new exAtlas();
 	public int index;
 	public exSpriteAnimation spanim { get { return GetComponent<exSpriteAnimation>(); } }
 	public void SetSprite(exAtlas atlas, int index) { SetSprite(atlas, index, true); }
