@@ -189,7 +189,7 @@ public class HelperMai : MoveHelper
 			{
 				if(m_curBlock)
 				{
-					m_curBlock.movePet	= null;
+					m_curBlock.moveHelper	= null;
 					m_curBlock			= null;
 				}
 			}
@@ -204,10 +204,10 @@ public class HelperMai : MoveHelper
 		if(gameManager.ePlayerState != PlayerState.Pause)
 		if(characterController)
 		if(m_eHelperLifeState == HelperLifeState.Stay)
-		if(m_eHlperActionState == HelperActionState.Idle)
+		if(m_eHlperActionState != HelperActionState.Attack)
 		{
-			// Cooldown only advances while in Stay and idle, so it cannot build up during enter or
-			// an attack.
+			// Cooldown only advances while in Stay and not attacking, so it cannot build up during
+			// enter or an attack.
 			m_fCurrentAttackCoolTime += Time.deltaTime;
 			if(m_fCurrentAttackCoolTime >= m_fAttackCoolTime)
 			{

@@ -151,7 +151,7 @@ public abstract class MoveHelper : MonoBehaviour
             {
                 // Leaving the ground clears the block's link back to this helper, so it must
                 // happen before the local reference is nulled.
-                m_curBlock.movePet = null;
+                m_curBlock.moveHelper = null;
                 m_curBlock = null;
             }
 

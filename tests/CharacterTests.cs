@@ -9,7 +9,7 @@ public class CharacterTests
 	{
 		play.Me.User.DidTutorial = 1;
 		play.Me.User.ClassIndex = classIndex;
-		play.Me.Classes.Add(classIndex);
+		if (!play.Me.Classes.Contains(classIndex)) play.Me.Classes.Add(classIndex);
 		return play.Login().Do("click LobbyUI/LobbyWindow/ButtonStart", "wait 2.7");
 	}
 
@@ -43,6 +43,39 @@ public class CharacterTests
 			Assert.True(GameManager.GetInstance.bRelayState);
 			Assert.NotEqual(PlayerState.Die, GameManager.GetInstance.ePlayerState);
 			Assert.True(GameObject.Find("MovePlayer/SpriteRelayPlayer").activeSelf);
+		}
+	}
+
+	[Fact]
+	public void ThePetFollowsAndShoots()
+	{
+		using (Play play = new Play())
+		{
+			// A pet that fires every second without fail.
+			play.Me.User.LaunchCheckFrequency = 1;
+			play.Me.User.LaunchExerRate = 100;
+			Start(play, "11201001");
+			for (int i = 0; i < 10 && Object.FindObjectsOfType(typeof(PetBullet)).Length == 0; i++) play.Do(i % 3 == 2 ? "click PanelGameUI/RightButtonPos/ButtonJump" : "wait 0", "wait 0.3");
+			Assert.NotEmpty(Object.FindObjectsOfType(typeof(PetBullet)));
+			Assert.True(Mathf.Abs(GameObject.Find("MovePet").transform.position.x - GameObject.Find("MovePlayer").transform.position.x) < 300f);
+		}
+	}
+
+	[Fact]
+	public void AHelperButtonSummonsMaiWhoThrowsAndLeaves()
+	{
+		using (Play play = new Play())
+		{
+			Start(play, "11201001").Do("click PanelGameUI/HelperPanel/HelperButton1");
+			bool bCame = false;
+			for (int i = 0; i < 40 && !(bCame && GameObject.Find("MoveHelper1") == null); i++)
+			{
+				play.Do(i % 3 == 2 ? "click PanelGameUI/RightButtonPos/ButtonJump" : "wait 0", "wait 0.3");
+				bCame |= GameObject.Find("MoveHelper1") != null;
+			}
+			Assert.True(bCame);
+			Assert.Null(GameObject.Find("MoveHelper1"));
+			Assert.True(GameManager.GetInstance.goodKillCombo > 0);
 		}
 	}
 }

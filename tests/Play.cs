@@ -35,6 +35,8 @@ public sealed class Play : IDisposable
 	public Play Start()
 	{
 		Engine.Reset();
+		// The same draws every time, so that a run plays alike in every test.
+		UnityEngine.Random.seed = 1;
 		Scenes.Register();
 		Engine.LoadLevel(0);
 		return this;

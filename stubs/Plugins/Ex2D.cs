@@ -19,6 +19,20 @@ public class exAtlas : Object
 
 public class exSpriteAnimClip : Object
 {
+	/// <summary>A method the clip calls on its object at a time of its play, written "Method@seconds".</summary>
+	public class EventInfo
+	{
+		public float time;
+		public string methodName;
+		public EventInfo(string text)
+		{
+			string[] parts = text.Split('@');
+			methodName = parts[0];
+			time = float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
+		}
+	}
+
+	public List<EventInfo> eventInfos = new List<EventInfo>();
 	public float length { get { return 0f; } }
 }
 
@@ -66,9 +80,24 @@ public class exSpriteAnimation : MonoBehaviour
 		return null;
 	}
 
-	public void Play(string name) { }
-	public void PlayDefault() { }
-	public void Stop() { }
+	exSpriteAnimClip m_playing;
+	float m_time;
+
+	// Without frames, a clip only keeps its time, so that its events reach the object.
+	public void Play(string name) { exSpriteAnimState state = GetAnimation(name); Begin(state == null ? null : state.clip); }
+	public void PlayDefault() { Begin(defaultAnimation); }
+	void Begin(exSpriteAnimClip clip) { m_playing = clip; m_time = 0f; }
+
+	void Update()
+	{
+		if (m_playing == null) return;
+		float from = m_time;
+		m_time += Time.deltaTime;
+		foreach (exSpriteAnimClip.EventInfo e in m_playing.eventInfos.ToArray())
+			if (e.time > from && e.time <= m_time) SendMessage(e.methodName, SendMessageOptions.DontRequireReceiver);
+	}
+
+	public void Stop() { m_playing = null; }
 	public void Pause() { }
 	public void Resume() { }
 	public bool IsPlaying(string name) { return false; }
