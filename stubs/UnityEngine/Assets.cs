@@ -128,6 +128,7 @@ namespace UnityEngine
 	public static class Resources
 	{
 		static readonly Dictionary<string, Object> s_cache = new Dictionary<string, Object>();
+		internal static void ClearCache() { s_cache.Clear(); }
 		static string s_root;
 
 		/// <summary>The Resources folder: GAME_RESOURCES when it is set, else the nearest Resources/ above the program.</summary>

@@ -651,6 +651,9 @@ namespace UnityEngine
 			s_pendingLevel = -1;
 			s_quit = s_quitDone = false;
 			Time.timeScale = 1f;
+			Time.s_time = Time.s_realtime = 0f;
+			Time.s_frameCount = 0;
+			Resources.ClearCache();
 		}
 
 		// ---------------- the typed commands ----------------
