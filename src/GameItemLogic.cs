@@ -45,34 +45,42 @@ public class GameItemLogic : MonoBehaviour
 		if (gameManager.ePlayerState != PlayerState.Run && gameManager.ePlayerState != PlayerState.Fury
 			&& gameManager.ePlayerState != PlayerState.Dash && gameManager.ePlayerState != PlayerState.StartDash)
 			return;
-		switch (gameItemConsts.itemType)
+		ApplyPowerUp(gameItemConsts.itemType);
+		Remove();
+	}
+
+	/// <summary>
+	/// Starts the power-up of an item kind; the block's items and the flying ones (MoveItem) share it.
+	/// </summary>
+	protected static void ApplyPowerUp(ItemType eItemType)
+	{
+		switch (eItemType)
 		{
 		case ItemType.Dash:
-			gameManager.OnDash();
+			GameManager.GetInstance.OnDash();
 			break;
 		case ItemType.IncreaseRange:
 			GlobalValue.bAttackAddRangeItem = true;
-			gameManager.OnIncreaseRange();
+			GameManager.GetInstance.OnIncreaseRange();
 			SoundManager.GetInstance.PlaySound(SoundType.AttackRangeUp);
 			break;
 		case ItemType.DoubleScore:
-			gameManager.OnDoubleScore();
+			GameManager.GetInstance.OnDoubleScore();
 			SoundManager.GetInstance.PlaySound(SoundType.AttackRangeUp);
 			break;
 		case ItemType.Hide:
-			gameManager.OnHide(GlobalValue.NormalHideTime);
+			GameManager.GetInstance.OnHide(GlobalValue.NormalHideTime);
 			break;
 		case ItemType.Skill:
-			gameManager.OnSkill(true);
+			GameManager.GetInstance.OnSkill(true);
 			break;
 		case ItemType.Magnet:
-			gameManager.OnMagnet(false);
+			GameManager.GetInstance.OnMagnet(false);
 			break;
 		case ItemType.AutoAttack:
-			gameManager.OnAutoAttack(false);
+			GameManager.GetInstance.OnAutoAttack(false);
 			break;
 		}
-		Remove();
 	}
 
 	/// <summary>
