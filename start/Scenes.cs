@@ -286,7 +286,7 @@ public static class Scenes
 			typeof(ChangeRankWindow), typeof(IntimacyWindow), typeof(FriendStatusWindow) })
 			Child(gamePop, window.Name, false).AddComponent(window);
 		// The overtaking animation: my row and the friend's swap, then OK or boast.
-		ChangeRankWindow changeRank = GameObject.Find("LobbyUI/GamePopWindow").transform.Find("ChangeRankWindow").GetComponent<ChangeRankWindow>();
+		ChangeRankWindow changeRank = gamePop.transform.Find("ChangeRankWindow").GetComponent<ChangeRankWindow>();
 		changeRank.upRankItem = Child<RankItem>(changeRank.gameObject, "UpRankItem");
 		changeRank.downRankItem = Child<RankItem>(changeRank.gameObject, "DownRankItem");
 		changeRank.goButtons = Child(changeRank.gameObject, "Buttons");
@@ -294,7 +294,7 @@ public static class Scenes
 		Button(changeRank.goButtons, "ButtonPost", gamePop, "OnPostChangeRank");
 		// The home tab's intimacy gauge opens the friendship picture.
 		Button(lobby.invenWindow.gameObject, "ButtonIntimacy", gamePop, "OnShowInmacy");
-		Button(GameObject.Find("LobbyUI/GamePopWindow").transform.Find("IntimacyWindow").gameObject, "ButtonOK", gamePop, "OnOKIntimacy");
+		Button(gamePop.transform.Find("IntimacyWindow").gameObject, "ButtonOK", gamePop, "OnOKIntimacy");
 		foreach (System.Type window in new[] { typeof(CouponWindow), typeof(AgreementWindow) })
 			Child(lobbyUI, window.Name, false).AddComponent(window);
 		// The sign-up pop-up waits off screen.
