@@ -102,8 +102,8 @@ public class GameFrame : IgnoreTimeScale
 	void Update() 
 	{
 		float fUI_DT = UpdateRealTimeDelta();
-		// Tickets do not refill while waiting or during boost mode.
-		if (gameManager.ePlayerState != PlayerState.Wait)
+		// Tickets do not refill while a round waits to start or during boost mode; in the lobby they do.
+		if (gameManager.ePlayerState != PlayerState.Wait || lobbyWindow.invenWindow.gameObject.activeSelf || lobbyWindow.shopWindow.gameObject.activeSelf)
 		{
 			if (gameManager.ePlayerState != PlayerState.Fury)
 				UpdateArrowCount(fUI_DT);

@@ -510,12 +510,13 @@ public class GridListWindow : MonoBehaviour {
     }
 
     /// <summary>
-    /// In Message style, OK accepts all messages only when at least one exists, and otherwise does
-    /// nothing. Every other style treats OK as closing the window.
+    /// In Message style, and the message list drawn again after an accept, OK accepts all messages
+    /// only when at least one exists, and otherwise does nothing. Every other style treats OK as
+    /// closing the window.
     /// </summary>
     void OnGridWindowOK()
     {
-        if (eGridListStyle == GridListStyle.Message)
+        if (eGridListStyle == GridListStyle.Message || eGridListStyle == GridListStyle.NotRefreshMessage)
         {
             if (UserInfoManager.GetInstance.messageinfoCollection.MessageInfo.Length > 0)
             {

@@ -25,8 +25,10 @@ public class LobbyWindow : MonoBehaviour
 
 	public DailyRewardWindow	dailyRewardWindow;
 
+	private MyConsumeInfo[]		m_aShownItem;
+
 	/// <summary>
-	/// Opens on the home tab, with today's attendance reward when the login gave one.
+	/// Opens on the home tab, with today's attendance reward when this login asked for it and got it.
 	/// </summary>
 	void Start()
 	{
@@ -34,8 +36,15 @@ public class LobbyWindow : MonoBehaviour
 		if (playcountGachaWindow)
 			playcountGachaWindow.SetList();
 		DailyAttRewardCollection daily = UserInfoManager.GetInstance.dailyAttRewardCollection;
-		if (dailyRewardWindow && daily != null && daily.ResultCode[0].code.Equals(GlobalValue.ResultCode))
+		if (dailyRewardWindow && daily != null && UserInfoManager.GetInstance.loginCollection.LoginCheck[0].DailyLoginCount == 1 && daily.ResultCode[0].code.Equals(GlobalValue.ResultCode))
 			dailyRewardWindow.gameObject.SetActive(true);
+	}
+
+	void Update()
+	{
+		// The tiles follow the account's consumables whenever a reply replaces them.
+		if (UserInfoManager.GetInstance.userinfoCollection != null && UserInfoManager.GetInstance.userinfoCollection.ItemInfo != m_aShownItem)
+			SetSelectItems();
 	}
 
 	/// <summary>
@@ -92,7 +101,8 @@ public class LobbyWindow : MonoBehaviour
 
 	void OnPastRankButton()
 	{
-		ShowGridList(GridListStyle.Rank);
+		if (UserInfoManager.GetInstance.bIsPastRank)
+			ShowGridList(GridListStyle.Rank);
 	}
 
 	void OnSettingButton()
@@ -116,15 +126,13 @@ public class LobbyWindow : MonoBehaviour
 	{
 		if (UserInfoManager.GetInstance.userinfoCollection == null)
 			return;
-		if (invenWindow)
+		// A tab that shows is drawn again as opening it does; a hidden one on its next opening.
+		if (invenWindow && invenWindow.gameObject.activeSelf)
+			invenWindow.ShowInfo();
+		else if (invenWindow)
 			invenWindow.SetUserInfo();
-		if (shopWindow)
-		{
-			UserInfo info = UserInfoManager.GetInstance.userinfoCollection.UserInfo[0];
-			shopWindow.labelGamePoint.text = (info.Gold == 0) ? "0" : string.Format("{0:#,###}", info.Gold);
-			shopWindow.labelCash.text = (info.Ruby == 0) ? "0" : string.Format("{0:#,###}", info.Ruby);
-			shopWindow.SetArrowCount(info.PlayCount);
-		}
+		if (shopWindow && shopWindow.gameObject.activeSelf)
+			shopWindow.ShowInfo();
 	}
 
 	IEnumerator ReqUserInfo()
@@ -157,15 +165,22 @@ public class LobbyWindow : MonoBehaviour
 	}
 
 	/// <summary>
-	/// One tile for each consumable the account holds; a tile's name is its ConsumeIndex.
+	/// One tile for each consumable of the account, with its count; a tile's name is its ConsumeIndex.
+	/// A chosen tile stays chosen while its count lasts.
 	/// </summary>
 	private void SetSelectItems()
 	{
 		if (gridSelectItem == null || baseSelectItem == null || UserInfoManager.GetInstance.userinfoCollection == null)
 			return;
-		MyConsumeInfo[] aItem = UserInfoManager.GetInstance.userinfoCollection.ItemInfo;
+		MyConsumeInfo[] aItem = m_aShownItem = UserInfoManager.GetInstance.userinfoCollection.ItemInfo;
+		List<string> listSelected = new List<string>();
 		for (int i = gridSelectItem.transform.childCount - 1; i >= 0; --i)
-			DestroyImmediate(gridSelectItem.transform.GetChild(i).gameObject);
+		{
+			Transform tile = gridSelectItem.transform.GetChild(i);
+			if (tile.GetComponent<SelectItem>().isSelect)
+				listSelected.Add(tile.name);
+			DestroyImmediate(tile.gameObject);
+		}
 		if (aItem == null)
 			return;
 		foreach (MyConsumeInfo consume in aItem)
@@ -177,7 +192,7 @@ public class LobbyWindow : MonoBehaviour
 			item.transform.localScale = Vector3.one;
 			if (item.amount)
 				item.amount.text = consume.Amount.ToString();
-			item.SetStatus(false);
+			item.SetStatus(consume.Amount > 0 && listSelected.Contains(consume.ConsumeIndex));
 		}
 		gridSelectItem.Reposition();
 	}
@@ -223,14 +238,18 @@ public class LobbyWindow : MonoBehaviour
 		gameFrame.GetComponent<GameNet>().SendGameStartInfo(nMsg);
 	}
 
+	/// <summary>
+	/// A message was accepted: the list is drawn again from the reply that came with it.
+	/// </summary>
 	public void ReceiveMessage()
 	{
 		RefreshUserInfo();
+		gridListWindow.SetType(GridListStyle.NotRefreshMessage);
 	}
 
 	public void ReceiveSendMessage()
 	{
-		RefreshUserInfo();
+		ReceiveMessage();
 	}
 
 	/// <summary>

@@ -473,6 +473,7 @@ public class PetWindow : MonoBehaviour {
                 if (UserInfoManager.GetInstance.userinfoCollection.ResultCode[0].code.Equals(GlobalValue.ResultCode))
                 {
                     UserInfoManager.GetInstance.RefreshArrowCount();
+                    UserInfoManager.GetInstance.UpdateInfo();
                     nResult = 0;
                 }
                 else

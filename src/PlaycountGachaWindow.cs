@@ -275,11 +275,7 @@ public class PlaycountGachaWindow : MonoBehaviour {
 				}	
 			}
 		}
-		if(lobbyWindow.invenWindow)
-		lobbyWindow.invenWindow.SetUserInfo();
-		
-		if(lobbyWindow.shopWindow)
-		lobbyWindow.shopWindow.ShowInfo();
+		lobbyWindow.RefreshUserInfo();
 	}
 	
 	/// <summary>

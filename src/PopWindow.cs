@@ -1063,6 +1063,7 @@ public class PopWindow : MonoBehaviour
 		if (GlobalValue.IsLog)
 			Debug.Log("정상적으로 변경되었습니다 : " + eSyle);
 
+		UserInfoManager.GetInstance.UpdateInfo();
 		if (eSyle == PopStyle.Character)
 		{
 			// After a character change the weapon list is fetched again, and ReqShopItem closes

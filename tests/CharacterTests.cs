@@ -33,14 +33,15 @@ public class CharacterTests
 	{
 		using (Play play = new Play())
 		{
-			play.Me.User.IsRelayClass = 1;
-			play.Me.User.RelayClassIndex = "11201002";
-			play.Me.User.RelayWeaponIndex = "21201001";
 			play.Me.Classes.Add("11201002");
-			play.Me.Items.Add(new MyConsumeInfo { ConsumeIndex = "40142004", Amount = 1 });
+			play.Me.Items.First(i => i.ConsumeIndex == "40142004").Amount = 1;
 			play.Me.User.DidTutorial = 1;
-			play.Login().Do("click LobbyUI/LobbyWindow/ButtonShop", "wait 1", "click LobbyUI/LobbyWindow/GridSelectItem/40142004", "click LobbyUI/LobbyWindow/ButtonStart", "wait 2.2", "wait 4");
+			// Nakoruru, chosen in the character list, relays.
+			play.Login().Do("send LobbyUI/PopWindow OnClickBuyCharacter", "wait 2", "click LobbyUI/PopWindow/Panel/Grid/PopItem_3", "send LobbyUI/PopWindow OnPopWindowRelay", "wait 2");
+			play.Do("click LobbyUI/LobbyWindow/ButtonShop", "wait 1", "click LobbyUI/LobbyWindow/GridSelectItem/40142004", "click LobbyUI/LobbyWindow/ButtonStart", "wait 2.2", "wait 4");
 			Assert.True(GameManager.GetInstance.bRelayState);
+			// She jumps three times, as her store entry says.
+			Assert.Equal(3, GameManager.GetInstance.nJumpMaxCount);
 			Assert.NotEqual(PlayerState.Die, GameManager.GetInstance.ePlayerState);
 			Assert.True(GameObject.Find("MovePlayer/SpriteRelayPlayer").activeSelf);
 		}

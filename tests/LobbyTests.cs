@@ -24,6 +24,22 @@ public class LobbyTests
 	}
 
 	[Fact]
+	public void TicketsRefillOnTheServerAndInTheLobbyBeforeAnyRun()
+	{
+		using (Play play = new Play())
+		{
+			// Three tickets, the last one 500 s ago: the server has added one, 20 s into the next.
+			play.Me.User.PlayCount = 3;
+			play.Me.LastTicket = System.DateTime.UtcNow.AddSeconds(-500);
+			play.Login();
+			Assert.Equal("4|", Play.Texts(Inven + "/labelPlayCount"));
+			Assert.StartsWith("07 : ", Play.Texts(Inven + "/labelArrowTime"));
+			play.Do("wait 470");
+			Assert.Equal("5|", Play.Texts(Inven + "/labelPlayCount"));
+		}
+	}
+
+	[Fact]
 	public void ShopBuysAConsumableForGold()
 	{
 		using (Play play = new Play())
@@ -32,6 +48,8 @@ public class LobbyTests
 			Assert.Equal("3,500|", Play.Texts(Shop + "/labelGamePoint"));
 			Assert.Equal(2, play.Me.Items.First(i => i.ConsumeIndex == "40142003").Amount);
 			Assert.Equal("300|2|", Play.Texts(Shop + "/Panel/Grid/ShopItem_2"));
+			play.Do("wait 0");
+			Assert.Equal("2|", Play.Texts("LobbyUI/LobbyWindow/GridSelectItem/40142003"));
 		}
 	}
 
@@ -68,6 +86,25 @@ public class LobbyTests
 			Assert.Equal(800, play.Me.User.Gold);
 			Assert.Equal("21201002", play.Me.User.WeaponIndex);
 			Assert.Equal("21201002", UserInfoManager.GetInstance.userinfoCollection.UserInfo[0].WeaponIndex);
+			Assert.Equal("공격 반경 : 220|", Play.Texts(Inven + "/labelInfo2Attr1"));
+			// The old one is equipped again, and the home tab shows it at once.
+			play.Do("click " + Play.Box() + "/Buttons/ButtonOK", "send LobbyUI/PopWindow OnClickBuyWeapon", "wait 2", "click LobbyUI/PopWindow/Panel/Grid/PopItem_2", "send LobbyUI/PopWindow OnPopWindowOK", "wait 2");
+			Assert.Equal("Lv.1 목검|", Play.Texts(Inven + "/labelInfo2Name"));
+			Assert.Equal("공격 반경 : 200|", Play.Texts(Inven + "/labelInfo2Attr1"));
+		}
+	}
+
+	[Fact]
+	public void HelperIsBoughtIntoTheSecondSlotWithItsValues()
+	{
+		using (Play play = new Play())
+		{
+			play.Me.User.Gold = 9000;
+			play.Login().Do("click LobbyUI/LobbyWindow/ButtonShop", "wait 1", "send " + Shop + " OnClickReplacePanel", "send LobbyUI/PopWindow OnClickBuyHelper2", "wait 2", "click LobbyUI/PopWindow/Panel/Grid/PopItem_3", "send LobbyUI/PopWindow OnPopWindowOK", "wait 1");
+			play.Do("click " + Play.Box() + "/Buttons/ButtonYN_Yes", "wait 2");
+			Assert.Equal("51201002", play.Me.User.HelperIndex2);
+			Assert.Equal("4 회|", Play.Texts(Shop + "/labelInfo2Attr1"));
+			Assert.Equal("18 초|", Play.Texts(Shop + "/labelInfo2Attr2"));
 		}
 	}
 
@@ -127,6 +164,21 @@ public class LobbyTests
 			Assert.Equal(2, play.Me.Pets.Count);
 			Assert.Equal(1800, play.Me.User.Gold);
 			Assert.Equal(play.Me.User.PetIndex, UserInfoManager.GetInstance.userinfoCollection.UserInfo[0].PetIndex);
+			Assert.DoesNotContain("참새", Play.Texts(Inven + "/labelPet"));
+		}
+	}
+
+	[Fact]
+	public void SummonIsRefusedWhenEveryPetIsOwned()
+	{
+		using (Play play = new Play())
+		{
+			// Only the summon entry itself is left in the store, and it is no pet.
+			play.Me.Pets.AddRange(new[] { "30202003", "30202004" });
+			play.Login().Do("send LobbyUI/PetWindow OnClickBuyPet", "wait 1", "send LobbyUI/PetWindow OnSummonPet", "wait 1");
+			play.Do("click " + Play.Box() + "/Buttons/ButtonYN_Yes", "wait 6");
+			Assert.Equal(3, play.Me.Pets.Count);
+			Assert.Equal(3800, play.Me.User.Gold);
 		}
 	}
 

@@ -29,6 +29,8 @@ public sealed class Play : IDisposable
 		Activity.Current = null;
 		NativeManager.ppFacade = null;
 		GlobalValue.nUnregister = 0;
+		// A new program: the account's state of an earlier test is not kept.
+		typeof(UserInfoManager).GetField("s_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 	}
 
 	/// <summary>Loads scene 0, as the program's start does.</summary>

@@ -188,8 +188,8 @@ public class RunTests
 		using (Play play = new Play())
 		{
 			play.Me.User.DidTutorial = 1;
-			play.Me.Items.Add(new MyConsumeInfo { ConsumeIndex = "40142002", Amount = 1 });
-			play.Me.Items.Add(new MyConsumeInfo { ConsumeIndex = "40142005", Amount = 1 });
+			play.Me.Items.First(i => i.ConsumeIndex == "40142002").Amount = 1;
+			play.Me.Items.First(i => i.ConsumeIndex == "40142005").Amount = 1;
 			play.Login().Do("click LobbyUI/LobbyWindow/ButtonShop", "wait 1", "click LobbyUI/LobbyWindow/GridSelectItem/40142002",
 				"click LobbyUI/LobbyWindow/GridSelectItem/40142005", "click LobbyUI/LobbyWindow/ButtonStart", "wait 2.2", "wait 3");
 			Assert.Equal("40142005|", GameManager.GetInstance.GetUseItem());

@@ -36,29 +36,23 @@ public class SocialTests
 		using (Play play = new Play())
 		{
 			const string List = "LobbyUI/GridListWindow/Panel/Grid/";
+			play.Me.Messages.Add(new MessageInfo { Idx = 99, Uid = "1002", IsElapsedTime = 1, IsPlayCountPerm = 1 });
 			play.Login().Do("click LobbyUI/LobbyWindow/ButtonMessage", "wait 1");
 			Assert.Equal("친구A|", Play.Texts(List + "InviteItem_0"));
-			// Friend B blocks messages, so his is only accepted.
+			// Friend B blocks messages, so his is only accepted; the list is drawn again without it.
 			play.Do("send " + List + "InviteItem_1 OnInviteFriend", "wait 2");
 			Assert.Equal(6, play.Me.User.PlayCount);
 			Assert.False(play.Server.Find("1003").Messages.Any());
-			// Friend A's is accepted and courage goes back to him.
+			Assert.Equal("친구A|친구A|", Play.Texts(List.TrimEnd('/')));
+			// One of friend A's is accepted and courage goes back to him.
 			play.Do("send " + List + "InviteItem_0 OnInviteFriend", "wait 1").Do("click " + Play.Box() + "/Buttons/ButtonOC_OK", "wait 2");
 			Assert.Equal(7, play.Me.User.PlayCount);
 			Assert.Single(play.Server.Find("1002").Messages);
+			// The last one goes with all.
+			play.Do("send LobbyUI/GridListWindow OnGridWindowOK", "wait 2");
+			Assert.Equal(8, play.Me.User.PlayCount);
 			Assert.Empty(play.Me.Messages);
-		}
-	}
-
-	[Fact]
-	public void MessagesAcceptAll()
-	{
-		using (Play play = new Play())
-		{
-			play.Login().Do("click LobbyUI/LobbyWindow/ButtonMessage", "wait 1", "send LobbyUI/GridListWindow OnGridWindowOK", "wait 2");
-			Assert.Equal(7, play.Me.User.PlayCount);
-			Assert.Empty(play.Me.Messages);
-			Assert.Equal("7|", Play.Texts("LobbyUI/LobbyWindow/InvenWindow/labelPlayCount"));
+			Assert.Equal("8|", Play.Texts("LobbyUI/LobbyWindow/InvenWindow/labelPlayCount"));
 		}
 	}
 
@@ -74,6 +68,7 @@ public class SocialTests
 			play.Do("send " + List + "InviteItem_0 OnInviteFriend", "wait 1").Do("click " + Play.Box() + "/Buttons/ButtonYN_Yes", "wait 2");
 			Assert.Contains("1004", play.Me.Invited);
 			Assert.Equal(3900, play.Me.User.Gold);
+			Assert.Equal(6, play.Me.User.PlayCount);
 			Assert.Equal("초대이벤트 보상|100|", Play.Texts(Play.Box()));
 			// Friend D blocks messages and cannot be invited.
 			play.Do("click " + Play.Box() + "/Buttons/ButtonOK").Do("click " + Play.Box() + "/Buttons/ButtonOK", "send " + List + "InviteItem_1 OnInviteFriend", "wait 1");
@@ -88,6 +83,18 @@ public class SocialTests
 		{
 			play.Login().Do("click LobbyUI/LobbyWindow/ButtonPastRank", "wait 1");
 			Assert.Equal("친구A|11,000|러너|8,000|친구B|5,000|", Play.Texts("LobbyUI/GridListWindow/Panel/Grid"));
+		}
+	}
+
+	[Fact]
+	public void NoLastWeekNoList()
+	{
+		using (Play play = new Play())
+		{
+			play.Server.Seed.LastWeek = play.Server.Seed.LastWeek.Where(p => p.Uid != "1001").ToArray();
+			play.Login().Do("click LobbyUI/LobbyWindow/ButtonPastRank", "wait 1");
+			Assert.Null(Play.Box());
+			Assert.Equal("", Play.Texts("LobbyUI/GridListWindow/Panel/Grid"));
 		}
 	}
 
@@ -128,6 +135,22 @@ public class SocialTests
 	}
 
 	[Fact]
+	public void AConsumablePrizeAddsToItsOwnCount()
+	{
+		using (Play play = new Play())
+		{
+			const string Gacha = "LobbyUI/PlaycountGachaWindow";
+			play.Me.User.PlayCount = 60;
+			play.Login().Do("click LobbyUI/LobbyWindow/ButtonShop", "wait 1", "send LobbyUI/LobbyWindow/ShopWindow ButtonGachaClicked", "wait 1");
+			MyConsumeInfo shield = play.Me.Items.First(i => i.ConsumeIndex == "40142003");
+			for (int i = 0; i < 20 && shield.Amount == 1; i++) play.Do("click " + Gacha + "/ButtonStart", "wait 6");
+			Assert.Equal(2, shield.Amount);
+			Assert.Equal(2, UserInfoManager.GetInstance.userinfoCollection.ItemInfo.First(i => i.ConsumeIndex == "40142003").Amount);
+			Assert.Equal("2|", Play.Texts("LobbyUI/LobbyWindow/GridSelectItem/40142003"));
+		}
+	}
+
+	[Fact]
 	public void SettingsStayAcrossARestartAndLogoutReturnsToTheTitle()
 	{
 		using (Play play = new Play())
@@ -142,6 +165,10 @@ public class SocialTests
 			Assert.Equal("로그아웃이 되어서 재시작합니다|", Play.Texts(Play.Box()));
 			play.Do("click " + Play.Box() + "/Buttons/ButtonOK", "wait 1");
 			Assert.Equal("Title", Application.loadedLevelName);
+			// The next login gives no attendance reward, so its window stays shut.
+			play.Do("wait 10").Do("click " + Play.Box() + "/Buttons/ButtonOC_OK", "wait 2").Do("click " + Play.Box() + "/Buttons/ButtonOK", "wait 5");
+			Assert.Equal("GameScene", Application.loadedLevelName);
+			Assert.Null(GameObject.Find("LobbyUI/DailyRewardWindow"));
 		}
 	}
 

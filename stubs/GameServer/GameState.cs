@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Xml.Serialization;
 using UnityEngine;
 
@@ -17,6 +18,7 @@ namespace GameServer
 		public UserInfo User;
 		public MyConsumeInfo[] Items;
 		public StoreItem[] Classes, Weapons, Pets, Helpers, Consumes, Exchanges, Pays;
+		public string[] FemaleClasses;
 		public GameDataCollection GameData;
 		public RewardItemInfo[] RewardItems;
 		public NoticeInfo[] Notices;
@@ -60,6 +62,20 @@ namespace GameServer
 		public int LoginCount, DailyLoginCount, DidReview, DidReward, GamePlayCount, IsPlayCountPerm = 1;
 		public bool DailyGiven, PastRewardGiven;
 		public DateTime LastTicket = DateTime.UtcNow;
+
+		/// <summary>One ticket each PlayCountRefreshTime seconds up to 5; ElapsedTime is the time spent toward the next.</summary>
+		public void Refill(DateTime now)
+		{
+			int period = User.PlayCountRefreshTime;
+			if (User.PlayCount < 5 && period > 0)
+			{
+				int n = Math.Min(5 - User.PlayCount, (int)((now - LastTicket).TotalSeconds / period));
+				User.PlayCount += n;
+				LastTicket = LastTicket.AddSeconds(n * period);
+			}
+			if (User.PlayCount >= 5) LastTicket = now;
+			User.ElapsedTime = (int)(now - LastTicket).TotalSeconds;
+		}
 	}
 
 	public class GameState
@@ -90,7 +106,8 @@ namespace GameServer
 			a.User = Copy(Seed.User);
 			a.User.Uid = k.user_id;
 			a.SchoolName = Seed.School.BasicInfo.SchoolName;
-			foreach (MyConsumeInfo i in Seed.Items) a.Items.Add(new MyConsumeInfo { ConsumeIndex = i.ConsumeIndex, Amount = i.Amount });
+			// Every consumable of the store, in its order: the client indexes the two lists alike.
+			foreach (StoreItem s in Seed.Consumes) a.Items.Add(new MyConsumeInfo { ConsumeIndex = s.ConsumeIndex, Amount = Seed.Items.Where(i => i.ConsumeIndex == s.ConsumeIndex).Sum(i => i.Amount) });
 			a.Classes.Add(a.User.ClassIndex);
 			a.Weapons.Add(a.User.WeaponIndex);
 			if (a.User.PetIndex != "0") a.Pets.Add(a.User.PetIndex);

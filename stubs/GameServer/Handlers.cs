@@ -77,6 +77,7 @@ namespace GameServer
 		{
 			Func<Request, byte[]> route;
 			if (!m_routes.TryGetValue(r.Path, out route)) return null;
+			foreach (Account a in m_state.Accounts.Values) a.Refill(DateTime.UtcNow);
 			string aidx;
 			if (r.Form.TryGetValue("Aidx", out aidx) && m_state.Keys.TryGetValue(aidx, out r.Keys)) m_lastKeys = r.Keys;
 			else r.Keys = m_lastKeys;
@@ -323,6 +324,7 @@ namespace GameServer
 				a.User.TotalInviteCount++;
 				a.User.IntimateRate = Math.Min(100, a.User.IntimateRate + 10);
 				a.User.Gold += 100;
+				a.User.PlayCount++;
 				IntimateRateInfo[] info = Intimacy(a);
 				info[0].RewardType = 1;
 				info[0].RewardGold = 100;
@@ -395,13 +397,27 @@ namespace GameServer
 			return true;
 		}
 
-		static void Equip(Account a, string kind, string index, int slot)
+		int Gender(string classIndex) { return m_state.Seed.FemaleClasses.Contains(classIndex) ? 2 : 1; }
+
+		// Equips the item with the values of its store entry, which the home tab and the run read.
+		void Equip(Account a, string kind, string index, int slot)
 		{
-			if (kind == "Class") a.User.ClassIndex = index;
-			else if (kind == "Weapon") a.User.WeaponIndex = index;
-			else if (kind == "Pet") a.User.PetIndex = index;
-			else if (kind == "Helper" && slot == 2) a.User.HelperIndex2 = index;
-			else if (kind == "Helper") a.User.HelperIndex1 = index;
+			UserInfo u = a.User;
+			StoreItem s = m_state.Store(kind).First(x => IndexOf(x, kind) == index);
+			if (kind == "Class")
+			{
+				u.ClassIndex = index;
+				u.ClassLevel = s.ClassLevel; u.ClassGender = Gender(index); u.ClassJump = s.Jump; u.ClassGlide = s.Glide;
+				u.AttackSpeed = s.AttackSpeed; u.AttackDelay = s.AttackDelay; u.AddGoldRate = s.AddGoldRate; u.AddScoreRate = s.AddScoreRate;
+			}
+			else if (kind == "Weapon")
+			{
+				u.WeaponIndex = index;
+				u.AttackRadius = s.MinAttackRadius; u.WeaponNextAttackRadius = s.MaxAttackRadius; u.ShowAttackDelay = s.MinAttackDelay; u.ShowWeaponNextAttackDelay = s.MaxAttackDelay; u.AddScore = s.AddScore;
+			}
+			else if (kind == "Pet") u.PetIndex = index;
+			else if (slot == 2) { u.HelperIndex2 = index; u.HelperLevel2 = s.HelperLevel; u.HelperAttackCount2 = s.AttackCount; u.HelperAttackRange2 = s.AttackRange; u.HelperCooltime2 = s.Cooltime; }
+			else { u.HelperIndex1 = index; u.HelperLevel1 = s.HelperLevel; u.HelperAttackCount1 = s.AttackCount; u.HelperAttackRange1 = s.AttackRange; u.HelperCooltime1 = s.Cooltime; }
 		}
 
 		byte[] Buy(Request r, string kind, string index, int slot)
@@ -449,9 +465,14 @@ namespace GameServer
 			{
 				string index = r.Get("ClassIndex");
 				if (!a.Classes.Contains(index) || index == a.User.ClassIndex) return UserReply(a, "0001", "cannot relay");
-				a.User.IsRelayClass = 1;
-				a.User.RelayClassIndex = index;
-				a.User.RelayWeaponIndex = a.User.WeaponIndex;
+				// The relay character runs with its class's values and the equipped weapon.
+				UserInfo u = a.User;
+				StoreItem c = m_state.Seed.Classes.First(x => x.ClassIndex == index), w = m_state.Seed.Weapons.First(x => x.WeaponIndex == u.WeaponIndex);
+				u.IsRelayClass = 1;
+				u.RelayClassIndex = index;
+				u.RelayWeaponIndex = u.WeaponIndex;
+				u.RelayClassLevel = c.ClassLevel; u.RelayClassGender = Gender(index); u.RelayClassJump = c.Jump; u.RelayClassGlide = c.Glide; u.RelayAttackSpeed = c.AttackSpeed; u.RelayAttackDelay = c.AttackDelay;
+				u.RelayAttackRadius = w.MinAttackRadius; u.RelayWeaponPerfectRate = u.WeaponPerfectRate; u.RelayOrbDropRate = u.OrbDropRate; u.RelayFuryGainUP = u.FuryGainUP; u.RelayClassFuryStart = u.ClassFuryStart;
 				return UserReply(a, "0000");
 			});
 		}
@@ -466,7 +487,7 @@ namespace GameServer
 				if (s == null) return UserReply(a, "0001", "no trial");
 				UserInfo saved = a.User;
 				a.User = GameState.Copy(saved);
-				a.User.ClassIndex = s.ClassIndex;
+				Equip(a, "Class", s.ClassIndex, 0);
 				a.User.DidTutorial = 1;
 				byte[] reply = UserReply(a, "0000");
 				a.User = saved;
@@ -530,7 +551,7 @@ namespace GameServer
 			return Signed<UserInfoCollection>(r, a =>
 			{
 				StoreItem price = m_state.Seed.Pets.First(x => x.PetIndex == SummonPet);
-				StoreItem[] left = m_state.Seed.Pets.Where(x => !a.Pets.Contains(x.PetIndex)).ToArray();
+				StoreItem[] left = m_state.Seed.Pets.Where(x => x.PetIndex != SummonPet && !a.Pets.Contains(x.PetIndex)).ToArray();
 				if (left.Length == 0 || !Pay(a, price)) return UserReply(a, "0001", "cannot summon");
 				string index = left[m_state.Random(0, left.Length)].PetIndex;
 				a.Pets.Add(index);
