@@ -1693,6 +1693,12 @@ public class GameManager : MonoBehaviour
 			int i = GlobalUtil.GetSecureInteger(szScore);
 			i += nDeltaScore * 2;
 			GlobalUtil.SetSecureInteger(out szScore, i);
+
+			float currentFin = GlobalUtil.GetSecureFloat(m_szFinalScore);
+			currentFin += nDeltaScore * 2 * ((100f + m_fAddScoreRate) / 100f);
+			GlobalUtil.SetSecureFloat(out m_szFinalScore, currentFin);
+
+			UpdateScoreText();
 		}
 
 		m_fFuryMultiplier = m_fSaveFuryMultiplier;

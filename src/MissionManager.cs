@@ -50,10 +50,12 @@ public class MissionManager : MonoBehaviour
 	void Update()
 	{
 		GameManager gameManager = GameManager.GetInstance;
-		if (!m_bWatching || gameManager.bMissionComplete || gameManager.szScore == null || gameManager.szAccumDistance == null)
+		if (!m_bWatching || gameManager.bMissionComplete || gameManager.labelScore == null || gameManager.szAccumDistance == null)
 			return;
 		MissionInfo info = UserInfoManager.GetInstance.missionInfo;
-		int nScore = GlobalUtil.GetSecureInteger(gameManager.szScore);
+		// The score shown on the HUD, which the round end sends.
+		int nScore;
+		int.TryParse(gameManager.labelScore.text, out nScore);
 		int nMeters = (int)(GlobalUtil.GetSecureFloat(gameManager.szAccumDistance) / 50f);
 		if (nScore >= info.nTargetScore && nMeters >= info.nTargetDistance && gameManager.nKillCount >= info.nTargetKill)
 			gameManager.bMissionComplete = true;

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// A monster placed on a block. Attackable monsters die to the player's attack; the others only to
-/// skills, helpers and dashes. A block that is used again turns its monsters back on alive.
+/// skills, helpers and dashes. A dying monster may drop an orb. A block that is used again turns its monsters back on alive.
 /// </summary>
 public class MonsterLogic : MonoBehaviour
 {
@@ -26,6 +26,10 @@ public class MonsterLogic : MonoBehaviour
 		if (eMonsterState == MonsterState.Die)
 			return;
 		eMonsterState = MonsterState.Die;
+		// It drops an orb in as many kills of a hundred as the running character's orb rate.
+		UserInfo info = UserInfoManager.GetInstance.userinfoCollection.UserInfo[0];
+		if (Random.Range(0, 100) < (GameManager.GetInstance.bRelayState ? info.RelayOrbDropRate : info.OrbDropRate))
+			ItemManager.GetInstance.CreateOrb(transform.position, (OrbType)Random.Range(0, 4));
 		exSpriteAnimation anim = GetComponent<exSpriteAnimation>();
 		if (anim != null)
 			anim.Play("Die");

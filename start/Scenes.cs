@@ -43,6 +43,26 @@ public static class Scenes
 	}
 
 	// A window's list: a grid in a clipped, draggable panel.
+	// A clip of blank art with the methods it calls on its object, each written "Method@seconds".
+	static exSpriteAnimClip Clip(string name, params string[] events)
+	{
+		exSpriteAnimClip clip = new exSpriteAnimClip { name = name };
+		foreach (string e in events) clip.eventInfos.Add(new exSpriteAnimClip.EventInfo(e));
+		return clip;
+	}
+
+	// A window that waits above the screen and slides down when shown.
+	static TweenPosition Slide(GameObject window, float z)
+	{
+		window.transform.localPosition = new Vector3(0f, 1000f, z);
+		TweenPosition slide = window.AddComponent<TweenPosition>();
+		slide.from = window.transform.localPosition;
+		slide.to = new Vector3(0f, 0f, z);
+		slide.duration = 0.3f;
+		slide.enabled = false;
+		return slide;
+	}
+
 	static UIGridEx Grid(GameObject window)
 	{
 		GameObject panel = Child(window, "Panel");
@@ -215,9 +235,22 @@ public static class Scenes
 			GameObject template = Child(effects.gameObject, type.ToString(), false);
 			template.AddComponent<exSprite>();
 			template.AddComponent<exSpriteFont>();
-			template.AddComponent<exSpriteAnimation>();
+			exSpriteAnimation animation = template.AddComponent<exSpriteAnimation>();
 			if (type == SpriteEffectType.HeartBreak) template.AddComponent<HeartBreakEffect>();
-			if (type == SpriteEffectType.PetBullet) template.AddComponent<PetBullet>();
+			// The pet's shot readies, then flies; the clips of these effects give them back to the pool at their end.
+			if (type == SpriteEffectType.PetBullet)
+			{
+				template.AddComponent<PetBullet>();
+				animation.animations.Add(Clip("pet_ani_readytofire", "OnFire@0.3"));
+				animation.animations.Add(Clip("pet_ani_fire"));
+			}
+			if (type == SpriteEffectType.BodySkillEffect) animation.animations.Add(Clip("SkillAni", "CompleteSpriteEffect@1"));
+			if (type == SpriteEffectType.EnemyDeath) animation.defaultAnimation = Clip("EnemyDeath_Ani", "CompleteSpriteEffect@0.5");
+			if (type == SpriteEffectType.AcquireOrb)
+			{
+				animation.defaultAnimation = Clip("AcquireOrb_Ani", "CompleteSpriteEffect@0.5");
+				animation.playAutomatically = true;
+			}
 			if (type == SpriteEffectType.FuryScoreMultiplierEffect)
 			{
 				Child<exSpriteFont>(template, "MultiplierValueText");
@@ -280,11 +313,20 @@ public static class Scenes
 		// Labels whose parent group their window shows and hides.
 		// The result window starts shown and hides itself half a second later.
 		GameResultWindow result = Child<GameResultWindow>(lobbyUI, "GameResultWindow");
+		// It slides in, and the end of its slide shows the new record.
+		TweenPosition resultSlide = Slide(result.gameObject, -5f);
+		resultSlide.eventReceiver = result.gameObject;
+		resultSlide.callWhenFinished = "EndTweenPostion";
+		result.bestScoreSprite = Child<UISprite>(result.gameObject, "BestScore", false);
+		result.bestScoreSprite.gameObject.AddComponent<TweenScale>();
 		result.labelMaxScore = Child<UILabel>(Child(result.gameObject, "MaxScore"), "Label");
 		lobby.invenWindow.labelMessageCount = Child<UILabel>(Child(lobby.invenWindow.gameObject, "MessageBadge"), "Label");
 		foreach (System.Type window in new[] { typeof(GameContinueWindow), typeof(NewRecordWindow), typeof(RewardWindow),
 			typeof(ChangeRankWindow), typeof(IntimacyWindow), typeof(FriendStatusWindow) })
 			Child(gamePop, window.Name, false).AddComponent(window);
+		GameObject continueWindow = gamePop.transform.Find("GameContinueWindow").gameObject;
+		Button(continueWindow, "ButtonOK", frameObject, "OnGameContinueOK");
+		Button(continueWindow, "ButtonCancel", frameObject, "OnGameContinueCancel");
 		// The overtaking animation: my row and the friend's swap, then OK or boast.
 		ChangeRankWindow changeRank = gamePop.transform.Find("ChangeRankWindow").GetComponent<ChangeRankWindow>();
 		changeRank.upRankItem = Child<RankItem>(changeRank.gameObject, "UpRankItem");
@@ -325,14 +367,9 @@ public static class Scenes
 		school.labelRank = new UILabel[5];
 		for (int i = 0; i < school.labelRank.Length; i++)
 			school.labelRank[i] = Child<UILabel>(school.gameObject, "Rank" + (i + 1));
-		// The pause window waits above the screen and slides down when shown.
+		// The pause window and its buttons.
 		GameObject pause = Child<GamePauseWindow>(lobbyUI, "GamePauseWindow").gameObject;
-		pause.transform.localPosition = new Vector3(0f, 1000f, -10f);
-		TweenPosition slide = pause.AddComponent<TweenPosition>();
-		slide.from = pause.transform.localPosition;
-		slide.to = new Vector3(0f, 0f, -10f);
-		slide.duration = 0.3f;
-		slide.enabled = false;
+		Slide(pause, -10f);
 		Button(pause, "ButtonReplay", pause, "OnReplay");
 		Button(pause, "ButtonQuit", pause, "OnQuit");
 
@@ -360,6 +397,7 @@ public static class Scenes
 		CharacterController controller = playerObject.AddComponent<CharacterController>();
 		controller.radius = 30f;
 		controller.height = 100f;
+		controller.stepOffset = 10f;
 		MovePlayer player = playerObject.AddComponent<MovePlayer>();
 		player.rangeCircle = Child<exSprite>(playerObject, "RangeCircle");
 		player.attackRangeCircle = player.rangeCircle.gameObject.AddComponent<AttackRangeCircle>();

@@ -50,8 +50,7 @@ public class RunTests
 		using (Play play = new Play())
 		{
 			Start(play);
-			for (int i = 0; i < 20 && GameManager.GetInstance.nKillCount == 0; i++) play.Do(i % 3 == 2 ? Jump : Attack, "wait 0.3");
-			Assert.True(GameManager.GetInstance.nKillCount > 0);
+			Assert.True(PlayUntil(play, () => GameManager.GetInstance.nKillCount > 0));
 			Assert.True(GlobalUtil.GetSecureInteger(GameManager.GetInstance.szScore) > 0);
 		}
 	}
@@ -70,10 +69,18 @@ public class RunTests
 		}
 	}
 
-	/// <summary>Attacks, jumping every third step, until the condition holds or the steps run out.</summary>
-	static bool PlayUntil(Play play, System.Func<bool> done, int steps = 30)
+	/// <summary>
+	/// Attacks all along and jumps where the road ahead ends, as a player watching the screen does, until
+	/// the condition holds or the time runs out.
+	/// </summary>
+	static bool PlayUntil(Play play, System.Func<bool> done, int steps = 90)
 	{
-		for (int i = 0; i < steps && !done(); i++) play.Do(i % 3 == 2 ? Jump : Attack, "wait 0.3");
+		RaycastHit hit;
+		for (int i = 0; i < steps && !done(); i++)
+		{
+			bool bGap = !Physics.Raycast(Player.position + new Vector3(150f, 0f, 0f), Vector3.down, out hit, 300f);
+			play.Do(bGap && Player.GetComponent<CharacterController>().isGrounded ? Jump : Attack, "wait 0.1");
+		}
 		return done();
 	}
 

@@ -16,12 +16,15 @@ public class TutorialTests
 		using (Play play = new Play())
 		{
 			const string Contents = "TutorialUI/TutorialContents";
-			play.Login().Do("click LobbyUI/LobbyWindow/ButtonStart", "wait 2.5");
+			play.Login().Do("click LobbyUI/LobbyWindow/ButtonStart");
+			NextStep(play);
 			Assert.True(GameManager.GetInstance.bTutorial);
 			Assert.Equal("공격하기|화면을 눌러 앞의 몬스터를 베어 보세요|", Play.Texts(Contents));
 			Assert.Equal(PlayerState.Pause, GameManager.GetInstance.ePlayerState);
 			play.Do("wait 0.6", "tap");
 			NextStep(play);
+			// The tap's attack killed the monster ahead.
+			Assert.Equal(1, GameManager.GetInstance.nKillCount);
 			Assert.Equal("점프하기|화면을 눌러 구멍을 뛰어넘으세요|", Play.Texts(Contents));
 			play.Do("wait 0.6", "tap");
 			NextStep(play);

@@ -69,7 +69,7 @@ namespace GameServer
 			m_routes["storeInfo/buyPlayCountGachaXml"] = Gacha;
 			m_routes["roundInfo/getRoundStartInfoXml"] = RoundStart;
 			m_routes["roundInfo/setRoundEndXml"] = RoundEnd;
-			m_routes["roundInfo/chkRetryInfoXml"] = r => Signed<UserInfoCollection>(r, a => Encoding.ASCII.GetBytes("ok"));
+			m_routes["roundInfo/chkRetryInfoXml"] = Retry;
 		}
 
 		/// <summary>The reply to a web path, or null when the path is not one (a download).</summary>
@@ -620,6 +620,19 @@ namespace GameServer
 			});
 		}
 
+		// A continue costs the round's retry price; refused when the account holds too little.
+		byte[] Retry(Request r)
+		{
+			return Signed<UserInfoCollection>(r, a =>
+			{
+				GameStart round = m_state.Seed.Round;
+				if (!Pay(a, new StoreItem { PriceType = round.RetryPriceType, Price = round.RetryPrice })) return UserReply(a, "0001", "not enough");
+				return UserReply(a, "0000");
+			});
+		}
+
+		const string DoublePetExp = "40142006";
+
 		byte[] RoundEnd(Request r)
 		{
 			return Signed<RoundEndInfoCollection>(r, a =>
@@ -633,7 +646,12 @@ namespace GameServer
 				u.BestComboCount = Math.Max(u.BestComboCount, combo);
 				a.GamePlayCount++;
 				if (r.Get("IsCompleteMission") == "1") u.Gold += int.Parse(m_state.Seed.Round.RewardGold ?? "0");
-				if (u.PetIndex != "0" && ++u.PetExp >= u.PetMaxExp && u.PetLevel < 3) { u.PetLevel++; u.PetExp = 0; }
+				if (u.PetIndex != "0")
+				{
+					// One pet exp a round, two with the double pet exp item used.
+					u.PetExp += (r.Get("ConsumeIndexs") ?? "").Split('|').Contains(DoublePetExp) ? 2 : 1;
+					if (u.PetExp >= u.PetMaxExp && u.PetLevel < 3) { u.PetLevel++; u.PetExp = 0; }
+				}
 				RoundEndInfo info = new RoundEndInfo
 				{
 					Ruby = u.Ruby, Gold = u.Gold, BestScore = u.BestScore, BestScoreClassIndex = u.BestScoreClassIndex, BestDistance = u.BestDistance, BestComboCount = u.BestComboCount,

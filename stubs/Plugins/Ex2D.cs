@@ -1,5 +1,5 @@
 // Stand-in for the ex2D plug-in: sprites, sprite fonts and sprite animations keep their state. Art is
-// blank, so an animation clip has no frames: it ends at once and has no events.
+// blank, so an animation clip has no frames: it only keeps its time and calls its events on its object.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -82,6 +82,8 @@ public class exSpriteAnimation : MonoBehaviour
 
 	exSpriteAnimClip m_playing;
 	float m_time;
+
+	void OnEnable() { if (playAutomatically) PlayDefault(); }
 
 	// Without frames, a clip only keeps its time, so that its events reach the object.
 	public void Play(string name) { exSpriteAnimState state = GetAnimation(name); Begin(state == null ? null : state.clip); }

@@ -99,8 +99,12 @@ namespace UnityEngine
 				{
 					Box o = c.WorldBox();
 					if (!me.Overlaps(o, axis)) continue;
+					// A box whose top is at most stepOffset above the feet is a step: moving sideways does
+					// not stop at it, and moving down stands on it (a floor that rose into the feet).
+					float rise = o.max.y - me.min.y <= stepOffset ? stepOffset : 0f;
+					if (axis != 1 && rise > 0) continue;
 					if (delta > 0 && o.min[axis] >= me.max[axis] - 1e-3f && o.min[axis] - me.max[axis] < allowed) { allowed = Math.Max(0, o.min[axis] - me.max[axis]); hit = c; }
-					if (delta < 0 && o.max[axis] <= me.min[axis] + 1e-3f && o.max[axis] - me.min[axis] > allowed) { allowed = Math.Min(0, o.max[axis] - me.min[axis]); hit = c; }
+					if (delta < 0 && o.max[axis] <= me.min[axis] + 1e-3f + rise && o.max[axis] - me.min[axis] > allowed) { allowed = Math.Min(rise, o.max[axis] - me.min[axis]); hit = c; }
 				}
 				Vector3 step = Vector3.zero;
 				step[axis] = allowed;
