@@ -75,10 +75,13 @@ public class GameShopItemViewer : MonoBehaviour
 		return szItems;
 	}
 
+	/// <summary>
+	/// Takes the icons away at the end of a run; the used ones stay listed for the round end's report.
+	/// </summary>
 	public void DestroyAllGameItem()
 	{
 		foreach (Transform child in transform)
 			child.gameObject.SetActive(false);
-		Init();
+		m_listItem.Clear();
 	}
 }

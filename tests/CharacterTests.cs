@@ -13,18 +13,27 @@ public class CharacterTests
 		return play.Login().Do("click LobbyUI/LobbyWindow/ButtonStart", "wait 2.7");
 	}
 
+	static bool SkillEffectShows()
+	{
+		return Object.FindObjectsOfType(typeof(SpriteEffect)).Cast<SpriteEffect>().Any(e => e.m_eType == SpriteEffectType.BodySkillEffect);
+	}
+
 	[Fact]
 	public void EachCharactersSkillKillsAMonsterAhead()
 	{
-		// Wind, hawks, cards and the magic circle.
+		// Wind, hawks, cards and the magic circle: the bonus of a one-kill combo.
 		foreach (string classIndex in new[] { "11201001", "11201002", "11201003", "11201004" })
 			using (Play play = new Play())
 			{
+				play.Server.Seed.GameData.ComboBonusData[0].Combo = 1;
+				play.Server.Seed.GameData.ComboBonusData[0].ComboBonus = 3;
 				Start(play, classIndex);
-				GameManager.GetInstance.OnSkill(true);
-				for (int i = 0; i < 8 && GameManager.GetInstance.goodKillCombo == 0; i++) play.Do(i % 3 == 2 ? "click PanelGameUI/RightButtonPos/ButtonJump" : "wait 0", "wait 0.3");
-				Assert.True(GameManager.GetInstance.goodKillCombo > 0, classIndex);
-				Assert.Equal(0, GameManager.GetInstance.nKillCount);
+				Assert.True(play.Until(SkillEffectShows), classIndex);
+				// The skill kills on its own: the combo grows past the player's kills.
+				Assert.True(play.Until(() => GameManager.GetInstance.goodKillCombo > GameManager.GetInstance.nKillCount), classIndex);
+				// The body effect's clip gives it back to the pool.
+				play.Do("wait 1");
+				Assert.False(SkillEffectShows(), classIndex);
 			}
 	}
 
@@ -56,8 +65,8 @@ public class CharacterTests
 			play.Me.User.LaunchCheckFrequency = 1;
 			play.Me.User.LaunchExerRate = 100;
 			Start(play, "11201001");
-			for (int i = 0; i < 10 && Object.FindObjectsOfType(typeof(PetBullet)).Length == 0; i++) play.Do(i % 3 == 2 ? "click PanelGameUI/RightButtonPos/ButtonJump" : "wait 0", "wait 0.3");
-			Assert.NotEmpty(Object.FindObjectsOfType(typeof(PetBullet)));
+			// A shot readies beside the pet, then flies on ahead of it.
+			Assert.True(play.Until(() => Object.FindObjectsOfType(typeof(PetBullet)).Cast<PetBullet>().Any(b => b.transform.position.x > GameObject.Find("MovePet").transform.position.x + 150f), 60));
 			Assert.True(Mathf.Abs(GameObject.Find("MovePet").transform.position.x - GameObject.Find("MovePlayer").transform.position.x) < 300f);
 		}
 	}
@@ -77,6 +86,8 @@ public class CharacterTests
 			Assert.True(bCame);
 			Assert.Null(GameObject.Find("MoveHelper1"));
 			Assert.True(GameManager.GetInstance.goodKillCombo > 0);
+			// The kills' effects have gone back to the pool.
+			Assert.DoesNotContain(Object.FindObjectsOfType(typeof(SpriteEffect)).Cast<SpriteEffect>(), e => e.m_eType == SpriteEffectType.EnemyDeath);
 		}
 	}
 }

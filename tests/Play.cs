@@ -56,6 +56,22 @@ public sealed class Play : IDisposable
 		return this;
 	}
 
+	/// <summary>
+	/// In a run: attacks all along and jumps where the road ahead ends, as a player watching the screen
+	/// does, until the condition holds or the steps (0.1 s each) run out.
+	/// </summary>
+	public bool Until(Func<bool> done, int steps = 90)
+	{
+		RaycastHit hit;
+		for (int i = 0; i < steps && !done(); i++)
+		{
+			Transform player = GameObject.Find("MovePlayer").transform;
+			bool bGap = !Physics.Raycast(player.position + new Vector3(150f, 0f, 0f), Vector3.down, out hit, 300f);
+			Do(bGap && player.GetComponent<CharacterController>().isGrounded ? "click PanelGameUI/RightButtonPos/ButtonJump" : "click PanelGameUI/LeftButtonPos/ButtonAttack", "wait 0.1");
+		}
+		return done();
+	}
+
 	/// <summary>Logs in from the title and takes the two login notices away: the lobby shows.</summary>
 	public Play Login()
 	{

@@ -16,6 +16,30 @@ public class RunTests
 
 	static Transform Player { get { return GameObject.Find("MovePlayer").transform; } }
 
+	static int Meters { get { return (int)(GlobalUtil.GetSecureFloat(GameManager.GetInstance.szAccumDistance) / 50f); } }
+
+	/// <summary>
+	/// Starts with the start dash, then only attacks, every frame (the map's loop carries the runner over
+	/// its gaps), until the distance is run or the condition holds.
+	/// </summary>
+	static void RunTo(Play play, int meters, System.Func<bool> done = null)
+	{
+		play.Me.User.DidTutorial = 1;
+		play.Login().Do("click LobbyUI/LobbyWindow/ButtonShop", "wait 1", "click LobbyUI/LobbyWindow/GridSelectItem/40142001", "click LobbyUI/LobbyWindow/ButtonStart", "wait 2.2");
+		while (Meters < meters && GameManager.GetInstance.ePlayerState != PlayerState.Die && (done == null || !done())) play.Do(Attack);
+	}
+
+	const string Continue = "LobbyUI/GamePopWindow/GameContinueWindow";
+
+	/// <summary>Runs past 1,500 m, then stops attacking until the monsters end the run and the continue is offered.</summary>
+	static void RunToTheContinue(Play play)
+	{
+		RunTo(play, 1500);
+		Assert.True(Meters >= 1500);
+		for (int i = 0; i < 120 && GameObject.Find(Continue) == null; i++) play.Do("wait 0.5");
+		Assert.NotNull(GameObject.Find(Continue));
+	}
+
 	[Fact]
 	public void StartTakesATicketAndRunsOnTheMap()
 	{
@@ -50,7 +74,7 @@ public class RunTests
 		using (Play play = new Play())
 		{
 			Start(play);
-			Assert.True(PlayUntil(play, () => GameManager.GetInstance.nKillCount > 0));
+			Assert.True(play.Until(() => GameManager.GetInstance.nKillCount > 0));
 			Assert.True(GlobalUtil.GetSecureInteger(GameManager.GetInstance.szScore) > 0);
 		}
 	}
@@ -65,23 +89,97 @@ public class RunTests
 			Assert.Equal(PlayerState.Die, GameManager.GetInstance.ePlayerState);
 			Assert.Equal(1, play.Me.GamePlayCount);
 			Assert.NotNull(GameObject.Find("LobbyUI/LobbyWindow/ShopWindow"));
+			// The first run beats a best of 0: the result window's slide ends on the new record.
+			Assert.NotNull(GameObject.Find("LobbyUI/GameResultWindow/BestScore"));
+		}
+	}
+
+	[Fact]
+	public void TheMovingSegmentCarriesTheRunner()
+	{
+		using (Play play = new Play())
+		{
+			// A block rises, the next sinks, jump zones carry the runner over the gaps and the traps spring;
+			// the runner only attacks.
+			bool bRose = false, bSank = false, bTrap = false, bRandomTrap = false;
+			RunTo(play, 400, () =>
+			{
+				foreach (MoveBlock block in Object.FindObjectsOfType(typeof(MoveBlock)))
+				{
+					bRose |= block.moveDirectionY == MoveBlock.MoveDirection.UP && block.transform.localPosition.y > 20f;
+					bSank |= block.moveDirectionY == MoveBlock.MoveDirection.DOWN && block.transform.localPosition.y < -20f;
+				}
+				foreach (TrapItem jet in Object.FindObjectsOfType(typeof(TrapItem)))
+					if (jet.sprite.gameObject.activeSelf)
+					{
+						bTrap |= jet.transform.parent.name == "Trap";
+						bRandomTrap |= jet.transform.parent.name != "Trap";
+					}
+				return bRose && bSank && bTrap && bRandomTrap;
+			});
+			Assert.True(bRose && bSank && bTrap && bRandomTrap);
+			Assert.NotEqual(PlayerState.Die, GameManager.GetInstance.ePlayerState);
+		}
+	}
+
+	[Fact]
+	public void PastFifteenHundredMetersAContinueCostsRubiesAndPlaysOn()
+	{
+		using (Play play = new Play())
+		{
+			RunToTheContinue(play);
+			play.Do("click " + Continue + "/ButtonOK", "wait 1");
+			Assert.Equal(25, play.Me.User.Ruby);
+			Assert.Null(GameObject.Find(Continue));
+			Assert.NotEqual(PlayerState.Die, GameManager.GetInstance.ePlayerState);
+			Assert.Equal(0, play.Me.GamePlayCount);
+		}
+	}
+
+	[Fact]
+	public void DecliningTheContinueEndsTheRound()
+	{
+		using (Play play = new Play())
+		{
+			RunToTheContinue(play);
+			play.Do("click " + Continue + "/ButtonCancel", "wait 3");
+			Assert.Equal(30, play.Me.User.Ruby);
+			Assert.Equal(1, play.Me.GamePlayCount);
 			Assert.NotNull(GameObject.Find("LobbyUI/GameResultWindow"));
 		}
 	}
 
-	/// <summary>
-	/// Attacks all along and jumps where the road ahead ends, as a player watching the screen does, until
-	/// the condition holds or the time runs out.
-	/// </summary>
-	static bool PlayUntil(Play play, System.Func<bool> done, int steps = 90)
+	[Fact]
+	public void AKilledMonsterDropsAnOrbWhosePopupGoesAway()
 	{
-		RaycastHit hit;
-		for (int i = 0; i < steps && !done(); i++)
+		using (Play play = new Play())
 		{
-			bool bGap = !Physics.Raycast(Player.position + new Vector3(150f, 0f, 0f), Vector3.down, out hit, 300f);
-			play.Do(bGap && Player.GetComponent<CharacterController>().isGrounded ? Jump : Attack, "wait 0.1");
+			play.Me.User.OrbDropRate = 100;
+			Start(play);
+			Assert.True(play.Until(() => GameManager.GetInstance.nKillCount > 0));
+			System.Func<bool> popup = () => Object.FindObjectsOfType(typeof(SpriteEffect)).Cast<SpriteEffect>().Any(e => e.m_eType == SpriteEffectType.AcquireOrb);
+			Assert.True(play.Until(popup));
+			play.Do("wait 1");
+			Assert.False(popup());
 		}
-		return done();
+	}
+
+	[Fact]
+	public void DoubleScoreDoublesAKillInTheScoreShown()
+	{
+		using (Play play = new Play())
+		{
+			Start(play);
+			Assert.True(play.Until(() => GameManager.GetInstance.bDoubleScore, 300));
+			int nKills = GameManager.GetInstance.nKillCount, nScore = 0;
+			Assert.True(play.Until(() =>
+			{
+				if (GameManager.GetInstance.nKillCount > nKills) return true;
+				nScore = int.Parse(GameManager.GetInstance.labelScore.text);
+				return false;
+			}, 200));
+			Assert.True(int.Parse(GameManager.GetInstance.labelScore.text) - nScore >= 200);
+		}
 	}
 
 	[Fact]
@@ -90,7 +188,7 @@ public class RunTests
 		using (Play play = new Play())
 		{
 			Start(play);
-			Assert.True(PlayUntil(play, () => GameManager.GetInstance.bMagnet));
+			Assert.True(play.Until(() => GameManager.GetInstance.bMagnet));
 		}
 	}
 
@@ -99,10 +197,11 @@ public class RunTests
 	{
 		using (Play play = new Play())
 		{
+			// The account's fury gain fills the gauge at the first kill.
+			play.Me.User.FuryGainUP = (int)GlobalValue.FuryScore;
 			Start(play);
-			GameManager.GetInstance.SetDeltaFuryScore(GlobalValue.FuryScore - 10f);
-			Assert.True(PlayUntil(play, () => GameManager.GetInstance.ePlayerState == PlayerState.Fury));
-			Assert.True(PlayUntil(play, () => GameManager.GetInstance.ePlayerState == PlayerState.Play));
+			Assert.True(play.Until(() => GameManager.GetInstance.ePlayerState == PlayerState.Fury));
+			Assert.True(play.Until(() => GameManager.GetInstance.ePlayerState == PlayerState.Play));
 			Assert.True(GameManager.GetInstance.fFuryScore < GlobalValue.FuryScore);
 		}
 	}
@@ -152,10 +251,13 @@ public class RunTests
 	{
 		using (Play play = new Play())
 		{
-			play.Server.Seed.Round.TargetScore = 100;
 			Start(play).Do("wait 0.5");
 			Assert.Equal("1,000점 넘기|", Play.Texts("PanelGameUI/Mission"));
-			Assert.True(PlayUntil(play, () => GameManager.GetInstance.bMissionComplete));
+			// 1,000 points as the HUD shows them, distance included, while the kills alone are fewer.
+			Assert.True(play.Until(() => int.Parse(GameManager.GetInstance.labelScore.text) >= 1000, 200));
+			play.Do("wait 0.1");
+			Assert.True(GameManager.GetInstance.bMissionComplete);
+			Assert.True(GlobalUtil.GetSecureInteger(GameManager.GetInstance.szScore) < 1000);
 			play.Do("wait 20", "send LobbyUI/GameResultWindow OnResultWindow", "wait 3");
 			Assert.True(play.Me.User.Gold > 3800 + 300);
 			Assert.Equal("1,000점 넘기|300|", Play.Texts("LobbyUI/GamePopWindow/RewardWindow"));
@@ -171,7 +273,7 @@ public class RunTests
 			play.Server.Find("1003").User.BestDistance = 60;
 			Start(play).Do("wait 0.5");
 			Assert.EndsWith(" M|", Play.Texts("PanelGameUI/NextRivalDistance"));
-			Assert.True(PlayUntil(play, () => Object.FindObjectsOfType(typeof(Treasure)).Cast<Treasure>().Any(t => t.bOpened)));
+			Assert.True(play.Until(() => Object.FindObjectsOfType(typeof(Treasure)).Cast<Treasure>().Any(t => t.bOpened)));
 		}
 	}
 
@@ -186,6 +288,19 @@ public class RunTests
 			Assert.Equal(PlayerState.StartDash, GameManager.GetInstance.ePlayerState);
 			Assert.True(GameManager.GetInstance.bShield);
 			Assert.True(play.Me.Items.All(i => i.Amount == 0));
+		}
+	}
+
+	[Fact]
+	public void DoublePetExpGivesThePetTwoAtTheEnd()
+	{
+		using (Play play = new Play())
+		{
+			play.Me.User.DidTutorial = 1;
+			play.Me.Items.First(i => i.ConsumeIndex == "40142006").Amount = 1;
+			play.Login().Do("click LobbyUI/LobbyWindow/ButtonShop", "wait 1", "click LobbyUI/LobbyWindow/GridSelectItem/40142006", "click LobbyUI/LobbyWindow/ButtonStart", "wait 20");
+			Assert.Equal(1, play.Me.GamePlayCount);
+			Assert.Equal(2, play.Me.User.PetExp);
 		}
 	}
 
