@@ -45,42 +45,34 @@ public class GameItemLogic : MonoBehaviour
 		if (gameManager.ePlayerState != PlayerState.Run && gameManager.ePlayerState != PlayerState.Fury
 			&& gameManager.ePlayerState != PlayerState.Dash && gameManager.ePlayerState != PlayerState.StartDash)
 			return;
-		ApplyPowerUp(gameItemConsts.itemType);
-		Remove();
-	}
-
-	/// <summary>
-	/// Starts the power-up of an item kind; the block's items and the flying ones (MoveItem) share it.
-	/// </summary>
-	protected static void ApplyPowerUp(ItemType eItemType)
-	{
-		switch (eItemType)
+		switch (gameItemConsts.itemType)
 		{
 		case ItemType.Dash:
-			GameManager.GetInstance.OnDash();
+			gameManager.OnDash();
 			break;
 		case ItemType.IncreaseRange:
 			GlobalValue.bAttackAddRangeItem = true;
-			GameManager.GetInstance.OnIncreaseRange();
+			gameManager.OnIncreaseRange();
 			SoundManager.GetInstance.PlaySound(SoundType.AttackRangeUp);
 			break;
 		case ItemType.DoubleScore:
-			GameManager.GetInstance.OnDoubleScore();
+			gameManager.OnDoubleScore();
 			SoundManager.GetInstance.PlaySound(SoundType.AttackRangeUp);
 			break;
 		case ItemType.Hide:
-			GameManager.GetInstance.OnHide(GlobalValue.NormalHideTime);
+			gameManager.OnHide(GlobalValue.NormalHideTime);
 			break;
 		case ItemType.Skill:
-			GameManager.GetInstance.OnSkill(true);
+			gameManager.OnSkill(true);
 			break;
 		case ItemType.Magnet:
-			GameManager.GetInstance.OnMagnet(false);
+			gameManager.OnMagnet(false);
 			break;
 		case ItemType.AutoAttack:
-			GameManager.GetInstance.OnAutoAttack(false);
+			gameManager.OnAutoAttack(false);
 			break;
 		}
+		Remove();
 	}
 
 	/// <summary>

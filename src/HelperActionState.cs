@@ -6,5 +6,4 @@ public enum HelperActionState
 	Run,
 	Jump,
 	Attack,
-	Idle,
 };

@@ -315,9 +315,37 @@ public class MoveItem : GameItemLogic
                 soundManager.PlaySound(SoundType.OrbGet);
                 OpenPresentItem();
             }
-            else
+            else if (itemType == ItemType.Dash)
             {
-                ApplyPowerUp(itemType);
+                gameManager.OnDash();
+            }
+            else if (itemType == ItemType.IncreaseRange)
+            {
+                // The global flag is set before OnIncreaseRange so the range code sees it.
+                GlobalValue.bAttackAddRangeItem = true;
+                gameManager.OnIncreaseRange();
+
+                soundManager.PlaySound(SoundType.AttackRangeUp);
+            }
+            else if (itemType == ItemType.DoubleScore)
+            {
+                gameManager.OnDoubleScore();
+                soundManager.PlaySound(SoundType.AttackRangeUp);
+            }
+            else if (itemType == ItemType.Hide)
+            {
+                gameManager.OnHide(GlobalValue.NormalHideTime);
+            }
+            else if (itemType == ItemType.Skill)
+            {
+                gameManager.OnSkill(true);
+            }else if(itemType == ItemType.Magnet)
+            {
+                gameManager.OnMagnet(false);
+            }
+            else if(itemType == ItemType.AutoAttack)
+            {
+                gameManager.OnAutoAttack(false);
             }
 
         }

@@ -2,19 +2,10 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Lays its active children out in cells, in name order, and lays them out again on Reposition.
+/// Lays its active children out in a column, in name order, and lays them out again on Reposition.
 /// </summary>
 public class UIGridEx : MonoBehaviour
 {
-	public enum Arrangement
-	{
-		Horizontal,
-		Vertical
-	};
-
-	public Arrangement	arrangement	= Arrangement.Vertical;
-	public int			maxPerLine	= 0;
-	public float		cellWidth	= 200f;
 	public float		cellHeight	= 100f;
 
 	void Start()
@@ -32,17 +23,7 @@ public class UIGridEx : MonoBehaviour
 		}
 		listChild.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
 
-		int x = 0, y = 0;
-		foreach (Transform child in listChild)
-		{
-			child.localPosition = (arrangement == Arrangement.Horizontal) ?
-				new Vector3(cellWidth * x, -cellHeight * y, child.localPosition.z) :
-				new Vector3(cellWidth * y, -cellHeight * x, child.localPosition.z);
-			if (++x >= maxPerLine && maxPerLine > 0)
-			{
-				x = 0;
-				++y;
-			}
-		}
+		for (int i = 0; i < listChild.Count; i++)
+			listChild[i].localPosition = new Vector3(0f, -cellHeight * i, listChild[i].localPosition.z);
 	}
 }

@@ -8,12 +8,6 @@ public class WholeItemInfoCollection
 	[XmlArray("ResultStatus"), XmlArrayItem("ResultCode", typeof(ResultCode))]
 	public ResultCode[] ResultCode { get; set; }
 
-	[XmlArray("ClassItemInfos"), XmlArrayItem("ClassItemInfo", typeof(ClassItemInfo))]
-	public ClassItemInfo[] ClassItemInfo { get; set; }
-
 	[XmlArray("WeaponItemInfos"), XmlArrayItem("WeaponItemInfo", typeof(WeaponItemInfo))]
 	public WeaponItemInfo[] WeaponItemInfo { get; set; }
-
-	[XmlArray("PetItemInfos"), XmlArrayItem("PetItemInfo", typeof(PetItemInfo))]
-	public PetItemInfo[] PetItemInfo { get; set; }
 }

@@ -89,8 +89,7 @@ public class LobbyTests
 			Assert.Equal("공격 반경 : 220|", Play.Texts(Inven + "/labelInfo2Attr1"));
 			// The old one is equipped again, and the home tab shows it at once.
 			play.Do("click " + Play.Box() + "/Buttons/ButtonOK", "send LobbyUI/PopWindow OnClickBuyWeapon", "wait 2", "click LobbyUI/PopWindow/Panel/Grid/PopItem_2", "send LobbyUI/PopWindow OnPopWindowOK", "wait 2");
-			Assert.Equal("Lv.1 목검|", Play.Texts(Inven + "/labelInfo2Name"));
-			Assert.Equal("공격 반경 : 200|", Play.Texts(Inven + "/labelInfo2Attr1"));
+			Assert.Equal("Lv.1 목검|공격 반경 : 200|", Play.Texts(Inven + "/labelInfo2Name") + Play.Texts(Inven + "/labelInfo2Attr1"));
 		}
 	}
 
@@ -121,7 +120,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void GoldIsExchangedForRubies()
+	public void RubiesAreExchangedForGold()
 	{
 		using (Play play = new Play())
 		{
@@ -134,13 +133,17 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void RubyPaymentIsRefusedUnpaid()
+	public void RubyPaymentIsRefusedUnpaidAndCreditedPaid()
 	{
 		using (Play play = new Play())
 		{
 			play.Login().Do("send LobbyUI/PopWindow OnClickBuyRuby", "wait 2", "send LobbyUI/PopWindow OnPopWindowOK", "wait 2");
 			Assert.Equal(GlobalText.GetInstance.GetLocalMessage(62) + "|", Play.Texts(Play.Box()));
 			Assert.Equal(30, play.Me.User.Ruby);
+			// Paid, the purchase brings its ten rubies.
+			Activity.PayNextPurchase();
+			play.Do("click " + Play.Box() + "/Buttons/ButtonOK", "send LobbyUI/PopWindow OnClickBuyRuby", "wait 2", "send LobbyUI/PopWindow OnPopWindowOK", "wait 2");
+			Assert.Equal(40, play.Me.User.Ruby);
 		}
 	}
 

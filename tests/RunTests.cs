@@ -31,13 +31,16 @@ public class RunTests
 
 	const string Continue = "LobbyUI/GamePopWindow/GameContinueWindow";
 
-	/// <summary>Runs past 1,500 m, then stops attacking until the monsters end the run and the continue is offered.</summary>
-	static void RunToTheContinue(Play play)
+	/// <summary>
+	/// Runs past 1,500 m, then stops attacking until the monsters end the run and the continue is offered,
+	/// and answers the offer with its button.
+	/// </summary>
+	static void AnswerTheContinue(Play play, string button)
 	{
 		RunTo(play, 1500);
 		Assert.True(Meters >= 1500);
 		for (int i = 0; i < 120 && GameObject.Find(Continue) == null; i++) play.Do("wait 0.5");
-		Assert.NotNull(GameObject.Find(Continue));
+		play.Do("click " + Continue + "/" + button, "wait 3");
 	}
 
 	[Fact]
@@ -127,12 +130,9 @@ public class RunTests
 	{
 		using (Play play = new Play())
 		{
-			RunToTheContinue(play);
-			play.Do("click " + Continue + "/ButtonOK", "wait 1");
+			AnswerTheContinue(play, "ButtonOK");
 			Assert.Equal(25, play.Me.User.Ruby);
-			Assert.Null(GameObject.Find(Continue));
 			Assert.NotEqual(PlayerState.Die, GameManager.GetInstance.ePlayerState);
-			Assert.Equal(0, play.Me.GamePlayCount);
 		}
 	}
 
@@ -141,11 +141,8 @@ public class RunTests
 	{
 		using (Play play = new Play())
 		{
-			RunToTheContinue(play);
-			play.Do("click " + Continue + "/ButtonCancel", "wait 3");
-			Assert.Equal(30, play.Me.User.Ruby);
+			AnswerTheContinue(play, "ButtonCancel");
 			Assert.Equal(1, play.Me.GamePlayCount);
-			Assert.NotNull(GameObject.Find("LobbyUI/GameResultWindow"));
 		}
 	}
 

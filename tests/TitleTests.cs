@@ -36,6 +36,20 @@ public class TitleTests
 	}
 
 	[Fact]
+	public void AFailedSignInOffersTheKakaoButtonAgain()
+	{
+		using (Play play = new Play())
+		{
+			AccountsFile accounts = AccountsFile.Load(AccountsFile.DefaultPath());
+			accounts.signIn = "9999";
+			Activity.Current = new Activity(accounts);
+			play.Start().Do("wait 10");
+			Assert.Equal("Title", Application.loadedLevelName);
+			Assert.NotNull(GameObject.Find("UI/PanelButtons/ButtonKakao"));
+		}
+	}
+
+	[Fact]
 	public void BlockedAccountIsToldAndLoggedOut()
 	{
 		using (Play play = new Play())
@@ -82,7 +96,6 @@ public class TitleTests
 	{
 		using (Play play = new Play())
 		{
-			Activity.Current = new Activity(AccountsFile.Load(AccountsFile.DefaultPath()));
 			AccountsFile accounts = AccountsFile.Load(AccountsFile.DefaultPath());
 			accounts.device.packages = new[] { "com.example.gamehack" };
 			Activity.Current = new Activity(accounts);

@@ -1,8 +1,9 @@
 // Android stand-in: the game's activity (UnityPlayer.currentActivity) and the billing module. It
 // answers every call NativeManager makes the way the plug-in does: a value for the getters, and for
 // the actions a callback by UnitySendMessage, on a later frame, to the object SetNativeGameObject named.
-// Sign-in is not rebuilt: Login always succeeds for the account accounts.json names. Billing answers
-// unpaid; only a test's own call to PayNextPurchase makes the next purchase go through.
+// Sign-in is not rebuilt: Login succeeds for the account accounts.json names, and fails when it names
+// no user. Billing answers unpaid; only a test's own call to PayNextPurchase makes the next purchase go
+// through.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -65,8 +66,8 @@ namespace UnityEngine
 
 		// ---- actions ----
 		public void SetNativeGameObject(string name, bool log) { m_target = name; }
-		public void Login() { Send("didLogin", ""); }
-		public void AgreeLogin() { Send("didLogin", ""); }
+		public void Login() { Send(Me == null ? "didLoginFailed" : "didLogin", ""); }
+		public void AgreeLogin() { Login(); }
 		public void localUser() { Send("didLocalUser", UserJson(Me, false)); }
 		public void friends()
 		{

@@ -198,9 +198,7 @@ namespace GameServer
 			return Xml(new WholeItemInfoCollection
 			{
 				ResultCode = Ok(),
-				ClassItemInfo = m_state.Seed.Classes.Select(s => new ClassItemInfo { ClassIndex = s.ClassIndex, ClassName = s.ClassName, ClassComment = s.ClassComment, Texture1 = s.Texture1, Texture2 = s.Texture2 }).ToArray(),
 				WeaponItemInfo = m_state.Seed.Weapons.Select(s => new WeaponItemInfo { WeaponIndex = s.WeaponIndex, WeaponName = s.WeaponName, WeaponComment = s.WeaponComment, Texture1 = s.Texture1, Texture2 = s.Texture2 }).ToArray(),
-				PetItemInfo = m_state.Seed.Pets.Select(s => new PetItemInfo { PetIndex = s.PetIndex, PetName = s.PetName, PetComment = s.PetComment, Texture1 = s.Texture1, Texture2 = s.Texture2 }).ToArray(),
 			});
 		}
 

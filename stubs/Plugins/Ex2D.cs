@@ -55,7 +55,6 @@ public class exSprite : exPlane
 	public void SetSprite(exAtlas atlas, int index) { SetSprite(atlas, index, true); }
 	public void SetSprite(exAtlas atlas, int index, bool useTextureOffset) { this.atlas = atlas; this.index = index; }
 	public void VFlip() { }
-	public void HFlip() { }
 }
 
 public class exSpriteFont : exPlane
@@ -108,5 +107,4 @@ public class exSpriteAnimation : MonoBehaviour
 public static class exCameraExtension
 {
 	public static float GetScreenWidth(this Camera camera) { return Screen.width; }
-	public static float GetScreenHeight(this Camera camera) { return Screen.height; }
 }

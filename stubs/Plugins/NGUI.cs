@@ -26,7 +26,6 @@ public class UILabel : UIWidget
 	UIFont mFont;
 	// A label in a scene always has a font; one left unset gets a plain one of its own.
 	public UIFont font { get { return mFont ?? (mFont = gameObject.AddComponent<UIFont>()); } set { mFont = value; } }
-	public int lineWidth;
 	public string text { get { return mText; } set { mText = value ?? ""; } }
 }
 
@@ -54,7 +53,6 @@ public class UISlider : MonoBehaviour
 
 public class UIScrollBar : MonoBehaviour
 {
-	public float scrollValue;
 }
 
 public class UIInput : MonoBehaviour
@@ -69,7 +67,6 @@ public class UIDraggablePanel : MonoBehaviour
 {
 	public Vector3 scale = new Vector3(0, 1, 0);
 	public UIPanel panel { get { return GetComponent<UIPanel>(); } }
-	public void ResetPosition() { }
 }
 
 public class SpringPanel : MonoBehaviour
@@ -132,7 +129,6 @@ public class UICheckbox : MonoBehaviour
 public class IgnoreTimeScale : MonoBehaviour
 {
 	float mRealTime, mDelta;
-	public float realTimeDelta { get { return mDelta; } }
 	protected float UpdateRealTimeDelta()
 	{
 		float now = Time.realtimeSinceStartup;
@@ -165,14 +161,12 @@ public abstract class UITweener : IgnoreTimeScale
 	public float duration = 1f;
 	public float delay;
 	public bool ignoreTimeScale = true;
-	public int tweenGroup;
 	public GameObject eventReceiver;
 	public string callWhenFinished;
 	float mFactor;
 	float mDelayLeft = -1;
 	float mAmountPerDelta = 1f;
 
-	public float tweenFactor { get { return mFactor; } }
 
 	void OnEnable() { mDelayLeft = delay; }
 

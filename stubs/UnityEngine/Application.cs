@@ -6,7 +6,6 @@ namespace UnityEngine
 {
 	public static class Application
 	{
-		public static int loadedLevel { get { return Engine.s_loadedLevel; } }
 		public static string loadedLevelName { get { return Engine.s_loadedLevelName; } }
 		public static void LoadLevel(int index) { Engine.RequestLoad(index); }
 		public static void LoadLevel(string name) { Engine.RequestLoad(Engine.SceneIndex(name)); }

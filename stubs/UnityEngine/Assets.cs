@@ -51,7 +51,6 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public Material material = new Material();
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 	}
 	public class MeshRenderer : Renderer { }
 	public class TrailRenderer : Renderer { }
@@ -71,7 +70,6 @@ namespace UnityEngine
 
 	public class ParticleEmitter : Component
 	{
-		public bool emit;
 		public void Emit() { }
 		public void Emit(int count) { }
 	}
@@ -80,7 +78,6 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public float pitch = 1f;
 		public bool loop, mute, playOnAwake;
 		bool m_playing;
 		public bool isPlaying { get { return m_playing && clip != null && loop; } }

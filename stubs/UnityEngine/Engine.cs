@@ -13,7 +13,7 @@ namespace UnityEngine
 {
 	public static class Engine
 	{
-		sealed class Invocation { public MonoBehaviour owner; public string name; public float time, rate; }
+		sealed class Invocation { public MonoBehaviour owner; public string name; public float time; }
 		sealed class PendingDestroy { public Object obj; public float time; }
 		sealed class RefComparer : IEqualityComparer<object>
 		{
@@ -36,12 +36,9 @@ namespace UnityEngine
 		static AsyncOperation s_pendingLoad;
 		internal static bool s_buildingAsset;
 		internal static bool s_quit, s_quitDone;
-		internal static int s_errorCount;
-		internal static int s_loadedLevel = -1;
 		internal static string s_loadedLevelName = "";
 
 		/// <summary>Error lines logged so far (Debug.LogError and exceptions caught in the game's calls).</summary>
-		public static int ErrorCount { get { return s_errorCount; } }
 		public static bool Quitting { get { return s_quit; } }
 
 		public static void RegisterScene(int index, string name, Action build)
@@ -419,7 +416,6 @@ namespace UnityEngine
 			if (!s_builders.TryGetValue(index, out build)) { Debug.LogError("Level " + index + " is not registered"); return; }
 			foreach (GameObject go in s_objects.ToArray())
 				if (!go.m_destroyed && go.transform.parent == null && !go.m_dontDestroy) DestroyNow(go);
-			s_loadedLevel = index;
 			s_loadedLevelName = "";
 			foreach (KeyValuePair<string, int> p in s_sceneIndex) if (p.Value == index) s_loadedLevelName = p.Key;
 			List<Component> built = new List<Component>();
@@ -559,9 +555,9 @@ namespace UnityEngine
 				if (co.m_owner == owner && (name == null || co.m_name == name)) co.m_done = true;
 		}
 
-		internal static void AddInvoke(MonoBehaviour owner, string name, float time, float rate)
+		internal static void AddInvoke(MonoBehaviour owner, string name, float time)
 		{
-			s_invokes.Add(new Invocation { owner = owner, name = name, time = Time.s_time + time, rate = rate });
+			s_invokes.Add(new Invocation { owner = owner, name = name, time = Time.s_time + time });
 		}
 
 		internal static void CancelInvoke(MonoBehaviour owner, string name)
@@ -602,9 +598,8 @@ namespace UnityEngine
 			foreach (Invocation i in s_invokes.ToArray())
 			{
 				if (Time.s_time < i.time || !s_invokes.Contains(i)) continue;
-				if (i.owner.m_destroyed) { s_invokes.Remove(i); continue; }
-				if (i.rate < 0) s_invokes.Remove(i);
-				else i.time += Math.Max(i.rate, Time.deltaTime);
+				s_invokes.Remove(i);
+				if (i.owner.m_destroyed) continue;
 				CallMethod(i.owner, i.name, null, true);
 			}
 			foreach (Coroutine co in s_coroutines.ToArray())

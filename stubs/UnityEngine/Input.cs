@@ -9,7 +9,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public TouchPhase phase;
 	}
@@ -26,12 +25,8 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition { get { return s_mousePosition; } }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && s_tapped; }
-		public static bool GetMouseButton(int button) { return button == 0 && s_tapped; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && s_tapped; }
 		public static int touchCount { get { return s_tapped ? 1 : 0; } }
 		public static Touch GetTouch(int index) { return new Touch { position = s_mousePosition, phase = TouchPhase.Began }; }
-		public static bool GetKeyDown(KeyCode key) { return s_keys.Contains(key); }
-		public static bool GetKey(KeyCode key) { return s_keys.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return s_keys.Contains(key); }
 	}
 

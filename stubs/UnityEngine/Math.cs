@@ -152,13 +152,6 @@ namespace UnityEngine
 			set { this = Euler(value); }
 		}
 		static float Wrap(double rad) { float d = (float)(rad * Mathf.Rad2Deg) % 360f; return d < 0 ? d + 360f : d; }
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			Quaternion r = new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t);
-			float m = (float)Math.Sqrt(r.x * r.x + r.y * r.y + r.z * r.z + r.w * r.w);
-			return m == 0 ? identity : new Quaternion(r.x / m, r.y / m, r.z / m, r.w / m);
-		}
 		public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
 	}
 
@@ -216,10 +209,7 @@ namespace UnityEngine
 		public static float Cos(float f) { return (float)Math.Cos(f); }
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 		public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
-		public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
 		public static float Floor(float f) { return (float)Math.Floor(f); }
-		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
 		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
 		public static float Sign(float f) { return f >= 0 ? 1f : -1f; }
 		public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }

@@ -15,17 +15,14 @@ namespace UnityEngine
 			object r = Engine.CallMethod(this, methodName, value, true);
 			return r is IEnumerator ? Engine.StartCoroutine(this, (IEnumerator)r, methodName) : null;
 		}
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
 		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
 
-		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
+		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }
 		public void CancelInvoke() { Engine.CancelInvoke(this, null); }
 		public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
 		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
 
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }
@@ -52,7 +49,6 @@ namespace UnityEngine
 		internal bool m_isDone;
 		public bool isDone { get { return m_isDone; } }
 		public float progress { get { return m_isDone ? 1f : 0f; } }
-		public bool allowSceneActivation = true;
 	}
 
 	public static class Time
@@ -62,22 +58,19 @@ namespace UnityEngine
 		internal static int s_frameCount;
 		public static float timeScale = 1f;
 		public static float deltaTime { get { return FrameTime * timeScale; } }
-		public static float fixedDeltaTime = 0.02f;
 		public static float time { get { return s_time; } }
 		public static float realtimeSinceStartup { get { return s_realtime; } }
-		public static int frameCount { get { return s_frameCount; } }
 	}
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
 		public static void Log(object message) { Console.WriteLine(message); }
 		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
-		public static void LogError(object message) { Engine.s_errorCount++; Console.WriteLine("Error: " + message); }
+		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogException(Exception e) { Engine.s_errorCount++; Console.WriteLine("Exception: " + e); }
+		public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
 		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 		public static void DrawRay(Vector3 start, Vector3 dir) { }

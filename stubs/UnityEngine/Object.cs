@@ -13,7 +13,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return m_name; } set { m_name = value; } }
 
-		public int GetInstanceID() { return m_id; }
 
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_destroyed; }
 
@@ -177,13 +176,6 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in Engine.SceneObjects()) if (go.tag == tag && go.activeInHierarchy) return go;
 			return null;
-		}
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> list = new List<GameObject>();
-			foreach (GameObject go in Engine.SceneObjects()) if (go.tag == tag && go.activeInHierarchy) list.Add(go);
-			return list.ToArray();
 		}
 	}
 

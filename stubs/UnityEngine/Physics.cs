@@ -61,7 +61,6 @@ namespace UnityEngine
 	{
 		public Vector3 center = Vector3.zero;
 		public float radius = 0.5f, height = 2f, slopeLimit = 45f, stepOffset = 0.3f;
-		public bool detectCollisions = true;
 		public bool isGrounded;
 		public CollisionFlags collisionFlags;
 		public Vector3 velocity;
@@ -121,15 +120,12 @@ namespace UnityEngine
 			foreach (ControllerColliderHit h in hits) gameObject.SendMessage("OnControllerColliderHit", h, SendMessageOptions.DontRequireReceiver);
 			return flags;
 		}
-
-		public bool SimpleMove(Vector3 speed) { Move(speed * Time.deltaTime); return isGrounded; }
 	}
 
 	public struct Ray
 	{
 		public Vector3 origin, direction;
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-		public Vector3 GetPoint(float distance) { return origin + direction * distance; }
 	}
 
 	public struct RaycastHit

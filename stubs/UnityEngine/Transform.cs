@@ -44,8 +44,6 @@ namespace UnityEngine
 		public int GetChildCount() { return m_children.Count; }
 		public Transform GetChild(int index) { return m_children[index]; }
 		public IEnumerator GetEnumerator() { return new List<Transform>(m_children).GetEnumerator(); }
-		public void DetachChildren() { foreach (Transform t in new List<Transform>(m_children)) t.parent = null; }
-		public bool IsChildOf(Transform t) { for (Transform p = this; p != null; p = p.m_parent) if (p == t) return true; return false; }
 
 		public Transform Find(string path)
 		{

@@ -1,5 +1,6 @@
-// Engine stand-in: WWW and WWWForm. Real HTTP through the proxy that http_proxy names (GET, or a POST
-// of the form); file:// URLs read local files. The request completes before the constructor returns,
+// Engine stand-in: WWW and WWWForm. Real HTTP through the proxy that http_proxy names, by default the
+// server stand-in on 127.0.0.1:18080, so no address the game names is called (GET, or a POST of the
+// form); file:// URLs read local files. The request completes before the constructor returns,
 // so no frame passes while it is in flight.
 using System;
 using System.Collections.Generic;
@@ -49,7 +50,7 @@ namespace UnityEngine
 				if (url.StartsWith("file://")) { m_bytes = File.ReadAllBytes(new Uri(url).LocalPath); return; }
 				HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
 				string proxy = Environment.GetEnvironmentVariable("http_proxy");
-				request.Proxy = string.IsNullOrEmpty(proxy) ? null : new WebProxy(proxy);
+				request.Proxy = new WebProxy(string.IsNullOrEmpty(proxy) ? "http://127.0.0.1:18080" : proxy);
 				request.Timeout = 30000;
 				if (postData != null)
 				{
