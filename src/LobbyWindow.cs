@@ -58,8 +58,6 @@ public class LobbyWindow : MonoBehaviour
 			invenWindow.gameObject.SetActive(bShow && eTab == LobbyTab.Inven);
 		if (shopWindow)
 			shopWindow.gameObject.SetActive(bShow && eTab == LobbyTab.Shop);
-		if (bShow && eTab == LobbyTab.Shop)
-			SetSelectItems();
 		if (rankWindow)
 		{
 			rankWindow.gameObject.SetActive(bShow && eTab == LobbyTab.Inven);

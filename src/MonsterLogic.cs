@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// A monster placed on a block. Attackable monsters die to the player's attack; the others only to
-/// skills, helpers and dashes. A dying monster may drop an orb. A block that is used again turns its monsters back on alive.
+/// skills, helpers and dashes. A dying monster may drop an orb. A block that is used again turns its
+/// monsters back on alive.
 /// </summary>
 public class MonsterLogic : MonoBehaviour
 {

@@ -42,7 +42,6 @@ public static class Scenes
 		return behaviour;
 	}
 
-	// A window's list: a grid in a clipped, draggable panel.
 	// A clip of blank art with the methods it calls on its object, each written "Method@seconds".
 	static exSpriteAnimClip Clip(string name, params string[] events)
 	{
@@ -63,6 +62,7 @@ public static class Scenes
 		return slide;
 	}
 
+	// A window's list: a grid in a clipped, draggable panel.
 	static UIGridEx Grid(GameObject window)
 	{
 		GameObject panel = Child(window, "Panel");

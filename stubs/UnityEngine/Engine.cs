@@ -38,7 +38,6 @@ namespace UnityEngine
 		internal static bool s_quit, s_quitDone;
 		internal static string s_loadedLevelName = "";
 
-		/// <summary>Error lines logged so far (Debug.LogError and exceptions caught in the game's calls).</summary>
 		public static bool Quitting { get { return s_quit; } }
 
 		public static void RegisterScene(int index, string name, Action build)
