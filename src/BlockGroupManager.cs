@@ -152,7 +152,7 @@ public class BlockGroupManager : MonoBehaviour
 		{
 			foreach (GameObject blockGroup in m_aFuryBlockGroups)
 			{
-				if (blockGroup.transform.parent != null && blockGroup.activeSelf && blockGroup.GetComponent<MoveBlockGroupLogic>().initialized)
+				if (blockGroup != null && blockGroup.transform.parent != null && blockGroup.activeSelf && blockGroup.GetComponent<MoveBlockGroupLogic>().initialized)
 				{
 					blockGroup.SetActive(false);
 				}
