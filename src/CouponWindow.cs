@@ -56,12 +56,13 @@ public class CouponWindow : MonoBehaviour
                 
                 if(couponCollection.ResultCode[0].code.Equals("9999"))
                 {
-                    // The coroutine ends here, so the wait box opened for nMsg is not removed on
-                    // this path.
+                    // The coroutine ends here, so the wait box opened for nMsg is removed on
+                    // this path before the login error is shown.
                     StopAllCoroutines();
                     www.Dispose();
                     www = null;
                     
+                    MessageBoxManager.GetInstance.RemoveMessageBox(nMsg);
                     MessageBoxManager.GetInstance.AddMessageBox(MBStyle.LogInError, string.Empty);
                     yield break;
                 }
