@@ -95,14 +95,17 @@ public class DailyRewardItem : MonoBehaviour
             if(!info.ConsumeIndex.Equals("0"))
             {
                 StoreItem si = UserInfoManager.GetInstance.GetStoreItem(PopStyle.GameItem, info.ConsumeIndex);
-                if(labelPrice[nIndex])
+                if(si != null)
                 {
-                    labelPrice[nIndex].text = si.ConsumeName;
+                    if(labelPrice[nIndex])
+                    {
+                        labelPrice[nIndex].text = si.ConsumeName;
+                    }
+                    if(nIndex == 0)
+                        DownloadManager.GetInstance.ReqData(DownloadType.Texture, si.Texture1, 1, gameObject, "CompleteThumb");
+                    else
+                        DownloadManager.GetInstance.ReqData(DownloadType.Texture, si.Texture1, 1, gameObject, "CompleteThumb2");
                 }
-                if(nIndex == 0)
-                    DownloadManager.GetInstance.ReqData(DownloadType.Texture, si.Texture1, 1, gameObject, "CompleteThumb");
-                else
-                    DownloadManager.GetInstance.ReqData(DownloadType.Texture, si.Texture1, 1, gameObject, "CompleteThumb2");
             }
 			return;
         }
