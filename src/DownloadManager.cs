@@ -67,6 +67,8 @@ public class DownloadManager : MonoBehaviour {
 	
 	bool bWorking = true;
 
+	bool bDownloadFailed = false;
+
 	List<AssetsVerData> newVersionData = new List<AssetsVerData>();
 	List<AssetsVerData> curVersionData = new List<AssetsVerData>();
 
@@ -87,6 +89,10 @@ public class DownloadManager : MonoBehaviour {
 		
 		// Image가 남아 있는지 확인
 		if (queImageDownload != null && queImageDownload.Count > 0)
+			return false;
+
+		// 받는 중인 파일이 있는지 확인
+		if (curDownload != null || curImageDownload != null)
 			return false;
 
 		return true;
@@ -319,7 +325,7 @@ public class DownloadManager : MonoBehaviour {
                         }
                     }
 					
-					if(curImageDownload.nVer > -1)
+					if(curImageDownload.nVer >= -1)
 						CopyAssetBundles(curImageDownload.szName, curImageDownload.www, curImageDownload.nVer);
 					
 					// 임시로 받은 Texture는 나중에 지워준다
@@ -412,6 +418,7 @@ public class DownloadManager : MonoBehaviour {
 				else
 				{
 					Debug.LogError("다운로드 실패 : " + info.szName);
+					bDownloadFailed = true;
 				}
 
 				curDownload = null;
@@ -433,9 +440,9 @@ public class DownloadManager : MonoBehaviour {
 				else
 				{
 					Debug.LogError("다운로드 실패 : " + info.szName);
+					bDownloadFailed = true;
 				}
 				
-				curDownload = null;
 				curImageDownload = null;
 				info = null;
 			}
@@ -618,6 +625,7 @@ public class DownloadManager : MonoBehaviour {
 	IEnumerator ReqPreloadFile()
 	{		
 		bWorking = false;
+		bDownloadFailed = false;
 		
 		if(goLoading)
 			goLoading.gameObject.SetActive(true);
@@ -663,7 +671,7 @@ public class DownloadManager : MonoBehaviour {
 			}
 		}
 		
-		yield return StartCoroutine(WriteCurVersion());
+		StartCoroutine(WriteVersionWhenLoaded());
 	
 	
 		if(labelPercent)
@@ -726,9 +734,12 @@ public class DownloadManager : MonoBehaviour {
 		{
 			newVersionData = WWWUtil.ConvertXml<AssetsVerData>(www.bytes);
 		}
-		else if(labelPercent)
+		else
 		{
-			labelPercent.text = "서버와 통신에 문제가 발생하였습니다";
+			bDownloadFailed = true;
+
+			if(labelPercent)
+				labelPercent.text = "서버와 통신에 문제가 발생하였습니다";
 		}
 		
 		www.Dispose();
@@ -749,6 +760,15 @@ public class DownloadManager : MonoBehaviour {
 		
 		textWriter.Close();
 		yield return true;
+	}
+	
+	IEnumerator WriteVersionWhenLoaded()
+	{
+		while(!IsLoaded())
+			yield return null;
+
+		if(!bDownloadFailed && queueDownloadInfo != null)
+			yield return StartCoroutine(WriteCurVersion());
 	}
 	
 	public string GetXMLFilePath()

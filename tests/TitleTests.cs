@@ -31,7 +31,15 @@ public class TitleTests
 			Assert.Equal("1002", UserInfoManager.GetInstance.pastRankinfoCollection.RankInfo[0].Uid);
 			// VersionData.xml's files are fetched and kept beside the local copy of the list.
 			Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "VersionData.xml")));
-			Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "data", "ui_coin_img.png")));
+			string coin = Path.Combine(Application.persistentDataPath, "data", "ui_coin_img.png");
+			Assert.True(File.Exists(coin));
+			// A file whose version on the server is newer than the local list's is fetched and cached again.
+			byte[] served = File.ReadAllBytes(coin);
+			string versions = Path.Combine(Application.persistentDataPath, "VersionData.xml");
+			File.WriteAllText(versions, File.ReadAllText(versions).Replace("20261201", "20261101"));
+			File.WriteAllBytes(coin, new byte[] { 1 });
+			play.Login();
+			Assert.Equal(served, File.ReadAllBytes(coin));
 		}
 	}
 
