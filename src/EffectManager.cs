@@ -61,7 +61,8 @@ public class EffectManager : MonoBehaviour {
 		shaderMobileParticlesAdditiveCulled = Shader.Find("Mobile/Particles/Additive Culled");
 		shaderCartoonFXAlphaBlendedTint = Shader.Find("Cartoon FX/Alpha Blended Tint");
 		
-		m_MovePlayer = GameObject.Find("MovePlayer").GetComponent<MovePlayer>();
+		GameObject goMovePlayer = GameObject.Find("MovePlayer");
+		if(goMovePlayer) m_MovePlayer = goMovePlayer.GetComponent<MovePlayer>();
 		// Maps goParticles by position starting at EffectList.Attack, so element 0 is Attack,
 		// element 1 the next enum value, and so on; reordering the array changes which particle
 		// each value plays.
