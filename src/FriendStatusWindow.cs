@@ -247,6 +247,10 @@ public class FriendStatusWindow : MonoBehaviour
 			{
 				GameCharacterPackageLoadComplete(gameObject);
 			}
+			else
+			{
+				m_bLoadingChar = true;
+			}
 		}
 		else
 		{
@@ -294,8 +298,8 @@ public class FriendStatusWindow : MonoBehaviour
 		{
 			GameObject gameObject = null;
 			
-			// sbName is shared with SetCharacter, which clears it at its end, so the path starts
-			// empty here.
+			// sbName is shared with SetCharacter, so it is cleared before the path is built here.
+			sbName.Remove(0, sbName.Length);
 			sbName.Append(LocalPath);
 			sbName.Append(petResVerData.szResName);
 			
@@ -305,6 +309,10 @@ public class FriendStatusWindow : MonoBehaviour
 			if(gameObject)
 			{
 				GamePetPackageLoadComplete(gameObject);
+			}
+			else
+			{
+				m_bLoadingPet = true;
 			}
 		}
 		else
