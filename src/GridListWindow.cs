@@ -638,9 +638,10 @@ public class GridListWindow : MonoBehaviour {
         {
             UserInfoManager.GetInstance.userinfoCollection.UserInfo[0].MessageCount = UserInfoManager.GetInstance.messageinfoCollection.MessageInfo.Length;
 
-            // GameObject.Find returns null when no active InvenWindow exists, and GetComponent is
-            // called on that result before the check below.
-            InvenWindow inven = GameObject.Find("InvenWindow").GetComponent<InvenWindow>();
+            // GameObject.Find returns null when no active InvenWindow exists, and then inven stays
+            // null so the check below skips it.
+            GameObject goInven = GameObject.Find("InvenWindow");
+            InvenWindow inven = goInven ? goInven.GetComponent<InvenWindow>() : null;
             if (inven)
             {
                 inven.ShowInfo(0);

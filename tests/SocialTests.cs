@@ -53,6 +53,12 @@ public class SocialTests
 			Assert.Equal(8, play.Me.User.PlayCount);
 			Assert.Empty(play.Me.Messages);
 			Assert.Equal("8|", Play.Texts("LobbyUI/LobbyWindow/InvenWindow/labelPlayCount"));
+			// All are accepted from the shop tab too, where the home tab is hidden.
+			play.Me.Messages.Add(new MessageInfo { Idx = 100, Uid = "1002", IsElapsedTime = 1, IsPlayCountPerm = 1 });
+			play.Do("click " + Play.Box() + "/Buttons/ButtonOK", "click LobbyUI/LobbyWindow/ButtonShop", "wait 1", "click LobbyUI/LobbyWindow/ButtonMessage", "wait 1", "send LobbyUI/GridListWindow OnGridWindowOK", "wait 2");
+			Assert.Equal(9, play.Me.User.PlayCount);
+			Assert.Equal("모두 수락되었습니다|", Play.Texts(Play.Box()));
+			Assert.Null(GameObject.Find("LobbyUI/GridListWindow"));
 		}
 	}
 
