@@ -1215,12 +1215,11 @@ public class InvenWindow : MonoBehaviour
         goInvenWeapon.transform.parent       = transform;
         goInvenWeapon.transform.localScale   = Vector3.one;
 
-        // In this case both objects share vInvenNakoPos, so the weapon is drawn at the character's
-        // z rather than one step in front of it.
+        // In this case the weapon uses vInvenNakoWeaponPos, one step in front of the character.
         if (isNako)
         {
             goInvenChar.transform.localPosition     = vInvenNakoPos;
-            goInvenWeapon.transform.localPosition   = vInvenNakoPos;
+            goInvenWeapon.transform.localPosition   = vInvenNakoWeaponPos;
         }
         else
         {
