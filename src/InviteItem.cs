@@ -370,8 +370,11 @@ public class InviteItem : ForceClippingByArea {
             }
             if (GlobalValue.IsLog)
                 Debug.Log("정상적으로 보냄 : " + UserInfoManager.GetInstance.szUid + " -> " + kakaoInfo.szNickname + " : " + UserInfoManager.GetInstance.szAppFriendsList);
-            GlobalValue.bChangeIntimateRate = true;
-            nResult = 1;
+            if (UserInfoManager.GetInstance.messageinfoCollection.ResultCode[0].code.Equals("0000"))
+            {
+                GlobalValue.bChangeIntimateRate = true;
+                nResult = 1;
+            }
         }
         
         www.Dispose ();
