@@ -209,8 +209,8 @@ public class ItemManager : MonoBehaviour {
 
     public void Reset() {
         foreach (GameItemLogic item in listGameItem) {
-            // Destroys the component only, not its GameObject.
-            Destroy(item);
+            // Destroys the item's GameObject along with its component.
+            Destroy(item.gameObject);
         }
 
         listGameItem.Clear();
