@@ -240,15 +240,14 @@ public class MessageBoxManager : MonoBehaviour
 		MessageBox mb = Instantiate (goMessageBox) as MessageBox;
 		mb.transform.parent = goMessageBox.transform.parent;
 		mb.transform.localScale = Vector3.one;												
-		// Depth is taken before the counter is incremented, so the new box uses the previous
-		// count's offset.
+		// Depth is taken before the box is added to the list, so it uses the count of boxes
+		// already held.
 		mb.transform.localPosition 
 			= new Vector3 (0, 0, -1 + GetActiveMessageBox(eStyle));
 		
 		listMessageBox.Add (mb);
 		
-		// The increment must follow GetActiveMessageBox, which has just wrapped nMsgCount; the
-		// returned ID is the post-wrap value plus one, between 1 and 10.
+		// The returned ID is the previous counter value plus one.
 		nMsgCount++;
 		
 		mb.name = "MessageBox_Object_" + nMsgCount;
@@ -509,13 +508,11 @@ public class MessageBoxManager : MonoBehaviour
 
 	public int GetActiveMessageBox(MBStyle eStyle = MBStyle.Last)
 	{
-		// The counter is wrapped to 0..9 here, so IDs and z offsets cycle; with 12 boxes created
-		// the next call sees 2 and the box after it gets ID 3, not 13, so two live boxes can share
-		// an ID and RemoveMessageBox(int) removes the first active match.
-		nMsgCount = (nMsgCount % 10);
+		// The offset follows the number of boxes held, so the ID counter is left untouched and
+		// IDs stay unique.
 		// Each step pushes a box 5 units closer on z; a count of 3 gives -15, so the box sits at
 		// local z -16 in front of older ones.
-		return -nMsgCount * 5;
+		return -listMessageBox.Count * 5;
 	}
 
 	public void CallBackMessageBox (string szName, bool bOK)
