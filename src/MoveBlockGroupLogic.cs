@@ -84,6 +84,7 @@ public class MoveBlockGroupLogic : MonoBehaviour
 
 		int i = 0;
 		GameObject gameObject = null;
+		MoveBlockLogic prevBlock = null;
 		foreach(MoveBlockLogic moveBlock in groupBlocks)
 		{
 			// A MoveBlock_N child without MoveBlockLogic leaves a null slot; skipped here, but i
@@ -100,13 +101,13 @@ public class MoveBlockGroupLogic : MonoBehaviour
 				if (fDistance >= 150f)
 				{
 
-					gameObject = CreateSafeBlock(fDistance, aEndXPos[i-1], groupBlocks[i-1]);
+					gameObject = CreateSafeBlock(fDistance, aEndXPos[i-1], prevBlock);
 
 					if (gameObject != null)
 					{
 						// Parented to the previous block so the strip rises or sinks with that
 						// platform.
-						gameObject.transform.parent = groupBlocks[i-1].transform;
+						gameObject.transform.parent = prevBlock.transform;
 						m_aSafeArea.Add(gameObject);
 					}
 				}
@@ -114,10 +115,11 @@ public class MoveBlockGroupLogic : MonoBehaviour
 			
 			// Width is RoadBlockCount copies of the center sprite. For example, 4 × 128 gives an
 			// end 512 past the start.
-			GameObject roadCenterSprite = groupBlocks[i].transform.FindChild("SpriteCenter").gameObject;
+			GameObject roadCenterSprite = moveBlock.transform.FindChild("SpriteCenter").gameObject;
 			aStartXPos[i] = moveBlock.transform.localPosition.x;
-            aEndXPos[i] = aStartXPos[i] + groupBlocks[i].RoadBlockCount * roadCenterSprite.GetComponent<exSprite>().width;
+            aEndXPos[i] = aStartXPos[i] + moveBlock.RoadBlockCount * roadCenterSprite.GetComponent<exSprite>().width;
 
+			prevBlock = moveBlock;
 			i++;
 		}
 
@@ -125,15 +127,17 @@ public class MoveBlockGroupLogic : MonoBehaviour
 		// larger ones are left open.
 		if (moveBlockGroup.nextGroupDistance >= 150f && moveBlockGroup.nextGroupDistance <= 700f)
 		{
-			gameObject = CreateSafeBlock(moveBlockGroup.nextGroupDistance, aEndXPos[i-1], groupBlocks[i-1]);
+			gameObject = CreateSafeBlock(moveBlockGroup.nextGroupDistance, aEndXPos[i-1], prevBlock);
 		
 			if (gameObject != null)
 			{
-				gameObject.transform.parent = groupBlocks[i-1].transform;
+				gameObject.transform.parent = prevBlock.transform;
 				m_aSafeArea.Add(gameObject);
 			}
 		}
 
+		System.Array.Resize(ref aStartXPos, i);
+		System.Array.Resize(ref aEndXPos, i);
 		float fMin = Mathf.Min(aStartXPos);
 		float fMax = Mathf.Max(aEndXPos);
 		
