@@ -93,7 +93,7 @@ public class MoveCamera : MonoBehaviour {
         if(m_eHeightLevel==i_eHeightLevel) { return; }
         m_eHeightLevel = i_eHeightLevel;
         // Jumps straight to the target height with no easing; the velocity is left unchanged.
-        transform.localPosition = new Vector3(0, m_afTargetHeight[((int)m_eHeightLevel)], transform.localPosition.z);
+        transform.localPosition = new Vector3(transform.localPosition.x, m_afTargetHeight[((int)m_eHeightLevel)], transform.localPosition.z);
     }
 
     public float GetCurCamHeight()
