@@ -267,10 +267,10 @@ public class MovePet : MonoBehaviour {
 
 				}
 
-				// In catch-up mode the smoothed velocity is added without Time.deltaTime, so it
-				// moves by that amount per frame.
-				this.transform.position = new Vector3(this.transform.position.x + vMoveDirection.x,
-														  this.transform.position.y + vMoveDirection.y,
+				// In catch-up mode the smoothed velocity is scaled by Time.deltaTime, so it
+				// moves by that amount per second.
+				this.transform.position = new Vector3(this.transform.position.x + vMoveDirection.x * Time.deltaTime,
+														  this.transform.position.y + vMoveDirection.y * Time.deltaTime,
 														  -3);
 				
 				m_vGap = movePlayer.transform.position - transform.position;
