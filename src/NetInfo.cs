@@ -185,6 +185,9 @@ public class NetInfo : MonoBehaviour {
 			else {
 				if (GlobalValue.IsLog) Debug.Log ("타임오버를 통한 재전송");
 
+				StopCoroutine ("ProcessStep" + nCurStep);
+				StopCoroutine ("ReqPastRankInfo");
+				StopCoroutine ("ReqDailyAttReward");
 				CheckResultState (true);
 			}
 		}
@@ -805,10 +808,12 @@ public class NetInfo : MonoBehaviour {
 		NativeManager.togglePushAlert(UserInfoManager.GetInstance.settingInfo.bUsePush);
 
 		if (nResult == 1) {
+			int nRetry = nRetryCount;
 			// 탈주닌자 기간만큼 플레이 한 경우
 			if (UserInfoManager.GetInstance.loginCollection.LoginCheck [0].IsPastPlayCount == 1 && UserInfoManager.GetInstance.loginCollection.LoginCheck [0].LoginCount == 1) {				// LoginCount == 1... 같은 사용자에게 2번의 보상을 내림으로 방지하기 위한 조건 줌
 				// 지난 기간에 대한 보상 받으러 가기
-				yield return StartCoroutine (ReqPastRankInfo ());
+				yield return StartCoroutine ("ReqPastRankInfo");
+				if (nRetryCount != nRetry) yield break;
 				if(UserInfoManager.GetInstance.pastRankinfoCollection.RewardInfo != null) {
 					yield return StartCoroutine (ReqSecKey ());
 				}
@@ -816,7 +821,8 @@ public class NetInfo : MonoBehaviour {
 
 			// 출석 보상
 			if (UserInfoManager.GetInstance.loginCollection.LoginCheck [0].DailyLoginCount == 1) {															// logincheck에서 DailyLoginCount가 1일 경우 출첵보상을 줘야하므로 아래 코루틴이 실행되서 출첵전송을함.
-				yield return StartCoroutine (ReqDailyAttReward ());
+				yield return StartCoroutine ("ReqDailyAttReward");
+				if (nRetryCount != nRetry) yield break;
 			}
 
 			CheckResultState (bError);
