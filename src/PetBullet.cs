@@ -70,7 +70,8 @@ public class PetBullet : MonoBehaviour {
 		
 		UpdatePos();
 		
-		CheckDistance();
+		if(petBulletState == PetBulletState.Fire)
+			CheckDistance();
 	}
 	
 	private void UpdatePos()
@@ -185,9 +186,6 @@ public class PetBullet : MonoBehaviour {
 				
 				// Play Res sound.
 				SoundManager.GetInstance.PlaySound(SoundType.PetHit);
-			
-				// 퓨리스코어 증가
-				gameManager.SetDeltaFuryScore(10.0f);
 			
 				// 굿 콤보 증가
 				gameManager.IncreaseGoodCombo(1);
