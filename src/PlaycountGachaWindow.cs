@@ -134,8 +134,7 @@ public class PlaycountGachaWindow : MonoBehaviour {
 	
 	/// <summary>
 	/// Result is 1 on success, 2 when tokens are short, and 0 on a network or unknown error; in
-	/// case 0 bGachaSuccess stays false, so no further draw can start until a result path sets it
-	/// again.
+	/// case 0 bGachaSuccess is set back to true, so a new draw can start.
 	/// </summary>
 	private IEnumerator ReqGacha(){
 		int result = 0;
@@ -205,6 +204,10 @@ public class PlaycountGachaWindow : MonoBehaviour {
 			//window hide
 			this.transform.localPosition = new Vector3(0, 1000, -7);
 			MessageBoxManager.GetInstance.AddMessageBox(MBStyle.Yes_No, "Notice", GlobalText.GetInstance.GetLocalMessage(15), "msgBuyArrow", lobbyWindow.gameObject, "CompleteBuyArrow");
+		}
+		else
+		{
+			bGachaSuccess = true;
 		}
 		
 		yield return true;
