@@ -63,8 +63,9 @@ public class PlayerAnimState : MonoBehaviour
         b_mFadeIn = false;
         if (sprite)
         {
-            // Starts fully transparent; after this, Update sets alpha from elapsed time.
-            sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, 0f);
+            // Starts fully transparent when turned on, after which Update sets alpha from elapsed
+            // time; turning off restores full alpha.
+            sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, p_bOn ? 0f : 1f);
         }
 	}
 

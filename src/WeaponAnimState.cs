@@ -42,8 +42,8 @@ public class WeaponAnimState : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Sets the sprite to transparent and turns alpha cycling on or off; cycling begins by fading
-	/// in from zero after the first interval.
+	/// Turns alpha cycling on or off. On, the sprite starts transparent and cycling begins by
+	/// fading in from zero after the first interval; off restores full alpha.
 	/// </summary>
 	public void FadeInOut(bool p_bOn)
 	{
@@ -53,7 +53,7 @@ public class WeaponAnimState : MonoBehaviour
 		
 		if(sprite)
 		{
-			sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, 0.0f);
+			sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, p_bOn ? 0.0f : 1.0f);
 		}
 	}
 	
