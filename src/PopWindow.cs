@@ -825,8 +825,9 @@ public class PopWindow : MonoBehaviour
 				}
 				else
 				{
-					// On an error result the wait box opened in RelayItem stays up; only the error
+					// On an error result the wait box opened in RelayItem is closed and the error
 					// box is added.
+					MessageBoxManager.GetInstance.RemoveMessageBox(nMsgBoxID);
 					MessageBoxManager.GetInstance.AddMessageBox(MBStyle.OK, "Error", GlobalText.GetInstance.GetLocalMessage(46));
 				}
 			}
@@ -836,6 +837,7 @@ public class PopWindow : MonoBehaviour
 			if (GlobalValue.IsLog)
 				Debug.LogError("ReqBuyItem : " + www.error + " :" + eStyle + " : " + szSelectItemCode + " : " + szGet);
 			
+			MessageBoxManager.GetInstance.RemoveMessageBox(nMsgBoxID);
 			MessageBoxManager.GetInstance.AddMessageBox(MBStyle.OK, "Error", GlobalText.GetInstance.GetLocalMessage(46));
 		}
 		
@@ -1387,6 +1389,10 @@ public class PopWindow : MonoBehaviour
 			SoundManager.GetInstance.PlaySound(SoundType.BuyItem);
 			MessageBoxManager.GetInstance.AddMessageBox(MBStyle.OK, string.Empty, GlobalText.GetInstance.GetLocalMessage(7));
 		}
+		else
+		{
+			MessageBoxManager.GetInstance.RemoveMessageBox(nMsgBoxID);
+		}
 		
 		curSelectPopStyle = PopStyle.Last;
 		
@@ -1653,9 +1659,9 @@ public class PopWindow : MonoBehaviour
 		www.Dispose();
 		www = null;
 
-		// bIsPop is set again after the request finishes, even though Show inside
-		// ComepleteItemInfo has just cleared it.
-		GlobalValue.bIsPop = true;
+		// bIsPop is set again after a successful request, even though Show inside
+		// ComepleteItemInfo has just cleared it; after a failure it is cleared.
+		GlobalValue.bIsPop = curPopStyle != PopStyle.Last;
 		
 		yield return true;
 	}
