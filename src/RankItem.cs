@@ -168,6 +168,8 @@ public class RankItem : ForceClippingByArea
     	bMe = false;
 		rankInfo = data;
 		eGridStyle = eStyle;
+		szProfileThumb = string.Empty;
+		szNickname = string.Empty;
 		
 		if (spriteRank)
 		{
@@ -415,7 +417,6 @@ public class RankItem : ForceClippingByArea
     	if (labelDate && labelDate.transform.parent)
     		labelDate.transform.parent.gameObject.SetActive(bIsShow);
 		
-		rankInfo.IsPlayCountPerm = nState;
 		SetTimeText();
     }
     
