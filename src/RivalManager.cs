@@ -142,7 +142,7 @@ public class RivalManager : MonoBehaviour
 		// distance and index 0 is the nearest one to pass.
 		m_rankInfos = new SortedList();
 		
-		for (int i=0; i < rankInfos.Length; i++)
+		for (int i=0; rankInfos != null && i < rankInfos.Length; i++)
 		{
 			// Skips rivals with no recorded distance and the current player. A second rival with
 			// the same BestDistance is dropped because SortedList keys must be unique.
@@ -168,8 +168,8 @@ public class RivalManager : MonoBehaviour
 		
 		if (m_rankInfos.Count > 0)
 		{
-			// When m_rankInfos is empty this block is skipped and m_thumbnails keeps the previous
-			// array, whose objects were just destroyed.
+			// When m_rankInfos is empty this block is skipped and m_thumbnails is cleared, since
+			// its objects were just destroyed.
 			m_thumbnails = new GameObject[m_rankInfos.Count];
 			
 			for (int i=0; i < m_thumbnails.Length; i++)
@@ -214,6 +214,10 @@ public class RivalManager : MonoBehaviour
 				
 				m_nNextRivalIdx = 0;
 			}
+		}
+		else
+		{
+			m_thumbnails = null;
 		}
 	}
 }
