@@ -35,6 +35,7 @@ public class ShadowSpritePlayer : MonoBehaviour {
     public void Play(int p_nShadowCount)
     {
         m_bPlay = true;
+        m_nCurrentCount = p_nShadowCount;
         // Limits the active count to the maximum set in SetPrecreate.
         if (m_nCurrentCount > m_nMaxCount)
         {
