@@ -140,8 +140,8 @@ public class ShopItem : MonoBehaviour
                     }
                     else
                     {
-                        // Unlike the lobby branch, this line does not check labelCount for null.
-                        labelCount.alpha = 0.0f;
+                        // As in the lobby branch, labelCount is checked for null.
+                        if (labelCount) labelCount.alpha = 0.0f;
                     }
 
                     // bLobby was set from isLobby above, so this is the non-lobby case: items the
