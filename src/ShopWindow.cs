@@ -1490,8 +1490,9 @@ public class ShopWindow : MonoBehaviour {
 					
 					UserInfoManager.GetInstance.userinfoCollection.ItemInfo = info.MyConsumeInfo;
 					// rewardItem stays null when no catalogue entry matches the reward index, so
-					// Texture1 is read from a null reference here.
-					BuyBoxItem(rewardItem.Texture1);
+					// the reveal is skipped in that case.
+					if ( rewardItem != null )
+						BuyBoxItem(rewardItem.Texture1);
 				}
 				else
 				{
