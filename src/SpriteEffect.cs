@@ -224,9 +224,10 @@ public class SpriteEffect : MonoBehaviour
 				transform.parent = gObjMainCam.transform;
 				transform.localPosition = new Vector3(-300.0f, 110.0f, 2.0f);
 				// The scale starts at a third, and ScaleBy 3 brings it back to 1. The Stop before
-				// it clears tweens from a previous combo so they don't stack.
+				// it clears tweens and coroutines from a previous combo so they don't stack.
 				transform.localScale = Vector3.one / 3.0f;
 
+				StopAllCoroutines();
 				iTween.Stop(gameObject);
 				iTween.ScaleBy(gameObject, iTween.Hash("x", 3.0f, "y", 3.0f, "easeType", iTween.EaseType.easeOutCubic, "delay", 0.0f, "time", 0.03f, "oncomplete", "TrembleSprite", "oncompleteparams", 0.3f));
 			}
