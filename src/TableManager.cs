@@ -358,9 +358,9 @@ public class TableManager : MonoBehaviour {
 		string[] aLineContents = szData.Split( '\n' );			
 			
 		// Splitting an already split line again gives the same line, so the table name is the
-		// whole first line of the file.
+		// first line of the file without a trailing carriage return.
 		string[] aContents = aLineContents[0].Split( '\n' );
-		string szTextAssetName = aContents[0];
+		string szTextAssetName = aContents[0].TrimEnd( '\r' );
 		Hashtable hashPropertys = new Hashtable();
 
 		for(int i = 2; i < aLineContents.Length; ++i )
