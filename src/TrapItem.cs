@@ -28,9 +28,9 @@ public class TrapItem : MonoBehaviour
 
 	void OnDisable()
     {
-        // A disabled POP item returns to its start, hides its sprite and resets its velocity,
-        // ready for the next launch.
-        if (trapActionType == TrapActionType.POP)
+        // A POP item disabled while shown returns to its start, hides its sprite and resets its
+        // velocity, ready for the next launch.
+        if (trapActionType == TrapActionType.POP && sprite.gameObject.activeSelf)
         {
             transform.localPosition = vecStartPosition;
 			sprite.Stop();
