@@ -128,7 +128,7 @@ public class PlayerAnimState : MonoBehaviour
 
         for (int i = 0; i < 9; i++)
         {
-            m_htAction.Add((XAnimationType)i, GetAnimationName((XAnimationType)i));
+            m_htAction[(XAnimationType)i] = GetAnimationName((XAnimationType)i);
         }
     }
 

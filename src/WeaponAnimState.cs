@@ -136,9 +136,9 @@ public class WeaponAnimState : MonoBehaviour
 		
         for(int i = 0; i < STR_ACTION.Length; i++)
         {
-            // Uses Add, so this throws if a key already exists, for example when Start has filled
-            // the table or when InsertIndex is called a second time.
-            m_htAction.Add((XAnimationType)i, GetAnimationName((XAnimationType)i));
+            // Uses the indexer, so an existing key is overwritten, for example when Start has
+            // filled the table or when InsertIndex is called a second time.
+            m_htAction[(XAnimationType)i] = GetAnimationName((XAnimationType)i);
 		}
 	}
 	
