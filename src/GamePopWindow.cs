@@ -296,7 +296,7 @@ public class GamePopWindow : MonoBehaviour {
 		if(www.error == null){
 			UserInfoManager.GetInstance.reviewCollection = WWWUtil.ReqConvertXML<ReviewCollection>(www.bytes);
 			
-			if(UserInfoManager.GetInstance.reviewCollection.ResultCode[0].code.Equals("0000")){
+			if(UserInfoManager.GetInstance.reviewCollection.ResultCode[0].code.Equals(GlobalValue.ResultCode)){
 				result = 1;
 			}
 			
@@ -364,7 +364,7 @@ public class GamePopWindow : MonoBehaviour {
 				yield break;
 			}
 			else {
-				if(UserInfoManager.GetInstance.reviewRewardCollection.ResultCode[0].code == "0000"){
+				if(UserInfoManager.GetInstance.reviewRewardCollection.ResultCode[0].code == GlobalValue.ResultCode){
 					RewardData rewardData = new RewardData();
 					rewardData.szTitle = GlobalText.GetInstance.GetTitleText(136);
 					rewardData.goTarget = null;

@@ -375,7 +375,7 @@ public class GridListWindow : MonoBehaviour {
                 MessageBoxManager.GetInstance.AddMessageBox(MBStyle.LogInError, string.Empty);
                 yield break;
             }
-            else if (UserInfoManager.GetInstance.inviteInfoCollection.ResultCode[0].code.Equals("0000"))
+            else if (UserInfoManager.GetInstance.inviteInfoCollection.ResultCode[0].code.Equals(GlobalValue.ResultCode))
             {
                 bComplete = true;
             }

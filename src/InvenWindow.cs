@@ -179,7 +179,7 @@ public class InvenWindow : MonoBehaviour
 
                 yield break;    //중복 로그인 등 이슈로 인한 강제 로그아웃 처리
             }
-            else if (UserInfoManager.GetInstance.userinfoCollection.ResultCode[0].code.Equals("0000"))
+            else if (UserInfoManager.GetInstance.userinfoCollection.ResultCode[0].code.Equals(GlobalValue.ResultCode))
             {
                 // The elapsed recharge time is kept in a static field so that it outlasts this
                 // window. The timer label is only drawn while below the five-token cap.

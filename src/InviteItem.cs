@@ -272,7 +272,7 @@ public class InviteItem : ForceClippingByArea {
                 MessageBoxManager.GetInstance.AddMessageBox(MBStyle.OK, string.Empty, UserInfoManager.GetInstance.messageinfoCollection.ResultCode[0].msg);
                 bComplete = true;
             }
-            else if (UserInfoManager.GetInstance.messageinfoCollection.ResultCode[0].code.Equals("0000"))
+            else if (UserInfoManager.GetInstance.messageinfoCollection.ResultCode[0].code.Equals(GlobalValue.ResultCode))
             {
                 bComplete = true;
                 if (GlobalValue.IsLog)
@@ -370,7 +370,7 @@ public class InviteItem : ForceClippingByArea {
             }
             if (GlobalValue.IsLog)
                 Debug.Log("정상적으로 보냄 : " + UserInfoManager.GetInstance.szUid + " -> " + kakaoInfo.szNickname + " : " + UserInfoManager.GetInstance.szAppFriendsList);
-            if (UserInfoManager.GetInstance.messageinfoCollection.ResultCode[0].code.Equals("0000"))
+            if (UserInfoManager.GetInstance.messageinfoCollection.ResultCode[0].code.Equals(GlobalValue.ResultCode))
             {
                 GlobalValue.bChangeIntimateRate = true;
                 nResult = 1;

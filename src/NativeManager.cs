@@ -1160,7 +1160,7 @@ public class NativeManager : MonoBehaviour
 				
 				yield break;
 			}
-			else if (UserInfoManager.GetInstance.inviteInfoCollection.ResultCode[0].code.Equals("0000"))
+			else if (UserInfoManager.GetInstance.inviteInfoCollection.ResultCode[0].code.Equals(GlobalValue.ResultCode))
 			{
 				bComplete = true;
 				if(GlobalValue.IsLog || GlobalValue.DevMode == (int)GlobalValue.DevModeItem.Log)
@@ -1234,7 +1234,7 @@ public class NativeManager : MonoBehaviour
 				yield break;
 			}
 			
-			if (boastCollection.ResultCode[0].code.Equals("0000"))
+			if (boastCollection.ResultCode[0].code.Equals(GlobalValue.ResultCode))
 			{
 				bComplete = true;
 				UserInfoManager.GetInstance.userinfoCollection.UserInfo[0].IntimateRate = boastCollection.IntimateRateInfo[0].IntimateRate;
@@ -1280,7 +1280,7 @@ public class NativeManager : MonoBehaviour
 				yield break;
 			}
 			
-			if (result.ResultCode[0].code.Equals("0000"))
+			if (result.ResultCode[0].code.Equals(GlobalValue.ResultCode))
 			{
 				bComplete = true;
 			}

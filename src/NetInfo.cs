@@ -263,7 +263,7 @@ public class NetInfo : MonoBehaviour {
 				szState = service.ResultCode [0].msg;
 			}
 			// 다음 단계로
-			else if (service.ResultCode [0].code == "0000") {
+			else if (service.ResultCode [0].code == GlobalValue.ResultCode) {
 				GlobalValue.szWebURL = service.ServiceUrl [0].szWebURL;
 				GlobalValue.szDownURL = service.ServiceUrl [0].szDownURL;
 				nState = 0;
@@ -2062,7 +2062,7 @@ public class NetInfo : MonoBehaviour {
 			}
 
 			// 정상 루비 지급
-			if (UserInfoManager.GetInstance.reviewRewardCollection.ResultCode [0].code == "0000") {
+			if (UserInfoManager.GetInstance.reviewRewardCollection.ResultCode [0].code == GlobalValue.ResultCode) {
 				RewardData data = new RewardData();
 				data.szTitle = GlobalText.GetInstance.GetTitleText(136);
 				data.goTarget = null;
