@@ -114,12 +114,12 @@ public class GameFrame : IgnoreTimeScale
 	
 	/// <summary>
 	/// Glide starts once the jump that used the last allowed jump (set in OnJump) has been held for
-	/// m_fGlideModeCheckTime, and only in the Wait or Fury states.
+	/// m_fGlideModeCheckTime, and only in the Play or Fury states.
 	/// </summary>
 	void UpdateGlideMode()
 	{
 		if (gameManager.bGlidable == false) return;
-        if (gameManager.ePlayerState != PlayerState.Wait && gameManager.ePlayerState != PlayerState.Fury) return;
+        if (gameManager.ePlayerState != PlayerState.Play && gameManager.ePlayerState != PlayerState.Fury) return;
         if (m_bGlideModeStart == false) return;
         if (gameManager.bGlide == true) return;
 		if (gameManager.bUsingGlide) return;

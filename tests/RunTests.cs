@@ -68,6 +68,9 @@ public class RunTests
 			Assert.True(Player.position.y > 200f);
 			play.Do("wait 1");
 			Assert.True(Player.GetComponent<CharacterController>().isGrounded);
+			// A jump pressed with both jumps used glides.
+			play.Do(Jump, Jump, Jump, "wait 0.1");
+			Assert.True(GameManager.GetInstance.bGlide);
 		}
 	}
 
