@@ -859,7 +859,6 @@ public class NativeManager : MonoBehaviour
 	/// </summary>
 	public void didInviteSendMessageFailed(string message)
 	{
-		GlobalValue.inviteItem = null;
 		if(GlobalValue.IsLog || GlobalValue.DevMode == (int)GlobalValue.DevModeItem.Log)
 			Debug.Log("카카오톡 메시지 전송 실패 : " + message);
 		
@@ -877,7 +876,7 @@ public class NativeManager : MonoBehaviour
 			if (GlobalValue.nIsInviteOrSendMessage == 2)
 				GlobalValue.inviteItem.RefreshInviteInfo(false);
 		}
-		
+		GlobalValue.inviteItem = null;
 	}
 	
 	/// <summary>

@@ -36,6 +36,8 @@ public class SocialTests
 		using (Play play = new Play())
 		{
 			const string List = "LobbyUI/GridListWindow/Panel/Grid/";
+			AccountsFile accounts = AccountsFile.Load(AccountsFile.DefaultPath());
+			Activity.Current = new Activity(accounts);
 			play.Me.Messages.Add(new MessageInfo { Idx = 99, Uid = "1002", IsElapsedTime = 1, IsPlayCountPerm = 1 });
 			play.Login().Do("click LobbyUI/LobbyWindow/ButtonMessage", "wait 1");
 			Assert.Equal("친구A|", Play.Texts(List + "InviteItem_0"));
@@ -59,6 +61,12 @@ public class SocialTests
 			Assert.Equal(9, play.Me.User.PlayCount);
 			Assert.Equal("모두 수락되었습니다|", Play.Texts(Play.Box()));
 			Assert.Null(GameObject.Find("LobbyUI/GridListWindow"));
+			// Friend A has blocked messages since the list came: sending back fails and his row is marked blocked.
+			accounts.Find("1002").message_blocked = true;
+			play.Me.Messages.Add(new MessageInfo { Idx = 101, Uid = "1002", IsElapsedTime = 1, IsPlayCountPerm = 1 });
+			play.Do("click " + Play.Box() + "/Buttons/ButtonOK", "click LobbyUI/LobbyWindow/ButtonMessage", "wait 1", "send " + List + "InviteItem_0 OnInviteFriend", "wait 1").Do("click " + Play.Box() + "/Buttons/ButtonOC_OK", "wait 2");
+			Assert.Equal("친구가 메세지를 거부 한 상태입니다.|", Play.Texts(Play.Box()));
+			Assert.True(UserInfoManager.GetInstance.listAppKakaoFriend.Single(f => f.szUserID == "1002").bBlocked);
 		}
 	}
 
