@@ -20,6 +20,9 @@ public class FriendStatusWindow : MonoBehaviour
 	public Material emptyMat;
 
 	private RankInfo m_info;
+	// The class and pet whose packages are loading; m_info may change to another friend meanwhile.
+	private string m_szLoadingClassIndex;
+	private string m_szLoadingPetIndex;
 	
 	private GameObject m_character;
 	private GameObject m_weapon;
@@ -233,6 +236,7 @@ public class FriendStatusWindow : MonoBehaviour
 			m_bLoadingChar = true;
 			return;
 		}
+		m_szLoadingClassIndex = m_info.ClassIndex;
 			
 		if(charResVerData.nLoadType == (int)TableManager.ASSETBUNDLELOADTYPE.PROJECT)
 		{
@@ -293,6 +297,7 @@ public class FriendStatusWindow : MonoBehaviour
 			m_bLoadingPet = true;
 			return;
 		}
+		m_szLoadingPetIndex = m_info.PetIndex;
 		
 		if(petResVerData.nLoadType == (int)TableManager.ASSETBUNDLELOADTYPE.PROJECT)
 		{
@@ -353,7 +358,7 @@ public class FriendStatusWindow : MonoBehaviour
 			// The bundle is looked up again because the download may finish after another load
 			// cached the same bundle; the cached one is reused and the new one is only stored when
 			// none exists.
-			TableManager.CharResVerData charResVerData = GetCharResVerData(m_info.ClassIndex);
+			TableManager.CharResVerData charResVerData = GetCharResVerData(m_szLoadingClassIndex);
 			
 			AssetBundle abPackage = AssetBundleManager.GetInstance.GetAssetBundle(charResVerData.szAssetBundleName);
 			
@@ -362,6 +367,14 @@ public class FriendStatusWindow : MonoBehaviour
 				abPackage = (AssetBundle)objectValue;
 				abPackage.name = charResVerData.szAssetBundleName;
 				AssetBundleManager.GetInstance.InsertAssetBundle(abPackage);
+			}
+			
+			// Another friend was shown during the download: his own package is loaded instead.
+			if(m_szLoadingClassIndex != m_info.ClassIndex)
+			{
+				m_bLoadingChar = true;
+				SetCharacter();
+				yield break;
 			}
 			
 			gobject = Instantiate(abPackage.mainAsset) as GameObject;
@@ -487,7 +500,7 @@ public class FriendStatusWindow : MonoBehaviour
 		}
 
 		// Reopens SetCharacter only after the model is built; until then further SetStatusWindow
-		// calls skip loading the character, so a quick second call keeps the first friend's model.
+		// calls skip loading the character, and the finished download loads the shown friend's.
 		m_bLoadingChar = true;
 
 		yield return true;
@@ -512,7 +525,7 @@ public class FriendStatusWindow : MonoBehaviour
 		}
 		else if(objectValue is AssetBundle)
 		{
-			TableManager.CharResVerData petResVerData = GetCharResVerData(m_info.PetIndex);
+			TableManager.CharResVerData petResVerData = GetCharResVerData(m_szLoadingPetIndex);
 			
 			AssetBundle abPackage = AssetBundleManager.GetInstance.GetAssetBundle(petResVerData.szAssetBundleName);
 			
@@ -521,6 +534,13 @@ public class FriendStatusWindow : MonoBehaviour
 				abPackage = (AssetBundle)objectValue;
 				abPackage.name = petResVerData.szAssetBundleName;
 				AssetBundleManager.GetInstance.InsertAssetBundle(abPackage);
+			}
+			
+			if(m_szLoadingPetIndex != m_info.PetIndex)
+			{
+				m_bLoadingPet = true;
+				SetPet();
+				yield break;
 			}
 			
 			gobject = Instantiate(abPackage.mainAsset) as GameObject;
