@@ -28,10 +28,10 @@ public class GameContinueWindow : MonoBehaviour
     {
         GameStart gamestart = UserInfoManager.GetInstance.gamestartCollection.GameStart[0];
 
-        Debug.Log("retry = " + gamestart.RemainedRetryCount + " : " + gamestart.RetryPrice + " : " + gamestart.RetryPriceType);
-
         if (gamestart != null)
         {
+            Debug.Log("retry = " + gamestart.RemainedRetryCount + " : " + gamestart.RetryPrice + " : " + gamestart.RetryPriceType);
+
             if (labelCount)
             {
                 labelCount.text = GlobalText.GetInstance.GetLocalMessage(27) + gamestart.RemainedRetryCount.ToString();
