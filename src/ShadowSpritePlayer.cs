@@ -28,6 +28,8 @@ public class ShadowSpritePlayer : MonoBehaviour {
 
 		for (int i = 0; i < p_nCount; i++)
 		{
+			m_listPlayerAnimState.Add(Instantiate(playerAnimState) as PlayerAnimState);
+			m_listWeaponAnimState.Add(Instantiate(weaponAnimState) as WeaponAnimState);
 			m_listPlayerAnimState[i].Play(XAnimationType.Run);
 		}
     }
