@@ -236,11 +236,11 @@ public class TreasureManager : MonoBehaviour
 		
 		for(int i=0; i<m_treasures.GetLength(0); i++)
 		{
-			// A chest at Y of 2500 or higher is not checked for a hit.
-			if(m_treasures[i].gameObject.transform.position.y >= 2500.0f) 
+			if(!m_treasures[i] || !m_treasures[i].activeSelf) 
 				continue;
 
-			if(!m_treasures[i] || !m_treasures[i].activeSelf) 
+			// A chest at Y of 2500 or higher is not checked for a hit.
+			if(m_treasures[i].gameObject.transform.position.y >= 2500.0f) 
 				continue;
 			
 			// 지나간 블럭은 체크 X.
